@@ -1,0 +1,7 @@
+namespace Agilent.SignalStudio.Hardware.Implementation
+{
+    /// <summary>
+    /// The sender is typed as IInstrumentSetup, not object.
+    /// </summary>
+    public delegate void UpdateInstrumentEventHandler(IInstrumentSetup sender, UpdateInstrumentEventArgs e);
+}

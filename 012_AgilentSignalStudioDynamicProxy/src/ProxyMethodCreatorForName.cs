@@ -1,0 +1,146 @@
+using System;
+using System.Reflection;
+using System.Reflection.Emit;
+using System.Text.RegularExpressions;
+using System.Collections;
+using System.ComponentModel;
+
+
+namespace Agilent.SignalStudio.DynamicProxy
+{
+	/// <summary>
+	/// Represents a dynamic method for a type.
+	/// </summary>
+	internal sealed class ProxyMethodCreatorForName : ProxyMethodCreator
+	{
+		#region Constructor
+
+		/// <summary>
+		/// Initializes the creator.
+		/// </summary>
+		/// <param name="typeBuilder">Specifies the proxy type which will declare the dynamic method.</param>
+		/// <param name="targetField">Specifies the field of the proxy instance.</param>
+		/// <param name="interceptorField">Specifies the field of the proxy instance.</param>
+		public ProxyMethodCreatorForName(TypeBuilder typeBuilder, FieldBuilder targetField, FieldBuilder interceptorField) : 
+			base(typeBuilder, targetField, interceptorField)
+		{
+		}
+
+		#endregion Constructor
+
+
+		#region Public Methods
+
+		/// <summary>
+		/// Creates a dynamic method and all body statement for the method of the proxy type.
+		/// </summary>
+		/// <returns>The instance of <see cref="MethodBuilder"/> type.</returns>
+		public override MethodBuilder Create(MethodInfo item)
+		{
+			DataTable table = new DataTable(typeBuilder, item);
+			MethodBuilder mb = table.TargetMethodBuilder;
+
+			ArrayList preCallAttrs = new ArrayList();
+			ArrayList repCallAttr = new ArrayList(1);
+			ArrayList postCallAttrs = new ArrayList();
+
+
+			AttributeCollection attrCol;
+			NameFilterAttribute attr;
+
+			foreach(MethodInfo mi in interceptorMethods)
+			{	
+				attrCol = hashCollection[mi] as AttributeCollection;
+				attr = attrCol[typeof(NameFilterAttribute)] as NameFilterAttribute;
+				if(attr == null)
+				{
+					continue;
+				}
+				// Pattern is a case-insensitive regular expression and is not anchored, so "set_"
+				// also matches any name containing "set_", not only ones that start with it.
+				if(!Regex.IsMatch(item.Name, attr.Pattern, RegexOptions.IgnoreCase))
+				{
+					continue;
+				}
+
+
+				// Method begin
+				IEmitter emitter = null;
+				// Set before asking for an emitter so the helper sees which position it is being
+				// built for.
+				table.Entry = attr.Mode;
+				if(attr.Mode == EntryMode.Pre)
+				{
+					emitter = this.GetEmitterPre(item, mi, table);
+					if(emitter != null)
+					{
+						preCallAttrs.Add(emitter);
+					}
+				}
+				else if(attr.Mode == EntryMode.Replace)
+				{
+					// Only the first matching Replace interceptor is kept, so the body holds
+					// exactly one call in place of the target.
+					if(repCallAttr.Count == 0)
+					{
+						emitter = this.GetEmitterReplace(item, mi, table);
+						if(emitter != null)
+						{
+							repCallAttr.Add(emitter);
+						}
+					}
+				}
+				else
+				{
+					emitter = this.GetEmitterPost(item, mi, table);
+					if(emitter != null)
+					{
+						postCallAttrs.Add(emitter);
+					}
+				}
+
+
+			}
+			
+			// Begin
+			table.Entry = EntryMode.Pre;
+			foreach(IEmitter emitter in preCallAttrs)
+			{
+				emitter.Emit();
+			}
+			
+			
+			// Middle
+			table.Entry = EntryMode.Replace;
+			if(repCallAttr.Count != 0)
+			{
+				foreach(IEmitter emitter in repCallAttr)
+				{
+					emitter.Emit();
+				}
+			}
+			else
+			{
+				ProxyTargetEmitter defaultEmitter = new ProxyTargetEmitter(table, this.targetField);
+				defaultEmitter.Emit();
+			}
+			
+			
+			// Finish
+			table.Entry = EntryMode.Post;
+			foreach(IEmitter emitter in postCallAttrs)
+			{
+				emitter.Emit();
+			}
+
+
+			// Method end
+			table.IL.Emit(OpCodes.Ret);
+			
+			return mb;
+		}
+		#endregion Public Methods
+
+
+	}
+}
