@@ -4,7 +4,7 @@ using System.Drawing.Design;
 using System.Globalization;
 using System.Security.Permissions;
 using System.Xml.Serialization;
-using Agilent.SignalStudio.Hardware.Visa;
+using Agilent.BasebandStudio.Visa;
 
 namespace Agilent.SignalStudio.Hardware
 {

@@ -1,6 +1,6 @@
 using System;
 
-namespace Agilent.SignalStudio.Hardware.Visa
+namespace Agilent.BasebandStudio.Visa
 {
     /// <summary>
     /// ICMP echo packet: an 8-byte header (type, code, checksum, identifier, sequence) followed by

@@ -1,10 +1,10 @@
 using System;
 using System.Xml.Serialization;
-using Agilent.SignalStudio.Hardware.Visa;
+using Agilent.BasebandStudio.Visa;
 using System.Collections;
 using System.Collections.Generic;
 
-namespace Agilent.SignalStudio.Hardware.Visa
+namespace Agilent.BasebandStudio.Visa
 {
     public class InstrumentConnection
     {

@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 
-namespace Agilent.SignalStudio.Hardware.Visa
+namespace Agilent.BasebandStudio.Visa
 {
     /// <summary>
     /// Abstract base class for a Visa I/O Session.  Looks much like Ivi SCPI API name spaces

@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 
-namespace Agilent.SignalStudio.Hardware.Visa
+namespace Agilent.BasebandStudio.Visa
 {
 	/// <summary>
 	/// A resource that can be allocated by a scheduling software in a integrated test system

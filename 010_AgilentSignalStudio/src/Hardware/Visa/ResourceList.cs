@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 
-namespace Agilent.SignalStudio.Hardware.Visa
+namespace Agilent.BasebandStudio.Visa
 {
 	
 	/// <summary>

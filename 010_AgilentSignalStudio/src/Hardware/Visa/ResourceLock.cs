@@ -1,7 +1,7 @@
 using System;
 using System.Threading;
 
-namespace Agilent.SignalStudio.Hardware.Visa
+namespace Agilent.BasebandStudio.Visa
 {
     /// <summary>
     /// Wraps a named mutex shared across processes and lets only one thread in this process hold it

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections;
 
-namespace Agilent.SignalStudio.Hardware.Visa
+namespace Agilent.BasebandStudio.Visa
 {
     // this class is used to build a list of commands to send
     public class ScpiCommand

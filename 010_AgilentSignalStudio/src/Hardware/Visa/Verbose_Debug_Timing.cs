@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 
-namespace Agilent.SignalStudio.Hardware.Visa
+namespace Agilent.BasebandStudio.Visa
 {
     /// <summary>
     /// Appends lines to a log file in the working directory. The file is shared for reading and

@@ -1,4 +1,4 @@
-namespace Agilent.SignalStudio.Hardware.Visa
+namespace Agilent.BasebandStudio.Visa
 {
     /// <summary>
     /// Values are powers of two, so LoadConfig can be combined with a lock mode.

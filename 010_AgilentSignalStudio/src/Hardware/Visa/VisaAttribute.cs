@@ -1,4 +1,4 @@
-namespace Agilent.SignalStudio.Hardware.Visa
+namespace Agilent.BasebandStudio.Visa
 {
     /// <summary>
     /// Values are VISA attribute identifiers passed to the library as is.

@@ -1,6 +1,6 @@
 using System;
 
-namespace Agilent.SignalStudio.Hardware.Visa
+namespace Agilent.BasebandStudio.Visa
 {
     /// <summary>
     /// Serializable so an address can be saved with a session; the base class receives the same
@@ -12,7 +12,7 @@ namespace Agilent.SignalStudio.Hardware.Visa
         private string _VisaResourceName;
 
         public VisaDeviceAddress(string visaResourceName)
-            :base(visaResourceName)
+            :base(new object[] { visaResourceName })
         {
             _VisaResourceName = visaResourceName;
         }

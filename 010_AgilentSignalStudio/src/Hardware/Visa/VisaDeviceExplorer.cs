@@ -1,7 +1,7 @@
 using System;
 using System.Text;
 
-namespace Agilent.SignalStudio.Hardware.Visa
+namespace Agilent.BasebandStudio.Visa
 {
     /// <summary>
     /// Class providing ResourceList objects for VisaDeviceResource
@@ -39,6 +39,16 @@ namespace Agilent.SignalStudio.Hardware.Visa
         public static ResourceList DiscoverLANResources()
         {
             return Discover("TCPIP?*INSTR");
+        }
+
+        public static ResourceList DiscoverLANSocketResources()
+        {
+            return Discover("TCPIP?*SOCKET");
+        }
+
+        public static ResourceList DiscoverUSBResources()
+        {
+            return Discover("USB?*INSTR");
         }
 
         /// <summary>

@@ -1,6 +1,6 @@
 using System;
 
-namespace Agilent.SignalStudio.Hardware.Visa
+namespace Agilent.BasebandStudio.Visa
 {
 	/// <summary>
 	/// Represents something that, like a race car on a track, is either here or there, and communicates with GPIB or LAN.

@@ -1,6 +1,6 @@
 using System.Runtime.InteropServices;
 
-namespace Agilent.SignalStudio.Hardware.Visa
+namespace Agilent.BasebandStudio.Visa
 {
     /// <summary>
     /// Raw VISA entry points. Every call returns a status code in which negative values mean

@@ -6,7 +6,7 @@ using System.Text.RegularExpressions;
 using System.Net.Sockets;
 using System.Threading;
 
-namespace Agilent.SignalStudio.Hardware.Visa
+namespace Agilent.BasebandStudio.Visa
 {
 	/// <summary>
 	/// This class offers some useful static methods that are related to instruments using VISA.
@@ -23,6 +23,15 @@ namespace Agilent.SignalStudio.Hardware.Visa
 		{
 			// For host "h" and port 5025, this gives "TCPIP0::h::5025::SOCKET".
 			return "TCPIP0::" + hostnameOrIp + "::" + port + "::SOCKET";
+		}
+
+		public static string CreateUsbVisaResourceString(string usbName)
+		{
+			// The name typed starts with "USB" (e.g. "USB0::0x0957::0x1F01::MY123"); "::INSTR" is
+			// added when it is not already there.
+			if (usbName.ToUpper().EndsWith("::INSTR"))
+				return usbName;
+			return usbName + "::INSTR";
 		}
 
 		public static string CreateGpibVisaResourceString(int boardIndex, int primaryAddress, int secondaryAddress)

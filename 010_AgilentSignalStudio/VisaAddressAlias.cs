@@ -1,0 +1,1 @@
+global using Address = Agilent.BasebandStudio.Visa.Address;
