@@ -13,6 +13,11 @@ namespace Agilent.BasebandStudio.N5101A
 		/// <summary>
 		/// Production mode.
 		/// </summary>
-		Production = 0x1
+		Production = 0x1,
+
+		/// <summary>
+		/// Electronic test card mode.
+		/// </summary>
+		ElectronicTestCard = 0x2
 	}
 }

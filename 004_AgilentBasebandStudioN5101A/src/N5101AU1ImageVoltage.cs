@@ -13,6 +13,11 @@ namespace Agilent.BasebandStudio.N5101A
 		/// <summary>
 		/// 5V mode.
 		/// </summary>
-		FiveVolts = 0x1
+		FiveVolts = 0x1,
+
+		/// <summary>
+		/// 1.2V mode.
+		/// </summary>
+		_1_2V = 0x2
 	}
 }

@@ -54,15 +54,19 @@ internal class Module
   [DllImport("kernel32", SetLastError = true)]
   public unsafe static extern int WriteFile(void* file, void* buffer, uint numberOfBytesToWrite, uint* numberOfBytesWritten, _OVERLAPPED* overlapped);
   /// <summary>
-  /// These are native functions linked into the same module. SuppressUnmanagedCodeSecurity skips
+  /// These are native functions of the C runtime. SuppressUnmanagedCodeSecurity skips
   /// the security stack walk on each call.
   /// </summary>
+  [DllImport("msvcrt", EntryPoint = "_aligned_free")]
   [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
   public unsafe static extern void _aligned_free(void* p0);
+  [DllImport("msvcrt", EntryPoint = "_aligned_malloc")]
   [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
   public unsafe static extern void* _aligned_malloc(uint p0, uint p1);
+  [DllImport("msvcrt", EntryPoint = "free")]
   [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
   public unsafe static extern void delete(void* p0);
+  [DllImport("msvcrt", EntryPoint = "malloc")]
   [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
   public unsafe static extern void* @new(uint p0);
   [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]

@@ -8,7 +8,7 @@ namespace Agilent.BasebandStudio.N5101A.Pci
     /// Pairs an unmanaged OVERLAPPED block with the managed event that is signalled when the
     /// request completes.
     /// </summary>
-    internal unsafe class OverlappedWithEvent
+    internal unsafe partial class OverlappedWithEvent
     {
         #region IOverlappedWithEvent Members
 

@@ -1,11 +1,9 @@
 using System;
 using System.Runtime.InteropServices;
 
-using _OVERLAPPED = global::_OVERLAPPED;
 using _SP_DEVINFO_DATA = global::_SP_DEVINFO_DATA;
 using _SP_DEVICE_INTERFACE_DATA = global::_SP_DEVICE_INTERFACE_DATA;
 using _SP_DEVICE_INTERFACE_DETAIL_DATA_A = global::_SP_DEVICE_INTERFACE_DETAIL_DATA_A;
-using Mercury = global::Mercury;
 
 using Agilent.BasebandStudio.N5101A.Runtime;
 
@@ -42,12 +40,12 @@ namespace Agilent.BasebandStudio.N5101A.Pci
       base.Begin(handle, 2236452u, new IntPtr(_ReadU2Register), (uint)sizeof(Mercury._MERCURY_READ_U2_REGISTER), new IntPtr(_ReadU2RegisterResponse), (uint)sizeof(Mercury._MERCURY_READ_U2_REGISTER_RESPONSE), asyncState);
     }
 
-    protected override unsafe void End()
+    protected internal override unsafe void End()
     {
       base.End();
     }
 
-    protected override void Cancel()
+    protected internal override void Cancel()
     {
       base.Cancel();
     }
@@ -98,7 +96,7 @@ namespace Agilent.BasebandStudio.N5101A.Pci
   /// Same lifetime rules as the read request. Both native blocks are released in Cleanup, and only
   /// the response status is checked.
   /// </summary>
-  internal class WriteU2RegisterAsyncResult : IoctlAsyncResult
+  internal partial class WriteU2RegisterAsyncResult : IoctlAsyncResult
   {
     public unsafe WriteU2RegisterAsyncResult()
     {
@@ -107,12 +105,12 @@ namespace Agilent.BasebandStudio.N5101A.Pci
 
     }
 
-    protected override void End()
+    protected internal override void End()
     {
       base.End();
     }
 
-    protected override void Cancel()
+    protected internal override void Cancel()
     {
       base.Cancel();
     }
@@ -144,7 +142,7 @@ namespace Agilent.BasebandStudio.N5101A.Pci
   /// A window of Length bytes starting at Offset in a pinned byte array. The array is pinned so its
   /// address stays fixed for native transfers.
   /// </summary>
-  internal class PciStreamingBuffer : InternalStreamingBuffer
+  internal partial class PciStreamingBuffer : InternalStreamingBuffer
   {
     /// <summary>
     /// The index is relative to Offset. With Offset 8, this[0] is _Bytes[8].
@@ -162,13 +160,13 @@ namespace Agilent.BasebandStudio.N5101A.Pci
     }
 
     /// <summary>
-    /// This is only valid while IsAllocated is true. ToInt32 limits the address to 32 bits.
+    /// This is only valid while IsAllocated is true.
     /// </summary>
     public IntPtr Address
     {
       get
       {
-        return new IntPtr(_PinnedBytes.AddrOfPinnedObject().ToInt32() + _Offset);
+        return new IntPtr(_PinnedBytes.AddrOfPinnedObject().ToInt64() + _Offset);
       }
     }
 
@@ -247,12 +245,12 @@ namespace Agilent.BasebandStudio.N5101A.Pci
       base.Begin(handle, asyncState);
     }
 
-    protected override void End()
+    protected internal override void End()
     {
       base.End();
     }
 
-    protected override void Cancel()
+    protected internal override void Cancel()
     {
       base.Cancel();
     }
@@ -311,12 +309,12 @@ namespace Agilent.BasebandStudio.N5101A.Pci
       base.Begin(handle, asyncState);
     }
 
-    protected override void End()
+    protected internal override void End()
     {
       base.End();
     }
 
-    protected override void Cancel()
+    protected internal override void Cancel()
     {
       base.Cancel();
     }

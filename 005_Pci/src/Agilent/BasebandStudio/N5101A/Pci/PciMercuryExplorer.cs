@@ -5,7 +5,7 @@ namespace Agilent.BasebandStudio.N5101A.Pci
     /// <summary>
     /// Explorer for boards on the PCI bus; all its behaviour comes from the base explorer.
     /// </summary>
-    public class PciMercuryExplorer : Runtime.InternalN5101AExplorer
+    public partial class PciMercuryExplorer : Runtime.InternalN5101AExplorer
     {
         #region Constructors
 

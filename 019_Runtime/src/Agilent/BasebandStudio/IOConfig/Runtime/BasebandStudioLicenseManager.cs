@@ -2,7 +2,7 @@ using System;
 
 namespace Agilent.BasebandStudio.IOConfig.Runtime
 {
-	public class BasebandStudioLicenseManager
+	public partial class BasebandStudioLicenseManager
 	{
 		/// <summary>
 		/// Returns the value of Module.d unchanged; no result code is interpreted here.

@@ -1,0 +1,117 @@
+using System;
+using System.Linq;
+using Xunit;
+using Agilent.BasebandStudio.Visa;
+using Agilent.BasebandStudio.IOConfig.Runtime;
+using Agilent.SignalStudio.DynamicProxy;
+
+public class FoundationTests : IDisposable
+{
+	private const string Identity = "Agilent Technologies,E4438C,MY12345678,C.05.00";
+	private readonly InstrumentStandIn instrument = new InstrumentStandIn(Identity, "\"UNB,403\"");
+
+	public void Dispose()
+	{
+		instrument.Dispose();
+	}
+
+	[Fact]
+	public void LanSessionSetsAndQueriesInstrument()
+	{
+		InstrumentIOSession session = InstrumentIOManager.CreateSession(instrument.LanResource);
+		Assert.IsType<LanIOSession>(session);
+		Assert.True(session.Connect());
+		session.WriteLine(":FREQuency 1.5 GHz");
+		Assert.Equal("1500000000", session.Query(":FREQ?"));
+		session.Close();
+	}
+
+	[Fact]
+	public void GpibSessionGoesThroughVisa()
+	{
+		instrument.MapVisaResource("GPIB0::19::INSTR");
+		InstrumentIOSession session = InstrumentIOManager.CreateSession("GPIB0::19::INSTR");
+		Assert.IsType<GpibIOSession>(session);
+		Assert.True(session.Connect());
+		session.WriteLine(":POW -10 dBm");
+		Assert.Equal("-10", session.Query(":POW?"));
+
+		// Binary blocks end on END, not on a newline inside the data.
+		byte[] waveform = Enumerable.Range(0, 300).Select(i => (byte)i).ToArray();
+		session.WriteBlock(":MEM:DATA \"WFM1:test\",", waveform);
+		byte[] back;
+		session.ReadIEEEBlock(":MEM:DATA? \"WFM1:test\"", out back);
+		Assert.Equal(waveform, back);
+		session.Close();
+		Assert.False(session.IsConnected);
+	}
+
+	[Fact]
+	public void UnknownAddressesFail()
+	{
+		ApplicationException e = Assert.Throws<ApplicationException>(() => InstrumentIOManager.CreateSession("GPIB0::29::INSTR").Connect());
+		Assert.Contains("VI_ERROR_RSRC_NFOUND", e.Message);
+
+		instrument.Dispose();
+		Assert.False(InstrumentIOManager.CreateSession(instrument.LanResource).Connect());
+	}
+
+	[Fact]
+	public void GpibDiscoveryListsConfiguredInstrument()
+	{
+		instrument.MapVisaResource("GPIB1::7::INSTR");
+		VisaDeviceResource found = VisaDeviceExplorer.DiscoverGPIBResources().Cast<VisaDeviceResource>()
+			.Single(r => r.Address.VisaResourceName == "GPIB1::7::INSTR");
+		Assert.True(found.TestConnection());
+		Assert.Equal("E4438C", found.ModelNumber);
+		Assert.Equal("\"UNB,403\"", found.OptionsList);
+	}
+
+	[Fact]
+	public void LicenceCheckIsRefused()
+	{
+		BasebandStudioLicenseManager manager = new BasebandStudioLicenseManager();
+		int result = manager.is_feature_licensed("US44000123", "N5115A-160", "1.0");
+
+		Assert.NotEqual((int)lm_status.license_valid_for_use, result);
+		Assert.Equal("No license for this feature was found for this host.", manager.get_error_string(result));
+		Assert.Empty(manager.license_info_for_all);
+	}
+
+	public class Target
+	{
+		public double Stored;
+
+		public virtual double Frequency
+		{
+			get { return Stored; }
+			set { Stored = value; }
+		}
+	}
+
+	public class Interceptor
+	{
+		public string Seen;
+
+		[NameFilter("set_", EntryMode.Pre)]
+		public void PreSet(MethodContext context)
+		{
+			Seen = context.Method.Name + "=" + context.Parameter[0];
+		}
+	}
+
+	[Fact]
+	public void ProxyCallReachesInterceptorAndTarget()
+	{
+		Target target = new Target();
+		Interceptor interceptor = new Interceptor();
+		Type type = Dynamic.GetProxyGenerator().GetType(typeof(Target), typeof(Interceptor), "RuntimeFoundationTarget");
+		Target proxy = (Target)Activator.CreateInstance(type, new object[] { target, interceptor });
+
+		proxy.Frequency = 2.5;
+
+		Assert.Equal("set_Frequency=2.5", interceptor.Seen);
+		Assert.Equal(2.5, target.Stored);
+		Assert.Equal(2.5, proxy.Frequency);
+	}
+}
