@@ -134,7 +134,7 @@ namespace Agilent.BasebandStudio.Framework
                 {
                     // Only this parser message becomes the invalid-settings-file error. Every
                     // other exception is rethrown as it is.
-                    if (ex.Message.IndexOf("data at the root level is invalid") >= 0)
+                    if (ex.Message.IndexOf("Data at the root level is invalid") >= 0)
                     {
                         throw new System.Exception(Filename + " is an invalid Settings File");
                     }

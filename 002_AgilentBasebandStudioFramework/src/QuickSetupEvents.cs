@@ -8,10 +8,12 @@ namespace Agilent.BasebandStudio.Framework
 	
 	// Make a generic hardware button type of deal in the GUI
 
+#if REPEAT_OF_HARDWAREBUTTONPANELUSERCONTROL_CS // declared again in HardwareButtonPanelUserControl.cs
 	/// <summary>
 	/// Event handler for hardware button presses</br>
 	/// </summary>
 	internal delegate void HardwareButtonPressedEventHandler(object sender, HardwareButtonPressedEventArgs e);
+#endif
 
 	/// <summary>
 	/// A selection of HW-related button options the user may click</br>

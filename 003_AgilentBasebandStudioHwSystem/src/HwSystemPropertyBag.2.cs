@@ -232,6 +232,14 @@ namespace Agilent.BasebandStudio.HwSystem
             AddVisaDeviceOptionsList(groupNumber, visa, visaDeviceHeader);
         }
 
+        /// <summary>
+        /// The same rows without a resource at hand: the header carries no model-serial and no options are listed.
+        /// </summary>
+        protected void AddVisaDeviceProperties(int groupNumber, string visaDeviceHeader)
+        {
+            AddVisaDeviceProperties(groupNumber, visaDeviceHeader, null);
+        }
+
         protected string GetVisaDevicePropertyValue(string propertyName, VisaDeviceResource visa, string visaDeviceDescription)
         {
             string value = "N/A";

@@ -1,7 +1,6 @@
 using System;
 using Agilent.BasebandStudio;
 using Agilent.BasebandStudio.N5101A;
-using Agilent.BasebandStudio.N5102Control;
 using System.Drawing;
 using System.ComponentModel;
 using System.IO;

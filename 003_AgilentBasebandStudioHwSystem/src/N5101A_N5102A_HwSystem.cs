@@ -1,6 +1,5 @@
 using Agilent.BasebandStudio;
 using Agilent.BasebandStudio.N5101A;
-using Agilent.BasebandStudio.N5102Control;
 using System.Windows.Forms;
 using System.Reflection;
 using System.Xml.Serialization;

@@ -166,6 +166,7 @@ namespace Agilent.BasebandStudio.HwSystem {
 		}
 	}
 
+#if REPEAT_OF_SOURCE_ARB_SA_HWSYSTEM_CS // the class below is built from Source_Arb_SA_HwSystem.cs
 	/// <summary>
 	/// Combines a signal generator with an optional AWG520, an optional N6030A and an optional
 	/// spectrum analyzer, with subclasses choosing which of these are present.
@@ -556,4 +557,5 @@ namespace Agilent.BasebandStudio.HwSystem {
 
         #endregion
     }
+#endif
 }

@@ -2,10 +2,8 @@ using System;
 
 using System.Windows.Forms;
 
-using Agilent.BasebandStudio.HwProvisioning.HwSystem;
 using Agilent.BasebandStudio.Visa;
 using Agilent.BasebandStudio.N5101A;
-using Agilent.BasebandStudio.N5102Control;
 
 namespace Agilent.BasebandStudio.HwSystem
 {

@@ -1,7 +1,5 @@
 using Agilent.BasebandStudio.Visa;
-using Agilent.BasebandStudio.Common.Properties;
 using System.Xml.Serialization;
-using Agilent.BasebandStudio.Common.TestIOConnections;
 using System.Windows.Forms;
 
 namespace Agilent.BasebandStudio.HwSystem

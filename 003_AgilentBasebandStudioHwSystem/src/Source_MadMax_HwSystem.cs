@@ -1,10 +1,7 @@
 using System;
 using Agilent.BasebandStudio.Visa;
-using Agilent.BasebandStudio.Common.Properties;
 using System.Xml.Serialization;
-using Agilent.BasebandStudio.Common.TestIOConnections;
 using System.Windows.Forms;
-using Agilent.BasebandStudio.Framework;
 
 namespace Agilent.BasebandStudio.HwSystem
 {

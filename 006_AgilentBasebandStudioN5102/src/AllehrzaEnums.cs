@@ -82,18 +82,25 @@ namespace Agilent.BasebandStudio.N5102
     public enum N5102PortConfiguration
     {
         Parallel,
-        Serial
+        Serial,
+        PARALLEL = Parallel,
+        SERIAL = Serial
     }
 
     public enum N5102DataDirection
     {
-        Input, Output
+        Input, Output,
+        INPUT = Input, In = Input, Import = Input, DigitalSource = Input, SignalGeneratorToFadingChannel = Input,
+        OUTPUT = Output, Out = Output, Export = Output, DigitalSink = Output, FadingChannelToSignalGenerator = Output
     }
 
     public enum N5102NumericFormat
     {
         Twos_Complement,
-        Offset_binary
+        Offset_binary,
+        Offset_Binary = Offset_binary,
+        TwosComplement = Twos_Complement,
+        OffsetBinary = Offset_binary
     }
 
     public enum N5102DataSignalType
@@ -110,8 +117,9 @@ namespace Agilent.BasebandStudio.N5102
     {
         IQ_to_IQ,
         IQ_to_Sample_Interleaved_IQ,
-        IQ_to_Bit_Interleaved_IQ
-
+        IQ_to_Bit_Interleaved_IQ,
+        IQ = IQ_to_IQ,
+        BIT_INTERLEAVED_IQ = IQ_to_Bit_Interleaved_IQ
     }
 
     public enum N5102ParallelSignalMapping
@@ -120,8 +128,12 @@ namespace Agilent.BasebandStudio.N5102
         IQ_to_Interleaved_IQ,
         IQ_to_Interleaved_QI,
         IQ_to_Complex_IF,
-        Real_IF_to_Real_IF
-
+        Real_IF_to_Real_IF,
+        IQ = IQ_to_IQ,
+        INTERLEAVEDIQ = IQ_to_Interleaved_IQ,
+        INTERLEAVEDQI = IQ_to_Interleaved_QI,
+        COMPLEXIF = IQ_to_Complex_IF,
+        RealIF_to_RealIF = Real_IF_to_Real_IF
     }
 
     public enum N5102Polarity
@@ -130,20 +142,27 @@ namespace Agilent.BasebandStudio.N5102
         /// Explicit values, so Negative is 1 despite being listed first.
         /// </summary>
         Negative = 1,
-        Positive = 0
+        Positive = 0,
+        NEGATIVE = Negative,
+        POSITIVE = Positive
     }
 
     public enum N5102ReferenceSource
     {
         Internal,
-        External
+        External,
+        INTERNAL = Internal,
+        EXTERNAL = External
     }
 
 
     public enum N5102State
     {
         Off,
-        On
+        On,
+        ON = On,
+        Enabled = On,
+        Disabled = Off
     }
 
 
@@ -178,7 +197,8 @@ namespace Agilent.BasebandStudio.N5102
     public enum N5102LoopbackTestType
     {
         N5102A,
-        Device
+        Device,
+        External = N5102A
     }
 
     public enum N5102BitOrder
@@ -282,7 +302,11 @@ namespace Agilent.BasebandStudio.N5102
         EXPL_STAT_REV_FIFO_EMPTY  = 0x0080,
         EXPL_STAT_REV_FIFO_FULL   = 0x0100,
         CLEAR_ERROR_TEXT          = 0x0009,
-        EXPL_STAT_ALL             = 0x01FF
+        EXPL_STAT_ALL             = 0x01FF,
+        EXPL_STAT_RESAMP_BACKUP   = EXPL_STAT_OUT_FIFO_FULL,
+        EXPL_STAT_RESAMP_FIFO_EMPTY = EXPL_STAT_OUT_FIFO_EMPTY,
+        EXPL_STAT_IOBUF_UFLOW     = EXPL_STAT_REV_FIFO_EMPTY,
+        EXPL_STAT_IOBUF_OFLOW     = EXPL_STAT_REV_FIFO_FULL
     }
     //listen for events raised in contained classes
     public delegate void N5102SettingsChangedEventHandler(N5102Properties changedProperty);

@@ -7,6 +7,8 @@ namespace Agilent.BasebandStudio.N5102
     {
         Internal,
         External,
-        Device
+        Device,
+        INTERNAL = Internal,
+        EXTERNAL = External
     }
 }

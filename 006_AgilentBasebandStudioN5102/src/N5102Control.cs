@@ -111,7 +111,7 @@ namespace Agilent.BasebandStudio.N5102
         }
         #endregion
         #region FIELDS
-        N5102_Orch m_orch;
+        protected N5102_Orch m_orch;
         N5102_DigBus_Device m_Driver;
         bool m_isOn;
         bool m_isInitializing;
@@ -569,7 +569,7 @@ namespace Agilent.BasebandStudio.N5102
                 // With the resampler off, the host rate tracks the breakout rate exactly.
                 if (Resampler == N5102State.Off)
                 {
-                    m_param.m_hostClockRate = m_param.m_clockRate / divider;
+                    CoupleHostClockRate(m_param.m_clockRate, divider);
                 }
 
                 limitHostRate();
@@ -987,7 +987,7 @@ namespace Agilent.BasebandStudio.N5102
                 // rate.
                 if (N5102State.Off == Resampler)
                 {
-                    m_param.m_hostClockRate = m_param.m_clockRate / divider;
+                    CoupleHostClockRate(m_param.m_clockRate, divider);
                     limitHostRate();
                 }
                 mOnDsimSettingChange(N5102Properties.SerialSignalMapping);
@@ -1351,7 +1351,7 @@ namespace Agilent.BasebandStudio.N5102
             // The host rate is recomputed from clock/cps before the resampler is set up, so it
             // always matches the rate just programmed. With 100 MHz and 4 clocks per sample it is
             // 25 MHz.
-            m_param.m_hostClockRate = m_param.m_clockRate / m_param.m_clocksPerSample;
+            CoupleHostClockRate(m_param.m_clockRate, m_param.m_clocksPerSample);
 
             // Setup the resampler
             setupResampler(m_param.m_clocksPerSample, m_param.m_hostClockRate, m_param.m_clockRate,
@@ -1477,7 +1477,7 @@ namespace Agilent.BasebandStudio.N5102
                 }
                 if (retVal)
                 {
-                    m_param.m_hostClockRate = m_param.m_clockRate / m_param.m_clocksPerSample;
+                    CoupleHostClockRate(m_param.m_clockRate, m_param.m_clocksPerSample);
                     // Setup the resampler
                     retVal = setupResampler(m_param.m_clocksPerSample, m_param.m_hostClockRate, m_param.m_clockRate,
                                             m_dataDirection, m_param.m_iGain, m_param.m_qGain, m_param.m_iOffset,
@@ -1741,7 +1741,7 @@ namespace Agilent.BasebandStudio.N5102
                 }
                 if (retVal)
                 {
-                    m_param.m_hostClockRate = m_param.m_clockRate / m_param.m_clocksPerSample;
+                    CoupleHostClockRate(m_param.m_clockRate, m_param.m_clocksPerSample);
                     retVal = setupResampler(m_param.m_clocksPerSample, m_param.m_hostClockRate, m_param.m_clockRate, m_dataDirection, m_param.m_iGain, m_param.m_qGain, m_param.m_iOffset, m_param.m_qOffset, m_param.m_scale, m_param.m_rotation);
                 }
 

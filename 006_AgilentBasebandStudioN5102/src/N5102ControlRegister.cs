@@ -33,6 +33,7 @@ namespace Agilent.BasebandStudio.N5102
         TRIGGER_DELAY_REGISTER = 20,
         MARKER_OFFSET_REGISTER = 21,
         TRIGGER_SELECT_REGISTER = 22,
+        SOFTWARE_TRIGGER_REGISTER = 23,
         
         // Trigger status register
         TRIGGER_RESET_REGISTER = 24,

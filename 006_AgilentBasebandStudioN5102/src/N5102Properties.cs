@@ -51,6 +51,10 @@ namespace Agilent.BasebandStudio.N5102
         SignalType,
         State,
         WordAlignment,
-        TestType  // connection test type or timing type, or N5102A or device
+        TestType,  // connection test type or timing type, or N5102A or device
+        BitOrder = Bitorder,
+        BreakoutOutputSampleRate = BreakoutSampleRate,
+        IqPolarity = IQPolarity,
+        IqSwap = IQSwap
     }
 }

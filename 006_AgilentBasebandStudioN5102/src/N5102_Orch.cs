@@ -660,6 +660,11 @@ namespace Agilent.BasebandStudio.N5102
 			writeRegister(N5102ControlRegister.TRIGGER_SELECT_REGISTER, isHwTrigger ? 0 : 1);
 		}
 
+		public void SetSoftwareTrigger(bool value)
+		{
+			writeRegister(N5102ControlRegister.SOFTWARE_TRIGGER_REGISTER, value ? 1 : 0);
+		}
+
 		public void setTriggerDelay(int delayInSamples)
 		{	
 			writeRegister(N5102ControlRegister.TRIGGER_DELAY_REGISTER, delayInSamples);
@@ -667,6 +672,7 @@ namespace Agilent.BasebandStudio.N5102
 	
 		public uint MarkerOffset
 		{
+			get {return readRegister(N5102ControlRegister.MARKER_OFFSET_REGISTER);}
 			set {writeRegister(N5102ControlRegister.MARKER_OFFSET_REGISTER, value);}
 		}
 

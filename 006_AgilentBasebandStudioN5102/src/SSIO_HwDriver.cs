@@ -3,6 +3,7 @@ using System.IO;
 using System.Runtime.InteropServices;
 using System.Threading;
 using Agilent.BasebandStudio.N5101A;
+using Verbose_Debug = Agilent.BasebandStudio.Visa.Verbose_Debug_Timing;
 
 namespace Agilent.BasebandStudio.N5102
 {
@@ -259,8 +260,7 @@ namespace Agilent.BasebandStudio.N5102
         }
 
         /// <summary>
-        /// Mirrors a 16-bit value, so bit 0 becomes bit 15. Callers passing a byte get it back
-        /// widened; stream_blk and transfer_prog then store it in a byte.
+        /// Mirrors a 16-bit value, so bit 0 becomes bit 15. Bytes go to the byte overload.
         /// </summary>
         public UInt16 reverse_bits(UInt16 b)
         {

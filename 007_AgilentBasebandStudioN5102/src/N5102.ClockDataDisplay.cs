@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using Agilent.BasebandStudio.N5102Control;
 
 
 namespace Agilent.BasebandStudio.N5102

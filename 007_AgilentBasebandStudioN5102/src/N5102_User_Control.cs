@@ -1288,8 +1288,8 @@ namespace Agilent.BasebandStudio.N5102
         }
         protected virtual ClocksPerSampleEnum HgClocksPerSample
         {
-            get { return N5102.ClocksPerSample; }
-            set { N5102.ClocksPerSample = value; }
+            get { return (ClocksPerSampleEnum)N5102.ClocksPerSample; }
+            set { N5102.ClocksPerSample = (uint)value; }
         }
         protected virtual N5102DataDirection HgDataDirection
         {

@@ -63,7 +63,9 @@ namespace Agilent.BasebandStudio.SigGen
 		/// FortyMHz is zero and therefore the default filter when nothing is set.
 		/// </summary>
 		FortyMHz = 0,
-		Through
+		Through,
+		OneOneEightyKHz = FortyMHz,
+		ThreeTimesRate = Through
 	}
 	/// <summary>
 	/// PowerSearchReference : Fixed, Modulation

@@ -8,7 +8,7 @@
 // Rules: headers are compared in SCPI short form (FREQuency = FREQ = freq, optional leading ':' and
 // SOURce node, default nodes such as FREQ:CW); numbers with units are stored as plain numbers,
 // ON/OFF as 1/0, mnemonics in short form, strings in double quotes. A query of something never set
-// answers 0. Commands that do more than store or read back a value have an entry in
+// answers 0 (a MIN/MAX limit query never set, SCPI infinity). Commands that do more than store or read back a value have an entry in
 // Instrument.Handlers (add one there for a new such command).
 using System;
 using System.Collections.Generic;
@@ -105,6 +105,9 @@ namespace InstrumentStandIn
 					if (c.Header.EndsWith("?"))
 					{
 						string value;
+						// A limit query (MIN/MAX) of a value with no limit set answers SCPI's infinity.
+						if (c.Args.Length == 1 && (Value(c.Args[0]) == "MIN" || Value(c.Args[0]) == "MAX") && !values.ContainsKey(key + " " + Value(c.Args[0])))
+							return Value(c.Args[0]) == "MIN" ? "-9.9E+37" : "+9.9E+37";
 						if (c.Args.Length > 0)
 							key += " " + string.Join(",", c.Args.Select(Value));
 						return values.TryGetValue(key, out value) ? value : "0";
@@ -280,26 +283,45 @@ namespace InstrumentStandIn
 			listener.Start();
 			Console.WriteLine("Listening on 127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port);
 			Console.Out.Flush();
+			List<Connection> connections = new List<Connection>();
 			while (true)
 			{
-				TcpClient client = listener.AcceptTcpClient();
-				new Thread(() => Serve(instrument, client)) { IsBackground = true }.Start();
+				Connection connection = new Connection { Client = listener.AcceptTcpClient() };
+				// Like an instrument's single parser, commands are taken in the order they arrive:
+				// what earlier connections sent (e.g. a set on a connection closed since) is
+				// executed before a newer connection is served.
+				connections.RemoveAll(c => c.Done);
+				while (connections.Exists(c => !c.Done && (!c.Waiting || c.Client.Available > 0)))
+					Thread.Sleep(1);
+				connections.Add(connection);
+				new Thread(() => Serve(instrument, connection)) { IsBackground = true }.Start();
 			}
 		}
 
-		private static void Serve(Instrument instrument, TcpClient client)
+		private class Connection
 		{
+			public TcpClient Client;
+			public volatile bool Waiting, Done;
+		}
+
+		private static void Serve(Instrument instrument, Connection connection)
+		{
+			TcpClient client = connection.Client;
 			using (client)
 			{
 				try
 				{
 					client.NoDelay = true;
 					NetworkStream stream = client.GetStream();
-					Stream input = new BufferedStream(stream);
 					List<byte[]> blocks = new List<byte[]>();
 					string message;
-					while ((message = ReadMessage(input, blocks)) != null)
+					while (true)
 					{
+						connection.Waiting = true;
+						client.Client.Poll(-1, SelectMode.SelectRead);
+						connection.Waiting = false;
+						if ((message = ReadMessage(stream, blocks)) == null)
+							break;
 						List<string> answers = new List<string>();
 						foreach (Command c in Parse(message, blocks))
 						{
@@ -317,6 +339,10 @@ namespace InstrumentStandIn
 				}
 				catch (IOException)
 				{
+				}
+				finally
+				{
+					connection.Done = true;
 				}
 			}
 		}

@@ -2,7 +2,6 @@ namespace Agilent.SignalStudio.Hardware
 {
     using System;
     using System.Linq;
-    using Agilent.BELRONIA.BasebandStudio.Framework;
     using System.ComponentModel;
     using System.Diagnostics;
     using Agilent.SignalStudio;

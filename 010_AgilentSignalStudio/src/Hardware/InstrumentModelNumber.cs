@@ -25,6 +25,8 @@ namespace Agilent.SignalStudio.Hardware
         /// </summary>
         [Description("PXB")]
         N5106A,
+        [Description("M8190A")]
+        M8190A,
         NA
     }
 }

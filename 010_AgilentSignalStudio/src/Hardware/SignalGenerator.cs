@@ -10,11 +10,12 @@ namespace Agilent.SignalStudio.Hardware
     using Agilent.BasebandStudio.Framework;
     using Agilent.SignalStudio.Hardware.Implementation;
     using Agilent.SignalStudio.PropertySupport;
+    using DisplayNameAttribute = Agilent.SignalStudio.PropertySupport.DisplayNameAttribute;
 
     /// <summary>
     /// Class to control signal generator.
     /// </summary>
-    public class SignalGenerator : ScpiInstrument
+    public partial class SignalGenerator : ScpiInstrument
     {
         const string categoryConfig = "1. Configuration";
         const string categoryBasic = "2. Basic";

@@ -7,7 +7,6 @@ using System.Reflection.Emit;
 using System.Xml.Serialization;
 using System.Drawing.Design;
 using System.Security.Permissions;
-using Agilent.SignalStudio.Hardware;
 
 namespace Agilent.SignalStudio.PropertySupport
 {

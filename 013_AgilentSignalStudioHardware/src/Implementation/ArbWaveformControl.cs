@@ -8,9 +8,7 @@ using System.Drawing;
 using Agilent.BasebandStudio.Visa;
 
 using Agilent.SignalStudio;
-using Agilent.SignalStudio.Instrument;
 using Agilent.SignalStudio.PropertySupport;
-using Agilent.SignalStudio.UI;
 
 namespace Agilent.SignalStudio.Hardware.Implementation
 {

@@ -3,7 +3,6 @@ using System.Reflection;
 using System.Collections;
 using System.ComponentModel;
 using Agilent.SignalStudio.DynamicProxy;
-using Agilent.SignalStudio.Instrument;
 
 namespace Agilent.SignalStudio.Hardware.Implementation
 {

@@ -1881,22 +1881,22 @@ namespace Agilent.BasebandStudio.SigGen.API.Param
                 {
                     double readback = m_SendQueryGetDouble(":SOURce:POWer:ALC:BWIDth?");
 
-                    SigGen.API.Param.SigGen_ALCBandwidthType bandwidth = SigGen.API.Param.SigGen_ALCBandwidthType.OneHundredKHz;
+                    SigGen.SigGen_ALCBandwidthType bandwidth = SigGen.SigGen_ALCBandwidthType.OneHundredKHz;
 
                     // Maps the read-back bandwidth to the nearest enum by thresholds just above
                     // each step. Each later test narrows the choice; anything 10001 or above stays
                     // at 100 kHz.
                     if(readback < 10001)
                     {
-                        bandwidth = SigGen.API.Param.SigGen_ALCBandwidthType.TenKHz;
+                        bandwidth = SigGen.SigGen_ALCBandwidthType.TenKHz;
                     }
                     if(readback < 1001)
                     {
-                        bandwidth = SigGen.API.Param.SigGen_ALCBandwidthType.OneKHz;
+                        bandwidth = SigGen.SigGen_ALCBandwidthType.OneKHz;
                     }
                     if(readback < 101)
                     {
-                        bandwidth = SigGen.API.Param.SigGen_ALCBandwidthType.OneHundredHz;
+                        bandwidth = SigGen.SigGen_ALCBandwidthType.OneHundredHz;
                     }
 
                     ALCBandwidth = bandwidth;

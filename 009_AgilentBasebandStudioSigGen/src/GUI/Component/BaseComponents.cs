@@ -126,17 +126,17 @@ namespace Agilent.BasebandStudio.SigGen.GUI.Component
         }
         public override object ConvertFrom(ITypeDescriptorContext context, System.Globalization.CultureInfo culture, object value)
         {
-            Agilent.BasebandStudio.SigGen.SigGenSCPI.SigGen_ModulationFilterType o = (Agilent.BasebandStudio.SigGen.SigGenSCPI.SigGen_ModulationFilterType)base.ConvertFrom (context, culture, value);
+            Agilent.BasebandStudio.SigGen.SigGen_ModulationFilterType o = (Agilent.BasebandStudio.SigGen.SigGen_ModulationFilterType)base.ConvertFrom (context, culture, value);
             return o;
         }
         public override TypeConverter.StandardValuesCollection GetStandardValues(ITypeDescriptorContext context)
         {
             // Same order as getUnits: FortyMHz for "40 MHz", then Through.
-            Agilent.BasebandStudio.SigGen.SigGenSCPI.SigGen_ModulationFilterType [] items =
-                new Agilent.BasebandStudio.SigGen.SigGenSCPI.SigGen_ModulationFilterType[]
+            Agilent.BasebandStudio.SigGen.SigGen_ModulationFilterType [] items =
+                new Agilent.BasebandStudio.SigGen.SigGen_ModulationFilterType[]
                 {
-                    Agilent.BasebandStudio.SigGen.SigGenSCPI.SigGen_ModulationFilterType.FortyMHz,
-                    Agilent.BasebandStudio.SigGen.SigGenSCPI.SigGen_ModulationFilterType.Through
+                    Agilent.BasebandStudio.SigGen.SigGen_ModulationFilterType.FortyMHz,
+                    Agilent.BasebandStudio.SigGen.SigGen_ModulationFilterType.Through
                 };
             StandardValuesCollection values = 
                 new StandardValuesCollection (items);
@@ -154,20 +154,20 @@ namespace Agilent.BasebandStudio.SigGen.GUI.Component
 
         public override object ConvertFrom(ITypeDescriptorContext context, System.Globalization.CultureInfo culture, object value)
         {
-            Agilent.BasebandStudio.SigGen.SigGenSCPI.SigGen_ALCBandwidthType o = (Agilent.BasebandStudio.SigGen.SigGenSCPI.SigGen_ALCBandwidthType)base.ConvertFrom (context, culture, value);
+            Agilent.BasebandStudio.SigGen.SigGen_ALCBandwidthType o = (Agilent.BasebandStudio.SigGen.SigGen_ALCBandwidthType)base.ConvertFrom (context, culture, value);
             return o;
         }
         public override TypeConverter.StandardValuesCollection GetStandardValues(ITypeDescriptorContext context)
         {
             // Five values in the same order as the five labels in getUnits, with Auto first.
-            Agilent.BasebandStudio.SigGen.SigGenSCPI.SigGen_ALCBandwidthType [] items =
-                new Agilent.BasebandStudio.SigGen.SigGenSCPI.SigGen_ALCBandwidthType[]
+            Agilent.BasebandStudio.SigGen.SigGen_ALCBandwidthType [] items =
+                new Agilent.BasebandStudio.SigGen.SigGen_ALCBandwidthType[]
                 {
-                    Agilent.BasebandStudio.SigGen.SigGenSCPI.SigGen_ALCBandwidthType.Auto,
-                    Agilent.BasebandStudio.SigGen.SigGenSCPI.SigGen_ALCBandwidthType.OneHundredHz,
-                    Agilent.BasebandStudio.SigGen.SigGenSCPI.SigGen_ALCBandwidthType.OneKHz,
-                    Agilent.BasebandStudio.SigGen.SigGenSCPI.SigGen_ALCBandwidthType.TenKHz,
-                    Agilent.BasebandStudio.SigGen.SigGenSCPI.SigGen_ALCBandwidthType.OneHundredKHz
+                    Agilent.BasebandStudio.SigGen.SigGen_ALCBandwidthType.Auto,
+                    Agilent.BasebandStudio.SigGen.SigGen_ALCBandwidthType.OneHundredHz,
+                    Agilent.BasebandStudio.SigGen.SigGen_ALCBandwidthType.OneKHz,
+                    Agilent.BasebandStudio.SigGen.SigGen_ALCBandwidthType.TenKHz,
+                    Agilent.BasebandStudio.SigGen.SigGen_ALCBandwidthType.OneHundredKHz
                 };
             StandardValuesCollection values = 
                 new StandardValuesCollection (items);

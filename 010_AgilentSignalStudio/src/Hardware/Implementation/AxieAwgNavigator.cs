@@ -1,9 +1,9 @@
 using System;
 using System.ComponentModel;
-using Agilent.BasebandStudio.Hardware.Implementation;
 using System.Diagnostics;
 using Agilent.SignalStudio.Hardware;
 using Agilent.SignalStudio.PropertySupport;
+using DisplayNameAttribute = Agilent.SignalStudio.PropertySupport.DisplayNameAttribute;
 
 namespace Agilent.SignalStudio.Hardware.Implementation
 {

@@ -4,7 +4,7 @@ namespace Agilent.SignalStudio.Hardware.Implementation {
     /// M8190ANavigator.
     /// </summary>
     public interface IAxieAwgFactory {
-        Agilent.SignalStudio.Hardware.IInstrumentSetup GetAxieAwgSetup(string address);
-        Agilent.SignalStudio.Hardware.IInstrumentSetup GetAxieAwgSetup(M8190ANavigator awg);
+        IInstrumentSetup GetAxieAwgSetup(string address);
+        IInstrumentSetup GetAxieAwgSetup(M8190ANavigator awg);
     }
 }

@@ -93,6 +93,14 @@ namespace Agilent.SignalStudio.Hardware.Implementation
             this.DoubleValue = Value;
             m_default = m_value;
         }
+
+        /// <summary>
+        /// Range and step checks on.
+        /// </summary>
+        public NumValueAttribute(double Value, double max, double min, double step, int fraction)
+            : this(Value, max, min, step, fraction, true, true)
+        {
+        }
         #endregion 
 
         #region Public methods

@@ -221,7 +221,7 @@ namespace Agilent.SignalStudio.Hardware.Implementation
             }
             // Trigger source and external settings are skipped only when sending continuous
             // free-run.
-            if (!toInstrument || src.TriggerType != TriggerType.Continuous || src.Continuous != ContinuousMode.FreeRun)
+            if (!toInstrument || src.TriggerType != TriggerType.Continuous || src.Continuous != Continuous.FreeRun)
             {
                 dest.TriggerSource = src.TriggerSource;
                 dest.ExternalDelayEnabled = src.ExternalDelayEnabled;

@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 using Agilent.SignalStudio.PropertySupport;
+using DisplayNameAttribute = Agilent.SignalStudio.PropertySupport.DisplayNameAttribute;
 
 namespace Agilent.SignalStudio.Hardware.Implementation
 {

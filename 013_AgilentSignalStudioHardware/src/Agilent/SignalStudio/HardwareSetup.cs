@@ -2,12 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Reflection;
 using System.Windows.Forms;
-using Agilent.SignalStudio.ApplicationFramework;
-using Agilent.SignalStudio.GraphicUserInterface;
 using Agilent.SignalStudio.Hardware.Implementation;
 using Agilent.SignalStudio.DynamicProxy;
 using Agilent.SignalStudio.Hardware;
-using Agilent.BasebandStudio.VisaInstrument;
 
 namespace Agilent.SignalStudio
 {
@@ -153,6 +150,7 @@ namespace Agilent.SignalStudio
 
 }
 
+#if SS013_HARDWARE_INTERFACES
 #region Implement IHardware Interface
 
 namespace Agilent.SignalStudio.Hardware
@@ -243,6 +241,7 @@ namespace Agilent.SignalStudio.Hardware
 }
 
 #endregion Iplemenet IHardware Interface
+#endif
 
 namespace Agilent.SignalStudio.Hardware
 {
