@@ -7,6 +7,7 @@ using System.Diagnostics;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Runtime.Serialization;
+using Agilent.BasebandStudio.Framework;
 
 namespace Agilent.BasebandStudio.Fading
 {

@@ -3,6 +3,8 @@ using System.IO;
 using System.Collections;
 using System.Runtime.InteropServices;
 
+using Excel = Microsoft.Office.Interop.Excel;
+
 namespace Agilent.BasebandStudio.Fading
 {
 	/// <summary>
@@ -91,7 +93,10 @@ namespace Agilent.BasebandStudio.Fading
 				if (excelApp != null)
 				{
 					excelApp.Quit();
-					Marshal.ReleaseComObject(excelApp);
+					if (Marshal.IsComObject(excelApp))
+					{
+						Marshal.ReleaseComObject(excelApp);
+					}
 					excelApp = null;
 					// GC.Collect drops any runtime wrappers that are still unreleased, so that
 					// Excel.exe can exit after Quit.
@@ -154,7 +159,10 @@ namespace Agilent.BasebandStudio.Fading
 				if (excelApp != null)
 				{
 					excelApp.Quit();
-					Marshal.ReleaseComObject(excelApp);
+					if (Marshal.IsComObject(excelApp))
+					{
+						Marshal.ReleaseComObject(excelApp);
+					}
 					excelApp = null;
 					GC.Collect();
 				}

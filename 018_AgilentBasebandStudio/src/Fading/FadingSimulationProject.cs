@@ -5,10 +5,13 @@ using System.Xml.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 
 using Agilent.BasebandStudio.Fading.Hardware;
+using Agilent.BasebandStudio.Framework;
 
 namespace Agilent.BasebandStudio.Fading
 {
+#if false // repeat of the delegate in N5101AFaderConstants.cs, which builds
 	public delegate void FaderErrorEventHandler(object sender,	FaderErrorEventArgs e);
+#endif
 
 	public sealed class FadingSimulationProject : IFaderErrorListener
 	{

@@ -198,7 +198,7 @@ namespace Agilent.BasebandStudio.Fading
                 {
                     errorMessage = errorMessage + "\r\n\r\nAdditional information:  " + licenseErrorMessage;
                 }
-                throw new LicenseException( option.GetType(), option, errorMessage );
+                throw new System.ComponentModel.LicenseException( option.GetType(), option, errorMessage );
             }
 
         }

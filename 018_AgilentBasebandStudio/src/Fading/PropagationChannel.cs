@@ -12,8 +12,6 @@ namespace Agilent.BasebandStudio.Fading
 	using System.Runtime.Serialization;
 
 	using Agilent.BasebandStudio;
-	using Agilent.BasebandStudio.Fading.Utilities;
-	using Agilent.BasebandStudio.Fading.Instracom;
 
 	public sealed class FrequencyChannels
 	{

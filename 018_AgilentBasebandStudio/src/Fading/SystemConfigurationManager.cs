@@ -137,8 +137,8 @@ namespace Agilent.BasebandStudio.Fading
             p = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
             Version v = Assembly.GetExecutingAssembly().GetName().Version;
 
-            p = Path.Combine(p, @"Agilent\Baseband Studio\Fading");
-            p = Path.Combine(p, v.ToString(2));
+            p = System.IO.Path.Combine(p, @"Agilent\Baseband Studio\Fading");
+            p = System.IO.Path.Combine(p, v.ToString(2));
             string hardwareSystemDataFolder = p;
 
             //

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Specialized;
 using Microsoft.Win32;
+using Agilent.BasebandStudio.Fading;
 
 namespace Agilent.BasebandStudio.Framework
 {

@@ -2502,7 +2502,7 @@ namespace Agilent.BasebandStudio.Fading.Gui
 					// once. A second failure is ignored, and the controls still resync in finally.
 					this.Channel.SetCarrierToNoiseRatio(value, awgnConstraint);
 				}
-				catch (Forms.ParameterOutOfRangeException ex)
+				catch (ParameterOutOfRangeException ex)
 				{
 					try
 					{
@@ -2554,7 +2554,7 @@ namespace Agilent.BasebandStudio.Fading.Gui
 						// This follows the same retry pattern as C/N, holding C/N fixed.
 						this.Channel.SetCarrierPowerPlusNoisePower(value, awgnConstraint);
 					}
-					catch (Forms.ParameterOutOfRangeException ex)
+					catch (ParameterOutOfRangeException ex)
 					{
 						try
 						{
@@ -2792,11 +2792,11 @@ namespace Agilent.BasebandStudio.Fading.Gui
 				// The user is asked only when the method, or the spectral shape for that method,
 				// differs from the current simulation. Cancel leaves everything unchanged.
 				if ((project.Simulation.Method != item.SimulationMethod) ||
-					(item.SimulationMethod == SimulationMethod.FilteredGaussianNoise && project.Simulation.SpectralShape != item.SpectralShape) ||
+					(item.SimulationMethod == SimulationMethod.FilteredNoise && project.Simulation.SpectralShape != item.SpectralShape) ||
 					(item.SimulationMethod == SimulationMethod.Jakes && project.Simulation.JakesSpectralShape != item.JakesSpectralShape))
 				{
 					string spectralShape = null;
-					if (item.SimulationMethod == SimulationMethod.FilteredGaussianNoise)
+					if (item.SimulationMethod == SimulationMethod.FilteredNoise)
 					{
 						spectralShape = item.SpectralShape.ToString();
 					}
@@ -2823,7 +2823,7 @@ namespace Agilent.BasebandStudio.Fading.Gui
 					}
 
 					project.Simulation.Method = item.SimulationMethod;
-					if (item.SimulationMethod == SimulationMethod.FilteredGaussianNoise)
+					if (item.SimulationMethod == SimulationMethod.FilteredNoise)
 					{
 						project.Simulation.SpectralShape = item.SpectralShape;
 					}

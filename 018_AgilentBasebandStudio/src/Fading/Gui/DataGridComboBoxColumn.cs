@@ -194,6 +194,9 @@ namespace Agilent.BasebandStudio.Fading.Gui {
 		}
 
 		protected override void SetDataGridInColumn(DataGrid dataGrid) {
+			// Mono hands the column a null grid while its table style is on no grid yet, and the grid
+			// itself once the style is added to one.
+			if (dataGrid == null) return;
 			ComboBox.SetDataGrid(dataGrid);
 
 			font       = dataGrid.Font;

@@ -167,6 +167,9 @@ namespace Agilent.BasebandStudio.Fading.Gui {
 		protected Brush backBrush;
 		protected Brush foreBrush;
 		protected override void SetDataGridInColumn(DataGrid dataGrid) {
+			// Mono hands the column a null grid while its table style is on no grid yet, and the grid
+			// itself once the style is added to one.
+			if (dataGrid == null) return;
 			base.SetDataGridInColumn(dataGrid);
 
 			if (this.dataGrid != dataGrid) {

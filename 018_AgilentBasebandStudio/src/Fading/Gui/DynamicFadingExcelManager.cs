@@ -252,14 +252,14 @@ namespace Agilent.BasebandStudio.Fading.Gui
 			// cannot match any open workbook.
 			if (!File.Exists(fileName)) { return null; }
 
-			fileName = Path.GetFullPath(fileName);
+			fileName = System.IO.Path.GetFullPath(fileName);
 
 			foreach (Excel.Workbook workbook in excelApp.Workbooks)
 			{
 				// Workbooks with an empty Path were never saved; skipping them keeps their
 				// FullName, which is only a name, from being resolved against the current
 				// directory.
-				if ((workbook.Path != "") && fileName.Equals(Path.GetFullPath(workbook.FullName)))
+				if ((workbook.Path != "") && fileName.Equals(System.IO.Path.GetFullPath(workbook.FullName)))
 				{
 					return workbook;
 				}

@@ -3,6 +3,7 @@ using System.ComponentModel;
 
 namespace Agilent.BasebandStudio.Fading.Gui
 {
+#if false // repeat of FrequencyUnit in EnumGlobals.cs, which builds
 /// <summary> Defines unit type which can be used in <see cref="Frequency"/>. </summary>
 	internal enum FrequencyUnit : int
 	{
@@ -15,6 +16,7 @@ namespace Agilent.BasebandStudio.Fading.Gui
 		/// <summary> 1 * 10^9 Hz </summary>
 		GigaHertz
 	}
+#endif
 
 
 	/// <summary>

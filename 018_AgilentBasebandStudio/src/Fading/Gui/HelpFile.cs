@@ -10,7 +10,7 @@ namespace Agilent.BasebandStudio.Fading.Gui
         static HelpFile()
         {
             // Fixed once, next to the executable's startup folder.
-            url = Path.Combine(Application.StartupPath, "N5115B.chm");
+            url = System.IO.Path.Combine(Application.StartupPath, "N5115B.chm");
         }
     
         private HelpFile() {}

@@ -25,6 +25,7 @@ namespace Agilent.BasebandStudio.Fading.Gui
         private const int MIN_WINDOW_WIDTH = 800;
         private const int MIN_WINDOW_HEIGHT = 600;
 	    private readonly bool initialFileLoaded = false;
+        private bool exiting = false;
         private readonly FadingSimulationProject project = 
             new FadingSimulationProject();
         private readonly AboutForm aboutForm = new AboutForm();
@@ -1320,6 +1321,8 @@ namespace Agilent.BasebandStudio.Fading.Gui
         /// </summary>
         private void MainForm_Closing(object sender, CancelEventArgs e)
         {
+            // Mono's Application.Exit raises Closing on this form once more; .NET's does not.
+            if (exiting) return;
             if (Project.NeedsSave)
             {
                 DialogResult result = SaveChangesDialog();
@@ -1347,6 +1350,7 @@ namespace Agilent.BasebandStudio.Fading.Gui
             }
             // Exits the application directly, so choosing Exit from the menu ends the program here
             // too.
+            exiting = true;
             Application.Exit();
         }
 

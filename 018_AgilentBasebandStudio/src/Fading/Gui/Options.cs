@@ -1,5 +1,6 @@
 using System;
 using Microsoft.Win32;
+using Agilent.BasebandStudio.Framework;
 
 namespace Agilent.BasebandStudio.Fading.Gui
 {

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Specialized;
 using System.IO;
 using System.Windows.Forms;
+using Agilent.BasebandStudio.Framework;
 
 namespace Agilent.BasebandStudio.Fading.Gui
 {
@@ -10,8 +11,8 @@ namespace Agilent.BasebandStudio.Fading.Gui
 	/// </summary>
 	internal class RecentFilesMenuItem : MenuItem
 	{
-		private static readonly char AltDirectorySeparatorChar = Path.AltDirectorySeparatorChar;
-		private static readonly char DirectorySeparatorChar = Path.DirectorySeparatorChar;
+		private static readonly char AltDirectorySeparatorChar = System.IO.Path.AltDirectorySeparatorChar;
+		private static readonly char DirectorySeparatorChar = System.IO.Path.DirectorySeparatorChar;
 
 		private readonly string fileName;
 

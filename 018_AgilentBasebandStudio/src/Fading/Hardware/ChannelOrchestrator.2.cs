@@ -1,5 +1,4 @@
 using Agilent.BasebandStudio.Fading.HwSystem;
-using Agilent.BasebandStudio.N5101A.HwSystem;
 using Agilent.BasebandStudio.N5101A;
 using Agilent.BasebandStudio.N5102;
 

@@ -311,7 +311,7 @@ namespace Agilent.BasebandStudio.Fading.Hardware {
 
                 // The first path sets the reference speed and every later path is compared with
                 // it; a mismatch is reported for each path but does not stop enabling.
-                if (this.Channel.FadingSimulation.Method == FadingSimulationMethod.SinusoidOfSum){
+                if (this.Channel.FadingSimulation.Method == SimulationMethod.Jakes){
                     bool first = false;
                     double vehicleSpeed = -1;
                     foreach (MultipathFadingPath path in this.Channel.Paths) {

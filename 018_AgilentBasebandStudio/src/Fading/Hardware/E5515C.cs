@@ -492,12 +492,12 @@ namespace Agilent.BasebandStudio.Fading.Hardware
 			base.Connect();
 			// The GPIB-TL session is separate from the base session and is used only for the Go To
 			// Local control.
-			int viStatus = VisaInterop.OpenDefaultRM(ref gtlDefaultRM);
+			int viStatus = VisaInterop.OpenDefaultRM(out gtlDefaultRM);
 			VisaSession.CheckStatus(viStatus);
 			try
 			{
 				viStatus = VisaInterop.Open(gtlDefaultRM, this.VisaResourceName, 
-					VisaAccessMode.NoLock, 0, ref gtlSession);
+					VisaAccessMode.NoLock, 0, out gtlSession);
 				VisaSession.CheckStatus(viStatus);
 				gtlSessionIsOpen = true;
 			}

@@ -199,7 +199,7 @@ namespace Agilent.BasebandStudio.Fading.Hardware
 			if (!File.Exists(dataFilePath))
 			{
 				string exePath = System.Windows.Forms.Application.StartupPath;
-				dataFilePath = Path.Combine(exePath, "E5515CSupportedApps.xml");
+				dataFilePath = System.IO.Path.Combine(exePath, "E5515CSupportedApps.xml");
 			}
 
 			if (File.Exists(dataFilePath))

@@ -1699,7 +1699,7 @@ namespace Agilent.BasebandStudio.Fading.Hardware
 		#endregion Private Interface
 
 		#region Nested Types
-		private class SaveRestorePropertyCollection : Agilent.BasebandStudio.Fading.Hardware.Instrument.SaveRestorePropertyCollection
+		private class SaveRestorePropertyCollection : Agilent.BasebandStudio.Fading.Instrument.SaveRestorePropertyCollection
 		{
 			internal SaveRestorePropertyCollection()
 			{

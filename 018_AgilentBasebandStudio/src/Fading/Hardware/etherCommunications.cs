@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Threading;
 using Agilent.BasebandStudio.N5101A;
+using Agilent.BasebandStudio.Visa;
 
 namespace Agilent.BasebandStudio.Fading.Hardware
 {
@@ -80,6 +81,18 @@ namespace Agilent.BasebandStudio.Fading.Hardware
         private const int SERVERTIMEOUTMS = 100;
         private const UInt32 GPIO0_ADDR = 0xFFF10000;
         private const UInt32 GPIO1_ADDR = 0xFFF10100;
+
+        internal etherCommunications(N5101AResource resource)
+        {
+            n5101AResource = resource;
+            n5101AAddress = resource.Address;
+            driverTimeout = TimeSpan.FromSeconds(1);
+            // ETHER_REG_LOG may hold the log level mask; unset or any other text means both levels.
+            if (!Int32.TryParse(Environment.GetEnvironmentVariable("ETHER_REG_LOG"), out etherSessionLogLevel))
+            {
+                etherSessionLogLevel = LOG_LEVEL_REGS | LOG_LEVEL_DPRAM;
+            }
+        }
 
         internal Address N5101AAddress
         {

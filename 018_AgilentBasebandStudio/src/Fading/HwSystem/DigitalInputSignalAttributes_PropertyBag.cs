@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using System.ComponentModel;
 using System.Globalization;
 using Agilent.BasebandStudio.Framework;
-using Agilent.BasebandStudio.N5101UserControl;
 using Agilent.BasebandStudio.N5102;
 using Agilent.BasebandStudio.IOConfig.Runtime;
 using Agilent.BasebandStudio.Visa;

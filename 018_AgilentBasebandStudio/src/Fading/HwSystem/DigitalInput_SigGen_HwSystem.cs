@@ -6,10 +6,8 @@ using Agilent.BasebandStudio.N5102;
 using Agilent.BasebandStudio.IOConfig.Runtime;
 using Agilent.BasebandStudio.Visa;
 using Agilent.BasebandStudio.N5101A;
-using Agilent.BasebandStudio.N5101UserControl;
 using Agilent.BasebandStudio.HwSystem;
 using Agilent.BasebandStudio.Fading.Hardware;
-using Agilent.BasebandStudio.Fading.Oscar.Toolbox;
 
 namespace Agilent.BasebandStudio.Fading.HwSystem
 {

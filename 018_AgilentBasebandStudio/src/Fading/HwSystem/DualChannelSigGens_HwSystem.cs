@@ -10,7 +10,6 @@ using Agilent.BasebandStudio.Framework;
 using Agilent.BasebandStudio.HwSystem;
 using Agilent.BasebandStudio.N5101A;
 using Agilent.BasebandStudio.Visa;
-using Agilent.BasebandStudio.N5102Control;
 using System.Drawing;
 
 namespace Agilent.BasebandStudio.Fading.HwSystem

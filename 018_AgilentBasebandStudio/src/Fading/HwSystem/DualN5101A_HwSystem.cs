@@ -5,9 +5,7 @@ using Agilent.BasebandStudio.IOConfig.Runtime;
 using Agilent.BasebandStudio.Framework;
 using Agilent.BasebandStudio.Visa;
 using Agilent.BasebandStudio.N5101A;
-using Agilent.BasebandStudio.N5101UserControl;
 using Agilent.BasebandStudio.HwSystem;
-using Agilent.BasebandStudio.Oscar.Runtime;
 
 namespace Agilent.BasebandStudio.Fading.HwSystem
 {

@@ -434,7 +434,7 @@ namespace Agilent.BasebandStudio.Fading.HwSystem
                 // the user goes back and picks a different first card.
                 N5101AResource firstN5101A = n5101AResourceSelection.GetN5101AResource();
                 //Unhide all from the list.
-                ResourceCollection resources = N5101AExplorer.Discover();
+                ResourceList resources = N5101AExplorer.Discover();
                 foreach (N5101AResource n5101AResource in resources)
                     secondN5101AResourceSelection.UnhideN5101AFromList(n5101AResource.Name);
                 //hide the first N5101A from the list.

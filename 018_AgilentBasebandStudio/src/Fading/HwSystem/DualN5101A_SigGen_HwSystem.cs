@@ -5,7 +5,6 @@ using Agilent.BasebandStudio.Framework;
 using Agilent.BasebandStudio.IOConfig.Runtime;
 using Agilent.BasebandStudio.Visa;
 using Agilent.BasebandStudio.N5101A;
-using Agilent.BasebandStudio.N5101UserControl;
 using Agilent.BasebandStudio.HwSystem;
 
 namespace Agilent.BasebandStudio.Fading.HwSystem

@@ -7,7 +7,6 @@ using System.Runtime.CompilerServices;
 using Agilent.BasebandStudio.IOConfig.Runtime;
 using Agilent.BasebandStudio.Visa;
 using Agilent.BasebandStudio.N5101A;
-using Agilent.BasebandStudio.N5101UserControl;
 using Agilent.BasebandStudio.HwSystem;
 using Agilent.BasebandStudio.N5102;
 using Agilent.BasebandStudio.Framework;

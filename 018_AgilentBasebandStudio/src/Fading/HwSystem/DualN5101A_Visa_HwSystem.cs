@@ -6,7 +6,6 @@ using Agilent.BasebandStudio.IOConfig.Runtime;
 using Agilent.BasebandStudio.Framework;
 using Agilent.BasebandStudio.Visa;
 using Agilent.BasebandStudio.N5101A;
-using Agilent.BasebandStudio.N5101UserControl;
 using Agilent.BasebandStudio.HwSystem;
 using Agilent.BasebandStudio.N5102;
 

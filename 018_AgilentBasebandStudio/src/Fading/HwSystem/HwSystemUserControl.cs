@@ -56,6 +56,7 @@ namespace Agilent.BasebandStudio.Fading.HwSystem
 				propertyGrid.SelectedObject = null;
 				return;
 			}
+			toolBar.Enabled = true;
 				
 			hwSystemPropertyBag = hwSystem.SystemDetailsAsPropertyBag;
 			propertyGrid.SelectedObject = hwSystemPropertyBag;

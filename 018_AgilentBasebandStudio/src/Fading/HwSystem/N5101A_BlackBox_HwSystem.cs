@@ -41,8 +41,8 @@ namespace Agilent.BasebandStudio.Fading.HwSystem
 			BlackBoxDefaults blackBoxDefaults = new BlackBoxDefaults();
 			XmlSerializer blackBoxDefaultReader = new XmlSerializer(typeof(BlackBoxDefaults));
 
-			String appPath = Path.GetDirectoryName(System.Windows.Forms.Application.ExecutablePath);
-			String defaultsFileName = Path.Combine(appPath, "BlackBoxDefaults.xml");
+			String appPath = System.IO.Path.GetDirectoryName(System.Windows.Forms.Application.ExecutablePath);
+			String defaultsFileName = System.IO.Path.Combine(appPath, "BlackBoxDefaults.xml");
 
 			Stream stream = null;
 			try

@@ -74,7 +74,7 @@ namespace Agilent.BasebandStudio.Fading.HwSystem
 			initialized = true;
 
 			// open the file and deserialize the current simulated hw system
-			string path = Path.Combine(directoryName, fileName);
+			string path = System.IO.Path.Combine(directoryName, fileName);
 			// With no file, or one that fails to load, the system from the static constructor or
 			// an earlier assignment stays current.
 			if (File.Exists(path))
@@ -107,8 +107,8 @@ namespace Agilent.BasebandStudio.Fading.HwSystem
 
 			// Copies the file that Save has just written, so the backup matches the in-memory
 			// system. Any previous backup is overwritten.
-			string path = Path.Combine(directoryName, fileName);
-			string backPath = Path.Combine(directoryName, backupFileName);
+			string path = System.IO.Path.Combine(directoryName, fileName);
+			string backPath = System.IO.Path.Combine(directoryName, backupFileName);
 			if (File.Exists(path))
 			{
 				File.Copy(path, backPath, true);
@@ -129,7 +129,7 @@ namespace Agilent.BasebandStudio.Fading.HwSystem
 			bool success = false;
 
 			// open the backup file and deserialize the current simulated hw system
-			string path = Path.Combine(directoryName, backupFileName);
+			string path = System.IO.Path.Combine(directoryName, backupFileName);
 			// If the backup is missing or fails to load, the current system is unchanged and false
 			// is returned.
 			if (File.Exists(path))
@@ -164,7 +164,7 @@ namespace Agilent.BasebandStudio.Fading.HwSystem
 				throw new InvalidOperationException(msg);
 			}
 
-			string path = Path.Combine(directoryName, fileName);
+			string path = System.IO.Path.Combine(directoryName, fileName);
 			
 			// create the directory if it doesn't already exist
 			if (!Directory.Exists(directoryName))

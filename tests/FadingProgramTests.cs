@@ -1,0 +1,214 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+using Agilent.BasebandStudio.Fading;
+using Agilent.BasebandStudio.Fading.Gui;
+using Agilent.BasebandStudio.Fading.HwSystem;
+using Agilent.BasebandStudio.HwSystem;
+using Xunit;
+
+// The main window closes with Application.Exit, which closes every open form of the process: these
+// tests run on their own, after the others.
+[CollectionDefinition("Fading program", DisableParallelization = true)]
+public class FadingProgramCollection { }
+
+// The fading program (018 + 017) run as MainForm and its dialogs join it, on simulated hardware.
+// Private fields of the program are reached by reflection.
+[Collection("Fading program")]
+public class FadingProgramTests
+{
+	static object Field(object target, string name)
+	{
+		return target.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(target);
+	}
+
+	// As the startup dialog's "simulated hardware configuration" and the System Configuration
+	// dialog's OK make it the current system.
+	static void UseSimulated(Base_HwSystem hwSystem)
+	{
+		SystemConfigurationManager.CurrentUserHwSystem = hwSystem;
+	}
+
+	static FadingSimulationProject NewDualChannelProject()
+	{
+		UseSimulated(new DualChannelSigGens_HwSystem());
+		FadingSimulationProject project = new FadingSimulationProject();
+		project.New();
+		return project;
+	}
+
+	[Fact]
+	public void SimulatedSystemBecomesCurrentAndStaysCurrentAtNextStart()
+	{
+		UseSimulated(new DualChannelSigGens_HwSystem());
+		// What a new start reads: the saved choice, not the cached object.
+		typeof(SystemConfigurationManager).GetField("currentUserHwSystemInitialized", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+		Base_HwSystem current = SystemConfigurationManager.CurrentUserHwSystem;
+		Assert.IsType<DualChannelSigGens_HwSystem>(current);
+		Assert.True(current.IsSimulation);
+
+		FadingSimulationProject project = new FadingSimulationProject();
+		Assert.Equal(2, project.Resources.Count);
+		project.New();
+		Assert.Equal(2, project.Simulation.Channels.Count);
+	}
+
+	[Fact]
+	public void ProjectWithTwoChannelsAndPathsIsSavedAndOpenedWithItsSettings()
+	{
+		FadingSimulationProject project = NewDualChannelProject();
+		MultipathFadingChannel first = (MultipathFadingChannel)project.Simulation.Channels[0];
+		first.CarrierFrequency = 2.14E9;
+		first.CarrierPower = -20;
+		first.AwgnEnabled = true;
+		first.Paths[1].Enabled = true;
+		first.Paths[1].Delay = 1.5E-6;
+		first.Paths[1].Loss = 6;
+		first.Paths[1].FadingType = FadingType.Rician;
+		first.Paths[1].RicianKFactor = 3;
+		MultipathFadingChannel second = (MultipathFadingChannel)project.Simulation.Channels[1];
+		second.Enabled = false;
+		second.Paths.RemoveAt(second.Paths.Count - 1);
+		Assert.True(project.NeedsSave);
+
+		string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid() + ".fdr");
+		try
+		{
+			project.SaveAs(file);
+			Assert.False(project.NeedsSave);
+
+			FadingSimulationProject opened = new FadingSimulationProject(file);
+			Assert.Equal(file, opened.FileName);
+			Assert.Equal(2, opened.Simulation.Channels.Count);
+			MultipathFadingChannel a = (MultipathFadingChannel)opened.Simulation.Channels[0];
+			Assert.Equal(2.14E9, a.CarrierFrequency);
+			Assert.Equal(-20, a.CarrierPower, 6);
+			Assert.True(a.AwgnEnabled);
+			Assert.Equal(first.Paths.Count, a.Paths.Count);
+			Assert.True(a.Paths[1].Enabled);
+			Assert.Equal(1.5E-6, a.Paths[1].Delay);
+			Assert.Equal(6, a.Paths[1].Loss);
+			Assert.Equal(FadingType.Rician, a.Paths[1].FadingType);
+			Assert.Equal(3, a.Paths[1].RicianKFactor);
+			Assert.Equal(first.FaderBandwidth, a.FaderBandwidth);
+			MultipathFadingChannel b = (MultipathFadingChannel)opened.Simulation.Channels[1];
+			Assert.False(b.Enabled);
+			Assert.Equal(second.Paths.Count, b.Paths.Count);
+		}
+		finally
+		{
+			File.Delete(file);
+		}
+	}
+
+	[Fact]
+	public void CopyChannelExcludingPowerKeepsTheTargetPowers()
+	{
+		FadingSimulation simulation = NewDualChannelProject().Simulation;
+		simulation.Channels[0].CarrierPower = -20;
+		simulation.Channels[0].Paths[2].Enabled = true;
+		simulation.Channels[1].CarrierPower = -50;
+		double noisePower = simulation.Channels[1].NoisePower;
+
+		simulation.CopyChannelExcludingPower(0, 1);
+
+		Assert.True(simulation.Channels[1].Paths[2].Enabled);
+		Assert.Equal(-50, simulation.Channels[1].CarrierPower, 6);
+		Assert.Equal(noisePower, simulation.Channels[1].NoisePower, 6);
+		Assert.Equal(-20, simulation.Channels[0].CarrierPower, 6);
+	}
+
+	[Fact]
+	public void CarrierToNoiseRatioOutOfRangeIsRefusedWithASuggestedValue()
+	{
+		Channel channel = StandardChannels.Default;
+		channel.CarrierPower = -150;
+		double before = channel.NoisePower;
+
+		// N = C - C/N would fall below the minimum noise power of -170 dBm.
+		ParameterOutOfRangeException e = Assert.Throws<ParameterOutOfRangeException>(
+			() => channel.SetCarrierToNoiseRatio(50, AwgnConstraint.CarrierPower));
+		Assert.Equal(before, channel.NoisePower);
+		Assert.Equal(20, (double)e.SuggestedValue, 6);
+
+		// The channel page retries with the suggestion.
+		channel.SetCarrierToNoiseRatio((double)e.SuggestedValue, AwgnConstraint.CarrierPower);
+		Assert.Equal(20, channel.GetCarrierToNoiseRatio(), 6);
+		Assert.Throws<ArgumentOutOfRangeException>(() => channel.SetCarrierToNoiseRatio(Channel.MaxCarrierToNoiseRatio + 1, AwgnConstraint.CarrierPower));
+	}
+
+	[Fact]
+	public void MorePathsThanTheFaderBandwidthAllowsNarrowTheBandwidth()
+	{
+		Channel channel = StandardChannels.Default;
+		channel.SetFaderBandwidth(80E6);
+		Assert.Equal(80E6, channel.FaderBandwidth, 0);
+		Assert.Equal(12, channel.FaderBandwidthTable.MaxPathsPerChannel);
+
+		channel.Paths.Add(new MultipathFadingPath());
+		Assert.Equal(40E6, channel.FaderBandwidth, 0);
+		Assert.True(channel.FaderBandwidthTable.MaxPathsPerChannel >= channel.Paths.Count);
+
+		// Auto: the narrowest bandwidth that passes 1.6 x the symbol rate.
+		channel.AutoCalculateFaderBandwidth = true;
+		channel.SymbolRate = 3.84E6;
+		Assert.InRange(channel.FaderBandwidth, 1.6 * 3.84E6, 2 * 1.6 * 3.84E6);
+	}
+
+	[Fact]
+	public void MainWindowOpensLoadsAStandardModelAndCloses()
+	{
+		UseSimulated(new DualChannelSigGens_HwSystem());
+		Options.DontShowStartupDialog = true;
+
+		MainForm form = new MainForm();
+		try
+		{
+			form.Show();
+			Application.DoEvents();
+			Assert.StartsWith("Agilent Baseband Studio for Fading - ", form.Text);
+			TabControl tabs = (TabControl)Field(form, "tabControl");
+			Assert.Equal(2, tabs.TabPages.Count);
+
+			// Standard Path Config > IEEE 802.16 > SUI-3 on channel 1; the simulation already uses
+			// the model's method, so no question is asked.
+			FadingSimulationProject project = form.Project;
+			project.Simulation.Method = SimulationMethod.Jakes;
+			project.Simulation.JakesSpectralShape = JakesSpectralShape.Rounded;
+			double carrier = project.Simulation.Channels[0].CarrierFrequency;
+			ChannelDetails details = (ChannelDetails)tabs.TabPages[0].Controls[0];
+			ContextMenu menu = (ContextMenu)Field(details, "standardChannelsContextMenu");
+			MenuItem folder = Find(menu.MenuItems, "IEEE 802.16");
+			Find(folder.MenuItems, "SUI-3").PerformClick();
+
+			MultipathFadingChannel channel = (MultipathFadingChannel)project.Simulation.Channels[0];
+			Assert.Equal(carrier, channel.CarrierFrequency);
+			Assert.Equal(12, channel.Paths.Count);
+			Assert.Equal(0.9E-6, channel.Paths[2].Delay, 12);
+			Assert.Equal(10, channel.Paths[2].Loss);
+			Assert.Equal(FadingType.Rician, channel.Paths[0].FadingType);
+			Assert.Equal(0.4, channel.Paths[2].DopplerFrequency, 6);
+			Assert.False(channel.Paths[3].Enabled);
+			Assert.Same(channel, details.Channel);
+
+			project.NeedsSave = false;
+			form.Close();
+			Application.DoEvents();
+			Assert.False(form.Visible);
+		}
+		finally
+		{
+			form.Dispose();
+		}
+	}
+
+	static MenuItem Find(Menu.MenuItemCollection items, string text)
+	{
+		foreach (MenuItem item in items)
+		{
+			if (item.Text == text) return item;
+		}
+		throw new InvalidOperationException("No menu item " + text);
+	}
+}
