@@ -291,7 +291,7 @@ namespace InstrumentStandIn
 				// what earlier connections sent (e.g. a set on a connection closed since) is
 				// executed before a newer connection is served.
 				connections.RemoveAll(c => c.Done);
-				while (connections.Exists(c => !c.Done && (!c.Waiting || c.Client.Available > 0)))
+				while (connections.Exists(c => c.Busy))
 					Thread.Sleep(1);
 				connections.Add(connection);
 				new Thread(() => Serve(instrument, connection)) { IsBackground = true }.Start();
@@ -302,6 +302,22 @@ namespace InstrumentStandIn
 		{
 			public TcpClient Client;
 			public volatile bool Waiting, Done;
+
+			/// <summary>True while the connection has a message that is not yet executed.</summary>
+			public bool Busy
+			{
+				get
+				{
+					try
+					{
+						return !Done && (!Waiting || Client.Available > 0);
+					}
+					catch (ObjectDisposedException)
+					{
+						return false;
+					}
+				}
+			}
 		}
 
 		private static void Serve(Instrument instrument, Connection connection)
@@ -337,7 +353,7 @@ namespace InstrumentStandIn
 						}
 					}
 				}
-				catch (IOException)
+				catch (Exception e) when (e is IOException || e is SocketException || e is ObjectDisposedException)
 				{
 				}
 				finally

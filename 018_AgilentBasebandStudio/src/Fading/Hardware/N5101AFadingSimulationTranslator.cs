@@ -662,7 +662,7 @@ namespace Agilent.BasebandStudio.Fading.Hardware
         /// </summary>
         internal double[] GetFirCoefficients()
         {
-            SpectralShape shape = FadingSimulation == null ? SpectralShape.Flat : FadingSimulation.SpectralShape;
+            SpectralShape shape = FadingSimulation.SpectralShape;
             const int bins = 64;
             double[] response = new double[bins + 1];
             for (int k = 0; k <= bins; k++)

@@ -1,7 +1,7 @@
 // Opens the ESG/PSG settings panel (SG_Control) on a SigGenConfig that talks to a signal generator
 // at the VISA address given, e.g. the instrument stand-in (from the repository root):
 //   mono bin/InstrumentStandIn.exe 5025 "Agilent Technologies,E4438C,MY45090000,C.05.00" &
-//   mcs -r:bin/Agilent.BasebandStudio.SigGen.dll -r:System.Windows.Forms -out:bin/SigGenPanel.exe 009_AgilentBasebandStudioSigGen/examples/SigGenPanel.cs
+//   mcs -r:bin/Agilent.BasebandStudio.SigGen.dll -r:System.Windows.Forms -out:bin/SigGenPanel.exe examples/SigGenPanel.cs
 //   cd bin && MONO_IOMAP=all mono SigGenPanel.exe TCPIP0::127.0.0.1::5025::SOCKET
 using System;
 using System.Windows.Forms;
