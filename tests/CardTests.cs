@@ -13,14 +13,6 @@ using Xunit;
 /// </summary>
 public class CardTests
 {
-	static CardTests()
-	{
-		string flashFolder = Path.Combine(Path.GetTempPath(), "n5101asim-tests");
-		if (Directory.Exists(flashFolder))
-			Directory.Delete(flashFolder, true);
-		Environment.SetEnvironmentVariable("N5101A_SIM_DIR", flashFolder);
-	}
-
 	private static void WithCard(Action<N5101ASession> test)
 	{
 		ResourceList cards = N5101AExplorer.Discover();

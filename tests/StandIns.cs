@@ -94,3 +94,28 @@ public sealed class InstrumentStandIn : IDisposable
 		return "\"" + arg.Replace("\\", "\\\\").Replace("\"", "\\\"") + "\"";
 	}
 }
+
+/// <summary>
+/// Runs when the test assembly loads, before any test opens a stand-in card: the cards' flash
+/// files go to a fresh folder, so every run starts with erased cards.
+/// </summary>
+internal static class FreshCards
+{
+	[System.Runtime.CompilerServices.ModuleInitializer]
+	internal static void Initialize()
+	{
+		string flashFolder = Path.Combine(Path.GetTempPath(), "n5101asim-tests");
+		if (Directory.Exists(flashFolder))
+			Directory.Delete(flashFolder, true);
+		Environment.SetEnvironmentVariable("N5101A_SIM_DIR", flashFolder);
+	}
+}
+
+namespace System.Runtime.CompilerServices
+{
+	/// <summary>Not in .NET Framework 4.8; the compiler needs only its name.</summary>
+	[AttributeUsage(AttributeTargets.Method)]
+	internal sealed class ModuleInitializerAttribute : Attribute
+	{
+	}
+}

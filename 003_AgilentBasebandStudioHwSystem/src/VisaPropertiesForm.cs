@@ -14,9 +14,17 @@ namespace Agilent.BasebandStudio.HwSystem
 		private VisaDeviceResource m_visa;
 
 		public VisaPropertiesForm(string description, VisaDeviceResource visa)
+			: this(description)
+		{
+			m_visa = visa;
+		}
+
+		/// <summary>
+		/// For a form of another kind of instrument, which overrides <see cref="ReadProperties" />.
+		/// </summary>
+		protected VisaPropertiesForm(string description)
 		{
 			InitializeComponent();
-			m_visa = visa;
 			Text = description + " Properties";
 		}
 
@@ -57,21 +65,33 @@ namespace Agilent.BasebandStudio.HwSystem
 
 		private void VisaPropertiesForm_Load(object sender, System.EventArgs e)
 		{
+			propertiesTextBox.Lines = ReadProperties();
+		}
+
+		/// <summary>
+		/// Reads the identity from the instrument and returns the lines to show.
+		/// </summary>
+		protected virtual string[] ReadProperties()
+		{
 			if (m_visa == null)
-			{
-				propertiesTextBox.Lines = new string[] { "No instrument is selected." };
-				return;
-			}
+				return new string[] { "No instrument is selected." };
 			Cursor.Current = Cursors.WaitCursor;
 			m_visa.RefreshProperties();
 			Cursor.Current = Cursors.Default;
-			propertiesTextBox.Lines = new string[] {
-				"Address:  " + m_visa.Address.VisaResourceName,
-				"Manufacturer:  " + m_visa.Manufacturer,
-				"Model Number:  " + m_visa.ModelNumber,
-				"Serial Number:  " + m_visa.SerialNumber,
-				"Firmware Revision:  " + m_visa.FirmwareRevision,
-				"Options:  " + m_visa.OptionsList };
+			return PropertyLines(m_visa.Address.VisaResourceName, m_visa.Manufacturer, m_visa.ModelNumber,
+				m_visa.SerialNumber, m_visa.FirmwareRevision, m_visa.OptionsList);
+		}
+
+		protected static string[] PropertyLines(string address, string manufacturer, string modelNumber,
+			string serialNumber, string firmwareRevision, string optionsList)
+		{
+			return new string[] {
+				"Address:  " + address,
+				"Manufacturer:  " + manufacturer,
+				"Model Number:  " + modelNumber,
+				"Serial Number:  " + serialNumber,
+				"Firmware Revision:  " + firmwareRevision,
+				"Options:  " + optionsList };
 		}
 	}
 }

@@ -90,8 +90,8 @@ namespace Agilent.BasebandStudio.N5102
     public enum N5102DataDirection
     {
         Input, Output,
-        INPUT = Input, In = Input, Import = Input, DigitalSource = Input, SignalGeneratorToFadingChannel = Input,
-        OUTPUT = Output, Out = Output, Export = Output, DigitalSink = Output, FadingChannelToSignalGenerator = Output
+        INPUT = Input, In = Input, DigitalSource = Input, SignalGeneratorToFadingChannel = Input,
+        OUTPUT = Output, Out = Output, DigitalSink = Output, FadingChannelToSignalGenerator = Output
     }
 
     public enum N5102NumericFormat

@@ -1,15 +1,28 @@
+// Compiled into 009 too (symbol SIGGEN), as the public PropertyBag family of its namespace, whose
+// delegate 009 already holds.
+#if SIGGEN
+namespace Agilent.BasebandStudio.SigGen.GUI.Component
+#else
 namespace Agilent.BasebandStudio.N5102
+#endif
 {
 	using System;
 	using System.Collections;
 	using System.ComponentModel;
 
+#if !SIGGEN
 	internal delegate void PropertySpecEventHandler(object sender, PropertySpecEventArgs e);
+#endif
 
 	/// <summary>
 	/// Event data for PropertyBag.GetValue and SetValue: the row and its value.
 	/// </summary>
-	internal class PropertySpecEventArgs : EventArgs
+#if SIGGEN
+	public
+#else
+	internal
+#endif
+	class PropertySpecEventArgs : EventArgs
 	{
 		private PropertySpec property;
 		private object val;
@@ -36,7 +49,12 @@ namespace Agilent.BasebandStudio.N5102
 	/// One row of a PropertyBag: name, type, category, description, default value, and the
 	/// editor and converter the grid uses for it.
 	/// </summary>
-	internal class PropertySpec
+#if SIGGEN
+	public
+#else
+	internal
+#endif
+	class PropertySpec
 	{
 		private string name;
 		private string typeName;
@@ -88,7 +106,12 @@ namespace Agilent.BasebandStudio.N5102
 	/// <summary>
 	/// Ordered list of the rows of a PropertyBag; rows are found by name with IndexOf.
 	/// </summary>
-	internal class PropertySpecCollection : CollectionBase
+#if SIGGEN
+	public
+#else
+	internal
+#endif
+	class PropertySpecCollection : CollectionBase
 	{
 		public PropertySpec this[int index]
 		{
@@ -119,10 +142,15 @@ namespace Agilent.BasebandStudio.N5102
 
 	/// <summary>
 	/// Shows a list of PropertySpec rows in a PropertyGrid. The values are not stored here: every
-	/// read raises GetValue and every edit raises SetValue. Internal, so that it does not clash with
-	/// the HwSystem property bag where both namespaces are imported.
+	/// read raises GetValue and every edit raises SetValue. Internal in N5102, so that it does not
+	/// clash with the HwSystem property bag where both namespaces are imported.
 	/// </summary>
-	internal class PropertyBag : ICustomTypeDescriptor
+#if SIGGEN
+	public
+#else
+	internal
+#endif
+	class PropertyBag : ICustomTypeDescriptor
 	{
 		private PropertySpecCollection properties = new PropertySpecCollection();
 

@@ -61,12 +61,6 @@ namespace Agilent.SignalStudio.LCR
 			form.Controls.Add(arbWaveformControl);
 			form.Controls.Add(panelTop);
 
-			string[] args = Environment.GetCommandLineArgs();
-			if (args.Length > 1)
-			{
-				textBoxAddress.Text = args[1];
-				form.Shown += delegate { Run(Connect); };
-			}
 			return form;
 		}
 

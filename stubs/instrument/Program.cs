@@ -8,8 +8,10 @@
 // Rules: headers are compared in SCPI short form (FREQuency = FREQ = freq, optional leading ':' and
 // SOURce node, default nodes such as FREQ:CW); numbers with units are stored as plain numbers,
 // ON/OFF as 1/0, mnemonics in short form, strings in double quotes. A query of something never set
-// answers 0 (a MIN/MAX limit query never set, SCPI infinity). Commands that do more than store or read back a value have an entry in
-// Instrument.Handlers (add one there for a new such command).
+// answers 0 (a MIN/MAX limit query never set, SCPI infinity); a setting whose first parameter is a
+// name ("name",values) also answers the query of that name (e.g. the status of named data).
+// Commands that do more than store or read back a value have an entry in Instrument.Handlers (add
+// one there for a new such command).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -114,6 +116,8 @@ namespace InstrumentStandIn
 					}
 					if (c.Args.Length > 0)
 						values[key] = string.Join(",", c.Args.Select(Value));
+					if (c.Args.Length > 1 && Value(c.Args[0]).StartsWith("\""))
+						values[key + " " + Value(c.Args[0])] = string.Join(",", c.Args.Skip(1).Select(Value));
 					return null;
 				}
 				catch (KeyNotFoundException)

@@ -43,7 +43,7 @@ struct page { uint32_t base; uint32_t words[1024]; struct page *next; };
 static struct server {
 	unsigned long long ctrl;
 	struct page *memory;
-	uint32_t rt_mode, app_start;
+	uint32_t rt_mode;
 	double last, played;	/* queue clock: time of the last update, time spent in the current row */
 	int playing;
 } servers[16];
@@ -138,8 +138,6 @@ static void process(int card)
 	case REQ_TXFR:
 		if (n < 1)
 			status = STATUS_BAD_REQUEST;
-		else
-			servers[card].app_start = payload[0];
 		break;
 	default:
 		status = type >= REQ_USER ? user_request(card, type - REQ_USER, payload, n, reply, &count) : STATUS_BAD_REQUEST;
@@ -199,7 +197,6 @@ void comserver_reset(int card)
 	}
 	s->ctrl = 0;
 	s->rt_mode = 0;
-	s->app_start = 0;
 	s->playing = 0;
 }
 

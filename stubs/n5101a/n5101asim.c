@@ -6,8 +6,10 @@
  * U1 registers, a U2 register RAM (16-bit address, 48-bit value) that streams land in at the
  * address held in 0x8300, U2 configuration (needs the sync word 0xAA995566), a 4 MiB flash kept
  * in $N5101A_SIM_DIR/card<n>.flash (default ~/.n5101asim, else /tmp/n5101asim) that starts erased,
- * so it holds no bar code, and application signal waits. Win32 errors go out in errno, driver
- * errors as 0xE0000000|N5101AError in OVERLAPPED.Internal.
+ * so it holds no bar code, and application signal waits. The fixtures the self-tests ask for are
+ * fitted: a loopback fixture on each card's LVDS port, and an AuxIO cable between cards 2k and
+ * 2k+1; in loop mode (2) a port reads back its own outputs and sends out what comes in.
+ * Win32 errors go out in errno, driver errors as 0xE0000000|N5101AError in OVERLAPPED.Internal.
  */
 #define _GNU_SOURCE
 #include <errno.h>
@@ -35,6 +37,12 @@ static const GUID card_guid = { 0x6C3E2A50, 0x8B1D, 0x4F27, { 0x9E, 0x0A, 0x51, 
 #define FLASH_SIZE (4u << 20)
 #define U2_MASK 0xFFFFFFFFFFFFull
 #define START_ADR 0x8300
+/* The I/O ports of a U2 test design: mode register, outputs at +0x20, inputs at +0x28. */
+#define LVDS_PORT 0x7730
+#define AUXIO_PORT 0x7760
+#define PORT_OUTPUTS 0x20
+#define PORT_INPUTS 0x28
+#define PORT_LOOP 2
 
 #define STATUS_SUCCESS 0u
 #define STATUS_PENDING 0x103u
@@ -160,11 +168,34 @@ static void u2_store(int card, unsigned addr, unsigned long long value)
 	comserver_u2_write(card, addr, value & U2_MASK);
 }
 
+static unsigned long long port_in(int card, unsigned port, int depth);
+
+/* The lines a card drives out of a port: its outputs register, or in loop mode the lines that come
+ * in. A card whose U2 holds no design drives nothing; so does a loop with no driver in it. */
+static unsigned long long port_out(int card, unsigned port, int depth)
+{
+	struct card *c = card < MAX_CARDS ? cards[card] : NULL;
+
+	if (c == NULL || !c->configured || depth > 2)
+		return 0;
+	return c->u2[port] == PORT_LOOP ? port_in(card, port, depth + 1) : c->u2[port + PORT_OUTPUTS];
+}
+
+/* What reaches a port's connector: the loopback fixture on LVDS, the paired card's port on AuxIO. */
+static unsigned long long port_in(int card, unsigned port, int depth)
+{
+	return port_out(port == LVDS_PORT ? card : card ^ 1, port, depth);
+}
+
 static unsigned long long u2_load(int card, unsigned addr)
 {
 	addr &= 0xFFFF;
 	if (addr >= SSIO_FIRST_ADDR && addr <= SSIO_LAST_ADDR)
 		return ssio_u2_read(card, addr) & U2_MASK;
+	if ((addr == LVDS_PORT + PORT_INPUTS || addr == AUXIO_PORT + PORT_INPUTS) && cards[card]->configured) {
+		unsigned port = addr - PORT_INPUTS;
+		return (cards[card]->u2[port] == PORT_LOOP ? cards[card]->u2[port + PORT_OUTPUTS] : port_in(card, port, 0)) & U2_MASK;
+	}
 	return comserver_u2_read(card, addr, sim_u2_get(card, addr)) & U2_MASK;
 }
 

@@ -529,10 +529,8 @@ namespace Agilent.BasebandStudio.Fading.Hardware
                 }
                 count++;
             }
-            setEtherRegisters(FADER_ADDR, new uint[] {
-                (uint)count, toDuaineFloat(channel.GetSignalGain(), 0), toDuaineFloat(channel.GetAwgnGain(), 0), 0 });
-            finishSetup(ether, channel, pathWords, new uint[4 * PathsPerCard], rtParams,
-                DynamicFadingController.RTMODE_BIRTH_DEATH, 0, true);
+            finishRealTimeSetup(ether, channel, count, pathWords, rtParams,
+                DynamicFadingController.RTMODE_BIRTH_DEATH);
         }
 
         internal void setupPathsForMovingPropagation(MovingPropagationChannel channel, etherCommunications ether,
@@ -556,10 +554,20 @@ namespace Agilent.BasebandStudio.Fading.Hardware
                 }
                 count++;
             }
+            finishRealTimeSetup(ether, channel, count, pathWords, rtParams,
+                DynamicFadingController.RTMODE_MOVING_PROP);
+        }
+
+        /// <summary>
+        /// Writes the path count and the signal and noise gains of a birth-death or moving
+        /// propagation channel, then finishes the setup in the given real-time mode.
+        /// </summary>
+        private void finishRealTimeSetup(etherCommunications ether, Channel channel, int count, uint[] pathWords,
+            uint[] rtParams, int rtMode)
+        {
             setEtherRegisters(FADER_ADDR, new uint[] {
                 (uint)count, toDuaineFloat(channel.GetSignalGain(), 0), toDuaineFloat(channel.GetAwgnGain(), 0), 0 });
-            finishSetup(ether, channel, pathWords, new uint[4 * PathsPerCard], rtParams,
-                DynamicFadingController.RTMODE_MOVING_PROP, 0, true);
+            finishSetup(ether, channel, pathWords, new uint[4 * PathsPerCard], rtParams, rtMode, 0, true);
         }
 
         /// <summary>

@@ -1,12 +1,11 @@
 namespace Agilent.BasebandStudio.IOConfig.Runtime
 {
 	/// <summary>
-	/// Result codes of BasebandStudioLicenseManager.is_feature_licensed; get_error_string gives
-	/// the text of each.
+	/// Result of BasebandStudioLicenseManager.is_feature_licensed that grants the feature; any other
+	/// code refuses it, and get_error_string gives its text.
 	/// </summary>
 	public enum lm_status
 	{
-		license_valid_for_use = 0,
-		license_not_found = 1
+		license_valid_for_use = 0
 	}
 }

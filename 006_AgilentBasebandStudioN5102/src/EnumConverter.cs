@@ -1,18 +1,29 @@
-namespace Agilent.BasebandStudio.SigGen.GUI.Component
-{
-    using System;
-    using System.ComponentModel;
-    using System.Globalization;
+using System;
+using System.ComponentModel;
+using System.Globalization;
 
+// Compiled into 009 too (symbol SIGGEN), as the MyEnumConverter of its namespace.
+#if SIGGEN
+namespace Agilent.BasebandStudio.SigGen.GUI.Component
+#else
+namespace Agilent.BasebandStudio.N5102
+#endif
+{
     /// <summary>
     /// Base of the list converters: the label getUnits()[i] stands for GetStandardValues()[i],
-    /// so both lists must keep the same order. A label that is not in the list is refused.
+    /// so both lists keep the same order. A label that is not in the list is refused.
     /// </summary>
-    public class MyEnumConverter : TypeConverter
+    public class
+#if SIGGEN
+        MyEnumConverter
+#else
+        EnumConverter
+#endif
+        : TypeConverter
     {
         public virtual String[] getUnits()
         {
-            return new String[0];
+            return new string[0];
         }
 
         public override bool GetStandardValuesSupported(ITypeDescriptorContext context)
