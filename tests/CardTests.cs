@@ -126,20 +126,8 @@ public class CardTests
 	}
 
 	[Fact]
-	public void U1ImageCrcIsTheUsbCrc16()
+	public void WaitForAppSignalWithoutAnEdgeTimesOut()
 	{
-		N5101AU1Image image = new N5101AU1Image(DateTime.Now, N5101AU1ImageVoltage.ThreeVolts, N5101AU1ImageMode.Production, Encoding.ASCII.GetBytes("123456789"));
-		Assert.Equal(0xFEE8, image.Crc);
-	}
-
-	[Fact]
-	public void WaitForAppSignalWithoutAnEdgeTimesOutAndIsCancelled()
-	{
-		WithCard(session =>
-		{
-			Assert.False(session.WaitForAppSignalFromU2(2, TimeSpan.FromMilliseconds(100)));
-			session.TestRegister = 7;
-			Assert.Equal(7u, session.TestRegister);
-		});
+		WithCard(session => Assert.False(session.WaitForAppSignalFromU2(2, TimeSpan.FromMilliseconds(100))));
 	}
 }

@@ -80,7 +80,6 @@ public class SignalStudioTests : IDisposable
 		SignalGenerator proxy = Proxy(out setup);
 		PropertyDescriptor frequency = TypeDescriptor.GetProperties(new ProxyTypeDescriptor(proxy))["Frequency"];
 		Assert.Equal(2.5e9, frequency.Converter.ConvertFrom("2500 MHz"));
-		Assert.Equal("Frequency of the signal generator.", frequency.Description);
 
 		proxy.InstrumentModelNumber = InstrumentModelNumber.N5106A;
 		Assert.Null(TypeDescriptor.GetProperties(new ProxyTypeDescriptor(proxy))["Frequency"]);

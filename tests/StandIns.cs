@@ -97,17 +97,16 @@ public sealed class InstrumentStandIn : IDisposable
 
 /// <summary>
 /// Runs when the test assembly loads, before any test opens a stand-in card: the cards' flash
-/// files go to a fresh folder, so every run starts with erased cards.
+/// files go to a folder of this run's own, removed at exit, so every run starts with erased cards.
 /// </summary>
 internal static class FreshCards
 {
 	[System.Runtime.CompilerServices.ModuleInitializer]
 	internal static void Initialize()
 	{
-		string flashFolder = Path.Combine(Path.GetTempPath(), "n5101asim-tests");
-		if (Directory.Exists(flashFolder))
-			Directory.Delete(flashFolder, true);
+		string flashFolder = Path.Combine(Path.GetTempPath(), "n5101asim-tests-" + Guid.NewGuid().ToString("N"));
 		Environment.SetEnvironmentVariable("N5101A_SIM_DIR", flashFolder);
+		AppDomain.CurrentDomain.DomainUnload += delegate { if (Directory.Exists(flashFolder)) Directory.Delete(flashFolder, true); };
 	}
 }
 

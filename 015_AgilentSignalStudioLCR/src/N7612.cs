@@ -29,10 +29,6 @@ namespace Agilent.SignalStudio.LCR
 			this.mode = mode;
 		}
 
-		/// <summary>
-		/// The instrument address may be given as the first command line argument; the window then
-		/// connects to it when shown.
-		/// </summary>
 		public Form GetMainWindow()
 		{
 			Form form = new Form();
@@ -50,11 +46,14 @@ namespace Agilent.SignalStudio.LCR
 			panelTop.Controls.Add(labelAddress);
 			panelTop.Controls.Add(textBoxAddress);
 			panelTop.Controls.Add(MakeButton("Connect", delegate { Connect(); }));
-			panelTop.Controls.Add(MakeButton("Read from Instrument", delegate { if (setup != null) { setup.UpdateFromInstrument(); propertyGridControl.PropertyGrid.Refresh(); } }));
+			panelTop.Controls.Add(MakeButton("Read from Instrument", delegate { if (setup != null) { setup.UpdateFromInstrument(); ShowSetup(); } }));
 			panelTop.Controls.Add(MakeButton("Send to Instrument", delegate { if (setup != null) { setup.UpdateToInstrument(); } }));
 
 			propertyGridControl.Dock = DockStyle.Fill;
 			propertyGridControl.Title = "Signal Generator";
+			// Mono's grid puts the unwrapped proxy in place of the descriptor and shows it on its next
+			// Refresh, which it runs when a message box disables and enables the window.
+			propertyGridControl.PropertyGrid.EnabledChanged += delegate { if (setup != null) { ShowSetup(); } };
 			arbWaveformControl.Dock = DockStyle.Bottom;
 			arbWaveformControl.Height = 240;
 			form.Controls.Add(propertyGridControl);
@@ -66,15 +65,22 @@ namespace Agilent.SignalStudio.LCR
 
 		/// <summary>
 		/// Builds the setup for the address, reads the instrument into it and lists its waveforms.
+		/// The previous setup stays when the instrument can't be read.
 		/// </summary>
 		private void Connect()
 		{
 			string address = textBoxAddress.Text.Trim();
-			setup = new SignalGeneratorFactory().GetSignalGeneratorSetup(address);
-			setup.UpdateFromInstrument();
-			propertyGridControl.PropertyGrid.SelectedObject = new ProxyTypeDescriptor(setup.Proxy);
+			IInstrumentSetup connected = new SignalGeneratorFactory().GetSignalGeneratorSetup(address);
+			connected.UpdateFromInstrument();
+			setup = connected;
+			ShowSetup();
 			arbWaveformControl.Address = address;
 			arbWaveformControl.UpdateGui();
+		}
+
+		private void ShowSetup()
+		{
+			propertyGridControl.PropertyGrid.SelectedObject = new ProxyTypeDescriptor(setup.Proxy);
 		}
 
 		private static Button MakeButton(string text, MethodInvoker action)

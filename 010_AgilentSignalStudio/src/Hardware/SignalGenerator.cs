@@ -15,7 +15,7 @@ namespace Agilent.SignalStudio.Hardware
     /// <summary>
     /// Class to control signal generator.
     /// </summary>
-    public partial class SignalGenerator : ScpiInstrument
+    public class SignalGenerator : ScpiInstrument
     {
         const string categoryConfig = "1. Configuration";
         const string categoryBasic = "2. Basic";
@@ -41,7 +41,7 @@ namespace Agilent.SignalStudio.Hardware
                 // therefore cost an extra instrument query each.
                 string instrumentModel = GetModel();
 
-                return this.GetInstrumentType(instrumentModel);
+                return GetInstrumentType(instrumentModel);
             }
 
             // The setter is empty because the model is read from the instrument and cannot be
@@ -50,7 +50,7 @@ namespace Agilent.SignalStudio.Hardware
             {
             }
         }
-        private InstrumentModelNumber GetInstrumentType(string model)
+        internal static InstrumentModelNumber GetInstrumentType(string model)
         {
             Object modelType = null;
 

@@ -88,7 +88,7 @@ namespace Agilent.SignalStudio.Hardware.Implementation
                 {
                     AxieAwg awg = new AxieAwg(proxy.Address);
                     string model = awg.GetModel();
-                    InstrumentModelNumber instModel = SignalGenerator.ParseInstrumentModelNumber(model);
+                    InstrumentModelNumber instModel = SignalGenerator.GetInstrumentType(model);
                     proxy.InstrumentModelNumber = instModel;
                     awg.UpdateModelFromInstrument(proxy.AxieAwgNavigator);
                 }
@@ -105,7 +105,7 @@ namespace Agilent.SignalStudio.Hardware.Implementation
                 {
                     AxieAwg awg = new AxieAwg(proxy.Address);
                     string model = awg.GetModel();
-                    InstrumentModelNumber instrumentModel = SignalGenerator.ParseInstrumentModelNumber(model);
+                    InstrumentModelNumber instrumentModel = SignalGenerator.GetInstrumentType(model);
                     // The model is queried from the hardware before writing so the proxy matches
                     // the connected instrument; assigning only on difference avoids raising a
                     // change event when the model is unchanged.

@@ -87,11 +87,8 @@ namespace Agilent.BasebandStudio.Fading.Hardware
             n5101AResource = resource;
             n5101AAddress = resource.Address;
             driverTimeout = TimeSpan.FromSeconds(1);
-            // ETHER_REG_LOG may hold the log level mask; unset or any other text means both levels.
-            if (!Int32.TryParse(Environment.GetEnvironmentVariable("ETHER_REG_LOG"), out etherSessionLogLevel))
-            {
-                etherSessionLogLevel = LOG_LEVEL_REGS | LOG_LEVEL_DPRAM;
-            }
+            // Only the presence of ETHER_REG_LOG matters (see logMessage), so both levels are logged.
+            etherSessionLogLevel = LOG_LEVEL_REGS | LOG_LEVEL_DPRAM;
         }
 
         internal Address N5101AAddress
