@@ -5,38 +5,40 @@ using Agilent.BasebandStudio.Fading;
 using Agilent.BasebandStudio.Fading.Hardware;
 using Agilent.BasebandStudio.Fading.HwSystem;
 using Agilent.BasebandStudio.N5101A;
+using Agilent.BasebandStudio.N5102;
 using Xunit;
 
 /// <summary>
 /// The fading program's hardware jobs (018 Fading/Hardware) on a stand-in N5101A card and a stand-in
 /// ESG: the licence check refuses Fader On; the orchestration steps behind it (as SetupHardware runs
 /// them after the check) drive N5101AFadingSimulationTranslator through etherCommunications to the
-/// card and the signal generator through SCPI.
+/// card, the signal generator through SCPI and, on a digital system, the N5102A behind the second card.
 /// </summary>
 [Collection("Fading program")]
 public class FadingHardwareTests
 {
 	/// <summary>
-	/// A card of its own (the third); other test classes use the first.
+	/// Cards of its own: the third, and the fourth with the N5102A behind it.
 	/// </summary>
-	private const string CardName = "3,0";
+	private const string CardName = "3,0", ModuleCard = "4,0";
 	private const uint Gpio3 = 0xFFF10300, PathDelay = 0xFFF14A00, PathGain = 0xFFF14A04;
 
 	static FadingHardwareTests()
 	{
-		if (int.Parse(Environment.GetEnvironmentVariable("N5101A_SIM_CARDS") ?? "1") < 3)
-			Environment.SetEnvironmentVariable("N5101A_SIM_CARDS", "3");
+		if (int.Parse(Environment.GetEnvironmentVariable("N5101A_SIM_CARDS") ?? "1") < 4)
+			Environment.SetEnvironmentVariable("N5101A_SIM_CARDS", "4");
 	}
 
 	/// <summary>
-	/// A new simulation on a system of the stand-in card and the ESG stand-in, whose card has been
-	/// reset as the program resets it, and whose ESG streams a WCDMA signal over its digital bus.
+	/// A new simulation on a system of the stand-in card and the ESG stand-in (or on the given
+	/// system with that ESG as its source), whose card has been reset as the program resets it, and
+	/// whose ESG streams a WCDMA signal over its digital bus.
 	/// </summary>
-	private static FadingSimulationProject NewProject(InstrumentStandIn esg)
+	private static FadingSimulationProject NewProject(InstrumentStandIn esg, Agilent.BasebandStudio.HwSystem.Base_HwSystem system = null)
 	{
 		FadingSimulationProject project = new FadingSimulationProject();
 		project.Resources.Clear();
-		project.Resources.Add(ChannelResource.CreateInstance(new N5101A_SigGen_HwSystem("fading test", CardName, esg.LanResource)));
+		project.Resources.Add(ChannelResource.CreateInstance(system ?? new N5101A_SigGen_HwSystem("fading test", CardName, esg.LanResource)));
 		project.SystemConfiguration.LoadU2ImageForReset();
 		project.New();
 		Instrument source = project.Resources[0].Source;
@@ -161,6 +163,25 @@ public class FadingHardwareTests
 			{
 				card.Close();
 			}
+		}
+	}
+
+	[Fact]
+	public void EnablingADigitalOutputChannelBehindTheLicenceCheckLoadsAndSetsUpTheN5102A()
+	{
+		using (InstrumentStandIn esg = new InstrumentStandIn("Agilent Technologies,E4438C,MY1,C.05.00"))
+		{
+			FadingSimulationProject project = NewProject(esg, new DigitalOutput_SigGen_HwSystem("digital output test", CardName, ModuleCard, esg.LanResource));
+			project.Simulation.Channels[0].Enabled = true;
+			HardwareOrchestrator hardware = project.HardwareOrchestrator;
+
+			Invoke(hardware, "InitializeHardwareOrchestrationLayer");
+			Invoke(hardware, "EnableFader");
+
+			// The sink's own control of the module on the second card: on only when the module
+			// answered, took its images and was set up.
+			N5102Control module = (N5102Control)typeof(N5102A).GetField("iSinkN5102Control", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(project.Resources[0].Sink);
+			Assert.Equal(N5102State.On, module.State);
 		}
 	}
 

@@ -1,16 +1,25 @@
 using System;
-using System.Linq;
+using Agilent.BasebandStudio.HwSystem;
 using Agilent.BasebandStudio.N5101A;
 using Agilent.BasebandStudio.N5102;
-using Agilent.BasebandStudio.Visa;
 using Xunit;
 
 /// <summary>
 /// The N5102A module control (006/007) as 003 and 018 join it: N5102Control at the card's SSIO base
-/// 0x2C, through N5102_Orch and the driver layer to the module behind the stand-in card's serial link.
+/// (0x2C for 018, 101 for 003), through N5102_Orch and the driver layer to the module behind the
+/// stand-in card's serial link. Cards of its own: the eighth, which has the module, and the seventh,
+/// which has none.
 /// </summary>
 public class N5102Tests
 {
+	private const string ModuleCard = "8,0", CardWithoutModule = "7,0";
+
+	static N5102Tests()
+	{
+		if (int.Parse(Environment.GetEnvironmentVariable("N5101A_SIM_CARDS") ?? "1") < 8)
+			Environment.SetEnvironmentVariable("N5101A_SIM_CARDS", "8");
+	}
+
 	/// <summary>
 	/// Like 018's N5102AControl: a control at the module's base address that reaches its orchestrator.
 	/// </summary>
@@ -28,9 +37,7 @@ public class N5102Tests
 
 	private static void WithModule(Action<ModuleControl> test)
 	{
-		ResourceList cards = N5101AExplorer.Discover();
-		Assert.NotEqual(0, cards.Count);
-		N5101ASession session = N5101AExplorer.Find(cards[0].Name).CreateSession();
+		N5101ASession session = N5101AExplorer.Find(ModuleCard).CreateSession();
 		session.Open();
 		try
 		{
@@ -59,16 +66,29 @@ public class N5102Tests
 	}
 
 	[Fact]
-	public void LoopbackTestFindsTheModuleAndStopsWithoutTheLoopbackImages()
+	public void SelfTestsEngineRunsTheBusAndDeviceLoopbacksToPass()
 	{
-		WithModule(control =>
-		{
-			Assert.True(control.isN5102Connected);
-			string[] lines;
-			Assert.False(control.RunLoopbackTest(N5102LoopbackTestType.External, out lines));
-			Assert.Contains(lines, l => l.StartsWith("Test N5102A Connection") && l.EndsWith("PASS"));
-			Assert.Contains(lines, l => l.StartsWith("Configure N5102A") && l.EndsWith("FAIL"));
-		});
+		N5101A_N5102A_HwSystem system = new N5101A_N5102A_HwSystem("N5102A test", ModuleCard);
+		N5101A_HwSystem_SelfTestsEngine engine = (N5101A_HwSystem_SelfTestsEngine)system.GetSelfTestsEngine();
+
+		Assert.True(system.TestN5102AConnection());
+		// Test 1: the digital bus loopback, 32-bit walking values.
+		Assert.True(engine.RunTest(1));
+		// The self-tests: the device loopback, walking values in the I and then the Q half.
+		Assert.True(engine.RunSelfTests());
+		Assert.Contains(engine.GetSelfTestDetails(), l => l.Contains("Q Walking Zeros"));
+		Assert.DoesNotContain(engine.GetSelfTestDetails(), l => l.EndsWith("FAIL"));
+	}
+
+	[Fact]
+	public void SelfTestsFailAtTheConnectionTestWithoutTheModule()
+	{
+		N5101A_N5102A_HwSystem system = new N5101A_N5102A_HwSystem("N5102A test", CardWithoutModule);
+		N5101A_HwSystem_SelfTestsEngine engine = (N5101A_HwSystem_SelfTestsEngine)system.GetSelfTestsEngine();
+
+		Assert.False(system.TestN5102AConnection());
+		Assert.False(engine.RunSelfTests());
+		Assert.Contains(engine.GetSelfTestDetails(), l => l.StartsWith("Test N5102A Connection") && l.EndsWith("FAIL"));
 	}
 
 	[Fact]

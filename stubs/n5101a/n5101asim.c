@@ -8,7 +8,8 @@
  * in $N5101A_SIM_DIR/card<n>.flash (default ~/.n5101asim, else /tmp/n5101asim) that starts erased,
  * so it holds no bar code, and application signal waits. The fixtures the self-tests ask for are
  * fitted: a loopback fixture on each card's LVDS port, and an AuxIO cable between cards 2k and
- * 2k+1; in loop mode (2) a port reads back its own outputs and sends out what comes in.
+ * 2k+1; in loop mode (2) a port reads back its own outputs and sends out what comes in. An N5102A
+ * sits on the serial link and digital bus of cards 2k+1 ("2,0", "4,0", ...; ssio.c).
  * Win32 errors go out in errno, driver errors as 0xE0000000|N5101AError in OVERLAPPED.Internal.
  */
 #define _GNU_SOURCE
@@ -43,6 +44,9 @@ static const GUID card_guid = { 0x6C3E2A50, 0x8B1D, 0x4F27, { 0x9E, 0x0A, 0x51, 
 #define PORT_OUTPUTS 0x20
 #define PORT_INPUTS 0x28
 #define PORT_LOOP 2
+/* The digital bus to the N5102A in the N5102A system design: what the card sends, what comes back. */
+#define DIGBUS_OUT 0x7C
+#define DIGBUS_IN 0x19
 
 #define STATUS_SUCCESS 0u
 #define STATUS_PENDING 0x103u
@@ -160,8 +164,8 @@ void sim_app_signal_from_u2(int card, int which, int level)
 static void u2_store(int card, unsigned addr, unsigned long long value)
 {
 	addr &= 0xFFFF;
-	if (addr >= SSIO_FIRST_ADDR && addr <= SSIO_LAST_ADDR) {
-		ssio_u2_write(card, addr, value);
+	if (SSIO_OFFSET(addr) >= 0) {
+		ssio_u2_write(card, SSIO_OFFSET(addr), value);
 		return;
 	}
 	sim_u2_set(card, addr, value);
@@ -190,8 +194,10 @@ static unsigned long long port_in(int card, unsigned port, int depth)
 static unsigned long long u2_load(int card, unsigned addr)
 {
 	addr &= 0xFFFF;
-	if (addr >= SSIO_FIRST_ADDR && addr <= SSIO_LAST_ADDR)
-		return ssio_u2_read(card, addr) & U2_MASK;
+	if (SSIO_OFFSET(addr) >= 0)
+		return ssio_u2_read(card, SSIO_OFFSET(addr)) & U2_MASK;
+	if (addr == DIGBUS_IN && cards[card]->configured)
+		return ssio_digbus_loopback(card, cards[card]->u2[DIGBUS_OUT]) & U2_MASK;
 	if ((addr == LVDS_PORT + PORT_INPUTS || addr == AUXIO_PORT + PORT_INPUTS) && cards[card]->configured) {
 		unsigned port = addr - PORT_INPUTS;
 		return (cards[card]->u2[port] == PORT_LOOP ? cards[card]->u2[port + PORT_OUTPUTS] : port_in(card, port, 0)) & U2_MASK;

@@ -19,13 +19,16 @@ void comserver_u2_write(int card, unsigned addr, unsigned long long value);
 unsigned long long comserver_u2_read(int card, unsigned addr, unsigned long long stored);
 void comserver_reset(int card);
 
-/* ssio.c: U2 addresses 0x2C..0x33 (006 SSIO_HwDriver at base 0x2C) and streams to U2.
- * ssio_u2_stream returns 1 when the link takes the stream (program/stream mode). */
-void ssio_u2_write(int card, unsigned addr, unsigned long long value);
-unsigned long long ssio_u2_read(int card, unsigned addr);
+/* ssio.c: the link's registers base+0..7 and streams to U2. 006's SSIO_HwDriver reaches them at
+ * the base its caller gives: 0x2C (018's N5102A) or 101 (003's N5101A_N5102A_HwSystem self-tests
+ * engine); both bases reach the same link. ssio_u2_stream returns 1 when the link takes the stream
+ * (program/stream mode). ssio_digbus_loopback is what the module sends back on the digital bus. */
+void ssio_u2_write(int card, unsigned offset, unsigned long long value);
+unsigned long long ssio_u2_read(int card, unsigned offset);
 int ssio_u2_stream(int card, const unsigned char *data, unsigned len);
+unsigned long long ssio_digbus_loopback(int card, unsigned long long sent);
 
-#define SSIO_FIRST_ADDR 0x2C
-#define SSIO_LAST_ADDR 0x33
+/* The link register a U2 address names, or -1. */
+#define SSIO_OFFSET(addr) ((addr) - 0x2Cu < 8 ? (int)((addr) - 0x2Cu) : (addr) - 101u < 8 ? (int)((addr) - 101u) : -1)
 
 #endif

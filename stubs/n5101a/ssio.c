@@ -1,6 +1,6 @@
 /*
  * Stand-in for the N5102 digital bus module at the far end of the card's serial link (SSIO), as
- * 006's SSIO_HwDriver drives it through U2 registers base+0..6 (base 0x2C): TX_DATA, CTRL
+ * 006's SSIO_HwDriver drives it through U2 registers base+0..6 (base 0x2C or 101): TX_DATA, CTRL
  * (RESET_L 0x01, TX_SEND 0x02, RX_NEXT 0x04), STATUS (TX_COMPLETE 0x01, RX_DATA_READY 0x02),
  * RX_DATA, -, PROG_STAT, FIFO_STATUS.
  *
@@ -13,6 +13,11 @@
  * ready at once for RX_NEXT/RX_DATA. While PROG_STAT bit 0 is set (transfer_prog 1, stream_blk 3),
  * TX_DATA words (8 bytes, highest first) and streams to U2 are frame data, or outside a frame an
  * FPGA program, which is counted; TX_SEND bytes are taken while bit 0 is clear.
+ *
+ * The module is cabled to the second card of each pair ("2,0", "4,0", ...), as the program's dual
+ * systems connect it; on the other cards' links nothing answers. Its apps FPGA (device 1) loops the
+ * card's digital bus back while its loopback mode register (page 1, register 2) says so: 1 all 32
+ * lines, 2 the I half (low 16), 3 the Q half (high 16).
  */
 #include <stdlib.h>
 #include "n5101asim.h"
@@ -168,10 +173,9 @@ static void data_byte(struct link *l, unsigned char b)
 		l->program_bytes++;
 }
 
-void ssio_u2_write(int card, unsigned addr, unsigned long long value)
+void ssio_u2_write(int card, unsigned offset, unsigned long long value)
 {
 	struct link *l = &links[card];
-	unsigned offset = addr - SSIO_FIRST_ADDR;
 	unsigned long long old = l->regs[offset];
 
 	l->regs[offset] = value;
@@ -184,7 +188,7 @@ void ssio_u2_write(int card, unsigned addr, unsigned long long value)
 		reset_link(l);
 		return;
 	}
-	if ((value & TX_SEND) && !(old & TX_SEND) && !(l->regs[PROG_STAT] & PROG_ACTIVE))
+	if ((value & TX_SEND) && !(old & TX_SEND) && !(l->regs[PROG_STAT] & PROG_ACTIVE) && card % 2 == 1)
 		take_byte(l, (unsigned char)l->regs[TX_DATA]);
 	if ((value & RX_NEXT) && !(old & RX_NEXT) && l->rx_count > 0) {
 		l->rx_latch = l->rx[l->rx_head];
@@ -193,16 +197,16 @@ void ssio_u2_write(int card, unsigned addr, unsigned long long value)
 	}
 }
 
-unsigned long long ssio_u2_read(int card, unsigned addr)
+unsigned long long ssio_u2_read(int card, unsigned offset)
 {
 	struct link *l = &links[card];
 
-	switch (addr - SSIO_FIRST_ADDR) {
+	switch (offset) {
 	case STATUS: return TX_COMPLETE | (l->rx_count > 0 ? RX_DATA_READY : 0);
 	case RX_DATA: return l->rx_latch;
 	case FIFO_STATUS: return 0;
 	}
-	return l->regs[addr - SSIO_FIRST_ADDR];
+	return l->regs[offset];
 }
 
 int ssio_u2_stream(int card, const unsigned char *data, unsigned len)
@@ -214,4 +218,16 @@ int ssio_u2_stream(int card, const unsigned char *data, unsigned len)
 	for (unsigned i = 0; i < len; i++)
 		data_byte(l, data[i]);
 	return 1;
+}
+
+unsigned long long ssio_digbus_loopback(int card, unsigned long long sent)
+{
+	for (struct reg *r = links[card].registers; r; r = r->next)
+		if (r->device == 1 && r->page == 1 && r->address == 2)
+			switch (r->value) {
+			case 1: return sent & 0xFFFFFFFFull;
+			case 2: return sent & 0xFFFFull;
+			case 3: return sent & 0xFFFF0000ull;
+			}
+	return 0;
 }
