@@ -1,7 +1,9 @@
 using System;
 using System.Reflection;
 using System.Runtime.ExceptionServices;
+using System.Windows.Forms;
 using Agilent.BasebandStudio.Fading;
+using Agilent.BasebandStudio.Fading.Gui;
 using Agilent.BasebandStudio.Fading.Hardware;
 using Agilent.BasebandStudio.Fading.HwSystem;
 using Agilent.BasebandStudio.N5101A;
@@ -17,15 +19,16 @@ using Xunit;
 public class FadingHardwareTests
 {
 	/// <summary>
-	/// A card of its own (the third); other test classes use the first.
+	/// A card of its own (the third, and the fourth for a dual-card system); other test classes
+	/// use the first.
 	/// </summary>
-	private const string CardName = "3,0";
+	private const string CardName = "3,0", SecondCardName = "4,0";
 	private const uint Gpio3 = 0xFFF10300, PathDelay = 0xFFF14A00, PathGain = 0xFFF14A04;
 
 	static FadingHardwareTests()
 	{
-		if (int.Parse(Environment.GetEnvironmentVariable("N5101A_SIM_CARDS") ?? "1") < 3)
-			Environment.SetEnvironmentVariable("N5101A_SIM_CARDS", "3");
+		if (int.Parse(Environment.GetEnvironmentVariable("N5101A_SIM_CARDS") ?? "1") < 4)
+			Environment.SetEnvironmentVariable("N5101A_SIM_CARDS", "4");
 	}
 
 	/// <summary>
@@ -54,20 +57,20 @@ public class FadingHardwareTests
 	/// <summary>
 	/// A word of the card's MicroBlaze memory, or null when no comServer answers.
 	/// </summary>
-	private static uint? ReadWord(uint address)
+	private static uint? ReadWord(uint address, string card = CardName)
 	{
-		etherCommunications ether = new etherCommunications(N5101AExplorer.Find(CardName));
+		etherCommunications ether = new etherCommunications(N5101AExplorer.Find(card));
 		ether.open();
 		int error;
 		uint value = ether.readWord(address, out error);
 		return error == 0 ? value : (uint?)null;
 	}
 
-	private static void Invoke(HardwareOrchestrator hardware, string step)
+	private static void Invoke(object target, string step, params object[] arguments)
 	{
 		try
 		{
-			typeof(HardwareOrchestrator).GetMethod(step, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(hardware, null);
+			target.GetType().GetMethod(step, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(target, arguments);
 		}
 		catch (TargetInvocationException e)
 		{
@@ -176,6 +179,54 @@ public class FadingHardwareTests
 
 			Assert.Equal(3.84e6, channel.SymbolRate);
 			Assert.Equal(100e6, channel.DataRate);
+		}
+	}
+
+	[Fact]
+	public void DiagnosticsWriteACardWordAndReadItBack()
+	{
+		using (InstrumentStandIn esg = new InstrumentStandIn("Agilent Technologies,E4438C,MY1,C.05.00"))
+		{
+			FadingSimulationProject project = NewProject(esg);
+			project.Simulation.Channels[0].Enabled = true;
+			project.Simulation.Channels[0].DataRate = 100e6;
+			HardwareOrchestrator hardware = project.HardwareOrchestrator;
+			// The card's processor answers once the fader is on (behind the licence check).
+			Invoke(hardware, "InitializeHardwareOrchestrationLayer");
+			Invoke(hardware, "EnableFader");
+
+			N5101ADiagnostics diagnostics = new N5101ADiagnostics();
+			diagnostics.Project = project;
+			diagnostics.ChannelIndex = 0;
+			Invoke(diagnostics, "connectButton_Click", null, EventArgs.Empty);
+			((TextBox)FadingProgramTests.Field(diagnostics, "textBoxWriteValue")).Text = "1234ABCD";
+			Invoke(diagnostics, "writeButton_Click", null, EventArgs.Empty);
+			Invoke(diagnostics, "readButton_Click", null, EventArgs.Empty);
+
+			Assert.Equal("1234abcd", ((Label)FadingProgramTests.Field(diagnostics, "readValueLabel")).Text);
+			Assert.Equal(0x1234ABCDu, ReadWord(0xFFF14000));
+			hardware.SetupHardware(false);
+		}
+	}
+
+	[Fact]
+	public void MeasureMboIsRefusedByTheLicenceCheckBeforeAnythingIsWritten()
+	{
+		using (InstrumentStandIn esg = new InstrumentStandIn("Agilent Technologies,E4438C,MY1,C.05.00"))
+		{
+			// As the Measure MBO button builds it: a project on the digital input system alone, on
+			// cards that start from reset.
+			FadingSimulationProject project = new FadingSimulationProject();
+			project.Resources.Clear();
+			project.Resources.Add(ChannelResource.CreateInstance(new DigitalInput_SigGen_HwSystem("mbo test", CardName, SecondCardName, esg.LanResource)));
+			project.SystemConfiguration.LoadU2ImageForReset();
+			project.New();
+
+			FaderException e = Assert.Throws<FaderException>(() => Invoke(new ModulationBackoffForm(), "RunDialog", null, project));
+
+			Assert.StartsWith("No valid license found", e.Message);
+			Assert.Null(ReadWord(Gpio3));
+			Assert.Null(ReadWord(Gpio3, SecondCardName));
 		}
 	}
 }

@@ -13,12 +13,46 @@ using Xunit;
 [CollectionDefinition("Fading program", DisableParallelization = true)]
 public class FadingProgramCollection { }
 
+// The program's main window, on simulated hardware with the startup dialog switched off. A
+// process holds one (it sets up the spreadsheet manager for good): it opens before the tests of the
+// class and closes after them.
+public sealed class MainWindow : IDisposable
+{
+	internal readonly MainForm Form;
+
+	public MainWindow()
+	{
+		SystemConfigurationManager.CurrentUserHwSystem = new DualChannelSigGens_HwSystem();
+		Options.DontShowStartupDialog = true;
+		Form = new MainForm();
+		Form.Show();
+		Application.DoEvents();
+	}
+
+	public void Dispose()
+	{
+		Form.Project.NeedsSave = false;
+		Form.Close();
+		Application.DoEvents();
+		bool closed = !Form.Visible;
+		Form.Dispose();
+		if (!closed) throw new InvalidOperationException("The main window stayed open.");
+	}
+}
+
 // The fading program (018 + 017) run as MainForm and its dialogs join it, on simulated hardware.
 // Private fields of the program are reached by reflection.
 [Collection("Fading program")]
-public class FadingProgramTests
+public class FadingProgramTests : IClassFixture<MainWindow>
 {
-	static object Field(object target, string name)
+	readonly MainForm form;
+
+	public FadingProgramTests(MainWindow window)
+	{
+		form = window.Form;
+	}
+
+	internal static object Field(object target, string name)
 	{
 		return target.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(target);
 	}
@@ -28,6 +62,24 @@ public class FadingProgramTests
 	static void UseSimulated(Base_HwSystem hwSystem)
 	{
 		SystemConfigurationManager.CurrentUserHwSystem = hwSystem;
+	}
+
+	static void Call(object target, string name, params object[] arguments)
+	{
+		target.GetType().GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(target, arguments);
+	}
+
+	ChannelDetails FirstChannelPage()
+	{
+		return (ChannelDetails)((TabControl)Field(form, "tabControl")).TabPages[0].Controls[0];
+	}
+
+	// File > New in the main window (its changes dropped).
+	ChannelDetails NewInMainWindow()
+	{
+		form.Project.NeedsSave = false;
+		Call(form, "newMenuItem_Click", null, EventArgs.Empty);
+		return FirstChannelPage();
 	}
 
 	static FadingSimulationProject NewDualChannelProject()
@@ -157,49 +209,155 @@ public class FadingProgramTests
 	}
 
 	[Fact]
-	public void MainWindowOpensLoadsAStandardModelAndCloses()
+	public void MainWindowShowsTheChannelsAndLoadsAStandardModel()
 	{
-		UseSimulated(new DualChannelSigGens_HwSystem());
-		Options.DontShowStartupDialog = true;
+		ChannelDetails details = NewInMainWindow();
+		Assert.StartsWith("Agilent Baseband Studio for Fading - ", form.Text);
+		TabControl tabs = (TabControl)Field(form, "tabControl");
+		Assert.Equal(2, tabs.TabPages.Count);
 
-		MainForm form = new MainForm();
+		// Standard Path Config > IEEE 802.16 > SUI-3 on channel 1; the simulation already uses
+		// the model's method, so no question is asked.
+		FadingSimulationProject project = form.Project;
+		project.Simulation.Method = SimulationMethod.Jakes;
+		project.Simulation.JakesSpectralShape = JakesSpectralShape.Rounded;
+		double carrier = project.Simulation.Channels[0].CarrierFrequency;
+		ContextMenu menu = (ContextMenu)Field(details, "standardChannelsContextMenu");
+		MenuItem folder = Find(menu.MenuItems, "IEEE 802.16");
+		Find(folder.MenuItems, "SUI-3").PerformClick();
+
+		MultipathFadingChannel channel = (MultipathFadingChannel)project.Simulation.Channels[0];
+		Assert.Equal(carrier, channel.CarrierFrequency);
+		Assert.Equal(12, channel.Paths.Count);
+		Assert.Equal(0.9E-6, channel.Paths[2].Delay, 12);
+		Assert.Equal(10, channel.Paths[2].Loss);
+		Assert.Equal(FadingType.Rician, channel.Paths[0].FadingType);
+		Assert.Equal(0.3, channel.Paths[1].DopplerFrequency, 6);
+		Assert.Equal(0.5, channel.Paths[2].DopplerFrequency, 6);
+		Assert.False(channel.Paths[3].Enabled);
+		Assert.Same(channel, details.Channel);
+	}
+
+	[Fact]
+	public void FadingTypePickedInItsCellIsKeptAndAHeaderClickSortsNothing()
+	{
+		ChannelDetails details = NewInMainWindow();
+		object paths = Field(Field(details, "pathsDataGrid"), "multipathFadingPathsDataGrid");
+		DataGrid grid = (DataGrid)Field(paths, "dataGrid");
+		DataGridColumnStyle column = (DataGridColumnStyle)Field(paths, "fadingTypeColumn");
+
+		// Into the cell of path 2, pick Rician in its combo box, and on to another row.
+		grid.CurrentCell = new DataGridCell(1, grid.TableStyles[0].GridColumnStyles.IndexOf(column));
+		((ComboBox)Field(column, "comboBox")).SelectedValue = FadingType.Rician;
+		grid.CurrentCell = new DataGridCell(2, 0);
+		Assert.Equal(FadingType.Rician, ((MultipathFadingChannel)details.Channel).Paths[1].FadingType);
+
+		// A mouse press on the Path header.
+		System.Drawing.Rectangle cell = grid.GetCellBounds(0, 0);
+		MouseEventArgs press = new MouseEventArgs(MouseButtons.Left, 1, cell.X + 2, cell.Y - 4, 0);
+		Assert.Equal(DataGrid.HitTestType.ColumnHeader, grid.HitTest(press.X, press.Y).Type);
+		typeof(Control).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(grid, new object[] { press });
+		Assert.Equal(FadingType.Rician, ((MultipathFadingChannel)details.Channel).Paths[1].FadingType);
+	}
+
+	[Fact]
+	public void PathsBandwidthConfigTakesASui2ChannelOnFlatFilteredNoiseTo24Paths()
+	{
+		ChannelDetails details = NewInMainWindow();
+		FadingSimulationProject project = form.Project;
+		project.Simulation.Method = SimulationMethod.Jakes;
+		project.Simulation.JakesSpectralShape = JakesSpectralShape.Rounded;
+		Find(Find(((ContextMenu)Field(details, "standardChannelsContextMenu")).MenuItems, "IEEE 802.16").MenuItems, "SUI-2").PerformClick();
+		// Advanced Settings: Filtered Noise, Flat; the main window then builds its channel pages anew.
+		project.Simulation.Method = SimulationMethod.FilteredNoise;
+		project.Simulation.SpectralShape = SpectralShape.Flat;
+		Call(form, "ResetChannelDetailsTabPages");
+		details = FirstChannelPage();
+
+		// Paths - Bandwidth Config: the 24 paths row, OK; on a screen where the new rows show.
+		form.Size = new System.Drawing.Size(1280, 1024);
+		Application.DoEvents();
+		Timer timer = new Timer();
+		timer.Interval = 200;
+		timer.Tick += delegate
+		{
+			foreach (Form open in Application.OpenForms)
+			{
+				if (!(open is PathsBandwidthDialog)) continue;
+				timer.Stop();
+				foreach (ListViewItem row in ((ListView)Field(open, "rowsListView")).Items) row.Selected = row.Text == "24";
+				((Button)open.AcceptButton).PerformClick();
+				break;
+			}
+		};
+		timer.Start();
+		Call(details, "pathsBandwidthConfigButton_Click", null, EventArgs.Empty);
+
+		MultipathFadingChannel channel = (MultipathFadingChannel)project.Simulation.Channels[0];
+		Assert.Same(channel, details.Channel);
+		Assert.Equal(24, channel.Paths.Count);
+		Assert.Equal(40E6, channel.FaderBandwidthTable.MaxFaderBandwidth, 0);
+		// Filtered noise: every path takes the most recently set speed.
+		Assert.Equal(channel.Paths[2].VehicleSpeed, channel.Paths[23].VehicleSpeed);
+		Assert.Equal(1.1E-6, channel.Paths[2].Delay, 12);
+	}
+
+	[Fact]
+	public void CorrelationAndAdvancedSettingsAreKeptInASavedProject()
+	{
+		FadingSimulationProject project = NewDualChannelProject();
+		FadingSimulation simulation = project.Simulation;
+		simulation.Channels[0].Paths[1].Enabled = true;
+		simulation.Channels[1].Paths[1].Enabled = true;
+		simulation.DualChannelCorrelation.Enabled = true;
+		simulation.DualChannelCorrelation[1] = 0.5;
+		simulation.NChannelCorrelation[0, 1] = 0.25;
+		simulation.Method = SimulationMethod.Jakes;
+		simulation.JakesSpectralShape = JakesSpectralShape.Rounded;
+		simulation.SpectralShape = SpectralShape.Flat;
+		simulation.IgnoreImplicitPhaseShiftDueToPathDelayWhenDynamicFading = false;
+
+		string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid() + ".fdr");
 		try
 		{
-			form.Show();
-			Application.DoEvents();
-			Assert.StartsWith("Agilent Baseband Studio for Fading - ", form.Text);
-			TabControl tabs = (TabControl)Field(form, "tabControl");
-			Assert.Equal(2, tabs.TabPages.Count);
+			project.SaveAs(file);
+			FadingSimulation opened = new FadingSimulationProject(file).Simulation;
 
-			// Standard Path Config > IEEE 802.16 > SUI-3 on channel 1; the simulation already uses
-			// the model's method, so no question is asked.
-			FadingSimulationProject project = form.Project;
-			project.Simulation.Method = SimulationMethod.Jakes;
-			project.Simulation.JakesSpectralShape = JakesSpectralShape.Rounded;
-			double carrier = project.Simulation.Channels[0].CarrierFrequency;
-			ChannelDetails details = (ChannelDetails)tabs.TabPages[0].Controls[0];
-			ContextMenu menu = (ContextMenu)Field(details, "standardChannelsContextMenu");
-			MenuItem folder = Find(menu.MenuItems, "IEEE 802.16");
-			Find(folder.MenuItems, "SUI-3").PerformClick();
-
-			MultipathFadingChannel channel = (MultipathFadingChannel)project.Simulation.Channels[0];
-			Assert.Equal(carrier, channel.CarrierFrequency);
-			Assert.Equal(12, channel.Paths.Count);
-			Assert.Equal(0.9E-6, channel.Paths[2].Delay, 12);
-			Assert.Equal(10, channel.Paths[2].Loss);
-			Assert.Equal(FadingType.Rician, channel.Paths[0].FadingType);
-			Assert.Equal(0.4, channel.Paths[2].DopplerFrequency, 6);
-			Assert.False(channel.Paths[3].Enabled);
-			Assert.Same(channel, details.Channel);
-
-			project.NeedsSave = false;
-			form.Close();
-			Application.DoEvents();
-			Assert.False(form.Visible);
+			Assert.True(opened.DualChannelCorrelation.Enabled);
+			Assert.Equal(0.5, opened.DualChannelCorrelation[1]);
+			Assert.False(opened.NChannelCorrelation.Enabled);
+			Assert.Equal(0.25, opened.NChannelCorrelation[1, 0]);
+			Assert.Equal(SimulationMethod.Jakes, opened.Method);
+			Assert.Equal(JakesSpectralShape.Rounded, opened.JakesSpectralShape);
+			Assert.Equal(SpectralShape.Flat, opened.SpectralShape);
+			Assert.False(opened.IgnoreImplicitPhaseShiftDueToPathDelayWhenDynamicFading);
 		}
 		finally
 		{
-			form.Dispose();
+			File.Delete(file);
+		}
+	}
+
+	[Fact]
+	public void OptionsDialogSettingIsKeptInTheRegistry()
+	{
+		int before = Options.RecentFilesDisplayCount;
+		try
+		{
+			OptionsDialog dialog = new OptionsDialog();
+			((NumericUpDown)Field(dialog, "recentFilesNumericUpDown")).Value = 6;
+			Call(dialog, "okButton_Click", null, EventArgs.Empty);
+			Assert.Equal(DialogResult.OK, dialog.DialogResult);
+
+			using (Microsoft.Win32.RegistryKey key = UserAppDataRegistry.GetRegistryKey().OpenSubKey("Options"))
+			{
+				Assert.Equal(6, key.GetValue("RecentFilesDisplayCount"));
+			}
+			Assert.Equal(6, ((NumericUpDown)Field(new OptionsDialog(), "recentFilesNumericUpDown")).Value);
+		}
+		finally
+		{
+			Options.RecentFilesDisplayCount = before;
 		}
 	}
 

@@ -291,9 +291,9 @@ namespace Agilent.BasebandStudio.Fading
             path = (Path)value;
             path.SetItemInPathCollection(this, index);
             // The inserted path is attached last, after the indices of the shifted items are
-            // already correct.
-            this.channel.OnPathAdded(path);
+            // already correct. Binding clients hear of it before the channel changes its settings.
             this.RaiseListChanged(ListChangedType.ItemAdded, index);
+            this.channel.OnPathAdded(path);
             this.channel.RaiseModified();
         }
 

@@ -145,9 +145,6 @@ namespace Agilent.BasebandStudio.Fading.Gui
 		public DataGridFadingTypeColumn()
 		{
 			this.InitializeFadingTypeSelections();
-			this.comboBox.DataSource = this.comboBoxDataSource;
-			this.comboBox.DisplayMember = "DisplayName";
-			this.comboBox.ValueMember = "FadingType";
 			this.comboBox.SelectedValueChanged+=new EventHandler(comboBox_SelectedValueChanged);
 			this.comboBox.Visible= false;
 			this.stringFormat = new StringFormat(StringFormatFlags.NoWrap | StringFormatFlags.FitBlackBox);
@@ -422,6 +419,12 @@ namespace Agilent.BasebandStudio.Fading.Gui
 			if (dataGrid == null) return;
 			this.dataGrid = dataGrid;
 			this.comboBox.SetDataGrid(dataGrid);
+			// The list is bound once the combo box is on the grid (Mono fills no list bound before),
+			// and bound anew, as the choices change with the simulation method.
+			this.comboBox.DataSource = null;
+			this.comboBox.DataSource = this.comboBoxDataSource;
+			this.comboBox.DisplayMember = "DisplayName";
+			this.comboBox.ValueMember = "FadingType";
 			this.font = dataGrid.Font;
 			this.backColor = dataGrid.BackColor;
 			this.foreColor = dataGrid.ForeColor;

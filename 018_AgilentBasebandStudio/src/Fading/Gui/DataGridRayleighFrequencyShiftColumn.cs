@@ -277,7 +277,8 @@ namespace Agilent.BasebandStudio.Fading.Gui
 
 		private void FadingTypeComboBoxSelectionChanged(object sender, EventArgs e)
 		{
-			if ( this.dataGrid != null && this.DataGridTableStyle != null ) 
+			// Mono keeps the table style of a column removed from it (outside the Jakes method).
+			if ( this.dataGrid != null && this.DataGridTableStyle != null && this.DataGridTableStyle.GridColumnStyles.Contains(this) ) 
 			{
 				int columnIndex = this.DataGridTableStyle.GridColumnStyles.IndexOf(this);
 				// Only the row being edited in the fading-type column is invalidated, so its shift

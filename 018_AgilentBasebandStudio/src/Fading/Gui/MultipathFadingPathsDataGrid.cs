@@ -526,6 +526,7 @@ namespace Agilent.BasebandStudio.Fading.Gui
 			// 
 			// dataGrid
 			// 
+			this.dataGrid.AllowSorting = false;
 			this.dataGrid.CaptionText = "Paths - Ch 1";
 			this.dataGrid.DataMember = "";
 			this.dataGrid.Dock = System.Windows.Forms.DockStyle.Fill;

@@ -461,6 +461,12 @@ namespace Agilent.BasebandStudio.Fading.HwSystem
                 //pass in the 2nd N5101A since that is the one connected to the N5102A.
                 n5102AResourceDetection.DetectN5102A(this.secondN5101AResourceSelection.GetN5101AResource());
             }
+            else if (page == digitalInputSignalAttributesTabPage)
+            {
+                // Measure MBO runs on the system of the cards and generator chosen on the pages
+                // before; the system this wizard was given has none.
+                digitalInputSignalAttributesUserControl.HwSystem = (DigitalInput_SigGen_HwSystem)GetNewHwSystem();
+            }
         }
 
         public override bool DoPageChangingNextButtonPressed(TabPage page)
