@@ -67,7 +67,7 @@ public class FadingHardwareTests
 		return error == 0 ? value : (uint?)null;
 	}
 
-	private static void Invoke(object target, string step, params object[] arguments)
+	internal static void Invoke(object target, string step, params object[] arguments)
 	{
 		try
 		{
@@ -182,7 +182,7 @@ public class FadingHardwareTests
 
 			// The sink's own control of the module on the second card: on only when the module
 			// answered, took its images and was set up.
-			N5102Control module = (N5102Control)typeof(N5102A).GetField("iSinkN5102Control", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(project.Resources[0].Sink);
+			N5102Control module = (N5102Control)FadingProgramTests.Field(project.Resources[0].Sink, "iSinkN5102Control");
 			Assert.Equal(N5102State.On, module.State);
 		}
 	}

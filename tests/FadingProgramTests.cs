@@ -64,11 +64,6 @@ public class FadingProgramTests : IClassFixture<MainWindow>
 		SystemConfigurationManager.CurrentUserHwSystem = hwSystem;
 	}
 
-	static void Call(object target, string name, params object[] arguments)
-	{
-		target.GetType().GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(target, arguments);
-	}
-
 	ChannelDetails FirstChannelPage()
 	{
 		return (ChannelDetails)((TabControl)Field(form, "tabControl")).TabPages[0].Controls[0];
@@ -78,7 +73,7 @@ public class FadingProgramTests : IClassFixture<MainWindow>
 	ChannelDetails NewInMainWindow()
 	{
 		form.Project.NeedsSave = false;
-		Call(form, "newMenuItem_Click", null, EventArgs.Empty);
+		FadingHardwareTests.Invoke(form, "newMenuItem_Click", null, EventArgs.Empty);
 		return FirstChannelPage();
 	}
 
@@ -256,7 +251,7 @@ public class FadingProgramTests : IClassFixture<MainWindow>
 		System.Drawing.Rectangle cell = grid.GetCellBounds(0, 0);
 		MouseEventArgs press = new MouseEventArgs(MouseButtons.Left, 1, cell.X + 2, cell.Y - 4, 0);
 		Assert.Equal(DataGrid.HitTestType.ColumnHeader, grid.HitTest(press.X, press.Y).Type);
-		typeof(Control).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(grid, new object[] { press });
+		FadingHardwareTests.Invoke(grid, "OnMouseDown", press);
 		Assert.Equal(FadingType.Rician, ((MultipathFadingChannel)details.Channel).Paths[1].FadingType);
 	}
 
@@ -271,7 +266,7 @@ public class FadingProgramTests : IClassFixture<MainWindow>
 		// Advanced Settings: Filtered Noise, Flat; the main window then builds its channel pages anew.
 		project.Simulation.Method = SimulationMethod.FilteredNoise;
 		project.Simulation.SpectralShape = SpectralShape.Flat;
-		Call(form, "ResetChannelDetailsTabPages");
+		FadingHardwareTests.Invoke(form, "ResetChannelDetailsTabPages");
 		details = FirstChannelPage();
 
 		// Paths - Bandwidth Config: the 24 paths row, OK; on a screen where the new rows show.
@@ -291,7 +286,7 @@ public class FadingProgramTests : IClassFixture<MainWindow>
 			}
 		};
 		timer.Start();
-		Call(details, "pathsBandwidthConfigButton_Click", null, EventArgs.Empty);
+		FadingHardwareTests.Invoke(details, "pathsBandwidthConfigButton_Click", null, EventArgs.Empty);
 
 		MultipathFadingChannel channel = (MultipathFadingChannel)project.Simulation.Channels[0];
 		Assert.Same(channel, details.Channel);
@@ -346,7 +341,7 @@ public class FadingProgramTests : IClassFixture<MainWindow>
 		{
 			OptionsDialog dialog = new OptionsDialog();
 			((NumericUpDown)Field(dialog, "recentFilesNumericUpDown")).Value = 6;
-			Call(dialog, "okButton_Click", null, EventArgs.Empty);
+			FadingHardwareTests.Invoke(dialog, "okButton_Click", null, EventArgs.Empty);
 			Assert.Equal(DialogResult.OK, dialog.DialogResult);
 
 			using (Microsoft.Win32.RegistryKey key = UserAppDataRegistry.GetRegistryKey().OpenSubKey("Options"))
