@@ -1,5 +1,7 @@
 using System;
 using System.ComponentModel;
+using System.Linq;
+using System.Windows.Forms;
 using Agilent.SignalStudio;
 using Agilent.SignalStudio.Cpp;
 using Agilent.SignalStudio.Hardware;
@@ -58,6 +60,29 @@ public class SignalStudioTests : IDisposable
 		Assert.Empty(arb.Wfm1Segments);
 	}
 
+	// Mono's toolbar takes the focus from the list on the click, as Focus() does here.
+	[Fact]
+	public void RemoveOnTheToolbarDeletesTheSegmentSelectedInTheListLastFocused()
+	{
+		new SignalGenerator(esg.LanResource).Download("ramp", new Complex[100]);
+		using (Form form = new Form())
+		{
+			ArbWaveformControl control = new ArbWaveformControl { Address = esg.LanResource };
+			form.Controls.Add(control);
+			form.Show();
+			control.UpdateGui();
+			ListView wfm1 = ((ListViewTabPage)FadingProgramTests.Field(control, "tabPageWfm1")).ListView;
+			wfm1.Items[0].Selected = true;
+			wfm1.Focus();
+			ToolBar toolBar = (ToolBar)FadingProgramTests.Field(control, "toolBar");
+			toolBar.Focus();
+			FadingHardwareTests.Invoke(control, "toolBar_ButtonClick", toolBar, new ToolBarButtonClickEventArgs((ToolBarButton)FadingProgramTests.Field(control, "toolBarButtonRemove")));
+		}
+		ArbWaveform arb = new ArbWaveform(esg.LanResource);
+		arb.Wfm1Segments.Update();
+		Assert.Empty(arb.Wfm1Segments);
+	}
+
 	[Fact]
 	public void FrequencyLimitFollowsTheModel()
 	{
@@ -78,8 +103,10 @@ public class SignalStudioTests : IDisposable
 	{
 		IInstrumentSetup setup;
 		SignalGenerator proxy = Proxy(out setup);
-		PropertyDescriptor frequency = TypeDescriptor.GetProperties(new ProxyTypeDescriptor(proxy))["Frequency"];
-		Assert.Equal(2.5e9, frequency.Converter.ConvertFrom("2500 MHz"));
+		PropertyDescriptorCollection properties = TypeDescriptor.GetProperties(new ProxyTypeDescriptor(proxy));
+		Assert.Equal(2.5e9, properties["Frequency"].Converter.ConvertFrom("2500 MHz"));
+		// The proxy's own fields (target, interceptor, closed flag) are no settings.
+		Assert.DoesNotContain(properties.Cast<PropertyDescriptor>(), p => p.Name.StartsWith("__"));
 
 		proxy.InstrumentModelNumber = InstrumentModelNumber.N5106A;
 		Assert.Null(TypeDescriptor.GetProperties(new ProxyTypeDescriptor(proxy))["Frequency"]);

@@ -10,7 +10,7 @@ namespace Agilent.SignalStudio.DynamicProxy
 {
 	/// <summary>
 	/// Builds a public subclass of the target type at run time that holds the target and
-	/// interceptor in public fields and overrides the target's public virtual members; the methods
+	/// interceptor in private fields and overrides the target's public virtual members; the methods
 	/// chosen for interception depend on Mark.
 	/// </summary>
 	public class ProxyGenerator : Generator
@@ -78,10 +78,10 @@ namespace Agilent.SignalStudio.DynamicProxy
 	 		TypeBuilder myTypeBuilder = Dynamic.GetModuleBuilder().DefineType( proxyName, TypeAttributes.Public, targetType );
 
 			FieldBuilder targetField =
-				myTypeBuilder.DefineField( "__target", targetType, FieldAttributes.Public );
+				myTypeBuilder.DefineField( "__target", targetType, FieldAttributes.Private );
 
 			FieldBuilder interceptorField =
-				myTypeBuilder.DefineField( "__interceptor", interceptorType, FieldAttributes.Public );
+				myTypeBuilder.DefineField( "__interceptor", interceptorType, FieldAttributes.Private );
 
 			// Methods are defined first, then the closed flag, then the constructors; CreateType
 			// must come last because no member can be added after it.
@@ -100,7 +100,7 @@ namespace Agilent.SignalStudio.DynamicProxy
 			FieldBuilder proxyClosed = myTypeBuilder.DefineField(
 				"__proxyClosed",
 				typeof(bool), 
-				FieldAttributes.Public);
+				FieldAttributes.Private);
 
 			// Takes index 0 on the rule that IProxyTargetProvider declares exactly one property, a
 			// bool with both a getter and a setter.

@@ -41,6 +41,7 @@ namespace Agilent.SignalStudio.Hardware.Implementation
 		private ListViewTabPage tabPageSeq = new ListViewTabPage("Sequences");
 		private ArbWaveform arbWaveform = new ArbWaveform();
 		private System.Windows.Forms.ToolBarButton toolBarButtonBuildSeq;
+		private ListView focusedListView;
 
 		public string Address
 		{
@@ -73,6 +74,10 @@ namespace Agilent.SignalStudio.Hardware.Implementation
 			tabPageNvwfm.ListView.Columns.Add("Points", 120, HorizontalAlignment.Right);
 
 			this.tabControlRight.TabPages.AddRange(new TabPage[]{this.tabPageSeq, this.tabPageNvwfm});
+
+			tabPageWfm1.ListView.GotFocus += new EventHandler(this.listView_GotFocus);
+			tabPageNvwfm.ListView.GotFocus += new EventHandler(this.listView_GotFocus);
+			tabPageSeq.ListView.GotFocus += new EventHandler(this.listView_GotFocus);
 		}
 
 		/// <summary>
@@ -327,19 +332,19 @@ namespace Agilent.SignalStudio.Hardware.Implementation
 				WaveformFile file = null;
 				ListView listView = null;
 
-				// The list with keyboard focus decides which store the delete goes to. If no list
-				// has focus, file stays null and the click does nothing.
-				if(this.tabPageWfm1.ListView.Focused)
+				// The list that last had keyboard focus decides which store the delete goes to (a
+				// toolbar may take the focus on the click). If no list had it, the click does nothing.
+				if(this.tabPageWfm1.ListView == this.focusedListView)
 				{	
 					file = this.arbWaveform.Wfm1Segments;
 					listView = this.tabPageWfm1.ListView;
 				}
-				else if(this.tabPageNvwfm.ListView.Focused)
+				else if(this.tabPageNvwfm.ListView == this.focusedListView)
 				{
 					file = this.arbWaveform.NvwfmSegments;
 					listView =this.tabPageNvwfm.ListView;
 				}
-				else if(this.tabPageSeq.ListView.Focused)
+				else if(this.tabPageSeq.ListView == this.focusedListView)
 				{
 					file = this.arbWaveform.Sequences;
 					listView = this.tabPageSeq.ListView;
@@ -356,6 +361,11 @@ namespace Agilent.SignalStudio.Hardware.Implementation
 					UpdateListView(listView, file);
 				}
 			}
+		}
+
+		private void listView_GotFocus(object sender, System.EventArgs e)
+		{
+			this.focusedListView = (ListView)sender;
 		}
 
 		/// <summary>

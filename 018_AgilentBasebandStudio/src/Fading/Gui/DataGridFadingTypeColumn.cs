@@ -297,6 +297,7 @@ namespace Agilent.BasebandStudio.Fading.Gui
 			{
 				ownerDataGrid[i,currentColumnIndex] = fadingTypeMenuItem.FadingType;
 			}
+			ownerDataGrid.Invalidate();
 			ownerDataGrid.CurrentCell = originalDataGridCell;
 		}
 
