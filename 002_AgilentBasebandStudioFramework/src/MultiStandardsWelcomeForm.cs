@@ -78,7 +78,7 @@ namespace Agilent.BasebandStudio.Framework
             this.m_multiStdTreeView1.Enabled = true;
             // Nodes[0] requires AddItems to have added at least one standard first; an empty tree
             // throws here.
-            this.m_multiStdTreeView1.SelectedNode = this.m_multiStdTreeView1.Nodes[0];
+            this.m_multiStdTreeView1.SelectedNode = this.m_multiStdTreeView1.Nodes[0].Nodes[0];
             this.okButton.Enabled = true;
         }
 
