@@ -139,6 +139,7 @@ namespace Agilent.BasebandStudio.Framework
             // 
             // splashTimer
             // 
+            this.splashTimer.Enabled = true;
             this.splashTimer.Interval = 5000;
             this.splashTimer.Tick += new System.EventHandler(this.splashTimer_Tick);
             // 
