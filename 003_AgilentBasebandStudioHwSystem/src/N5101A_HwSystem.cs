@@ -168,7 +168,7 @@ namespace Agilent.BasebandStudio.HwSystem
 			switch(dram)
 			{
 				case DramSize.None: 	str = "None";	break;
-				case DramSize._1_GB: 	str = "2 GB";	break;
+				case DramSize._1_GB: 	str = "1 GB";	break;
 			}
 			return(str);
 		}
