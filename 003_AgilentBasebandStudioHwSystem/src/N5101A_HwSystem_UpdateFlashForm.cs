@@ -324,12 +324,26 @@ namespace Agilent.BasebandStudio.HwSystem
 			}
 			if ( m_asyncResult.IsCompleted )
 			{
-                // On completion the bar is forced full. This is the only place the session and
+				timer.Stop();
+				try
+				{
+					m_session.EndUpdateFlash( m_asyncResult );
+				}
+				catch( Exception ex )
+				{
+					flashUpdateResultLabel.Text = "The flash update failed: " + ex.Message;
+					flashUpdateResultLabel.Visible = true;
+					finishButton.Enabled = true;
+					return;
+				}
+				finally
+				{
+					m_session.Close();
+					m_stream.Close();
+				}
+                // On success the bar is forced full. This is the only place the session and
                 // stream are closed and Finish is enabled.
                 progressBar.Value = progressBar.Maximum;
-				m_session.Close();
-				m_stream.Close();
-				timer.Stop();
 				flashUpdateResultLabel.Visible = true;
 				shutdownLabel.Visible = true;
 				// Shutdown choices appear only if the shutdown privilege was acquired.
