@@ -312,11 +312,11 @@ namespace Agilent.BasebandStudio.HwSystem
 			if ( testResults.Length != 5 )
 				return cause;
 
-			isSourceLoopbackExternalPassed = testResults[ 0 ];
-			isN5101ALoopbackNoCablePassed = testResults[ 1 ];
+			isSourceLoopbackExternalPassed = testResults[ 4 ];
+			isN5101ALoopbackNoCablePassed = testResults[ 0 ];
 			isN5101ALoopbackExternalPassed = testResults[ 2 ];
 			isN5101ALoopbackInternalPassed = testResults[ 3 ];
-			isSourceLoopbackNoCablePassed = testResults[ 4 ];
+			isSourceLoopbackNoCablePassed = testResults[ 1 ];
 
 			// Rules are checked in order and the first match wins, so the two "Digital Bus cable"
 			// rules cover different result patterns.
