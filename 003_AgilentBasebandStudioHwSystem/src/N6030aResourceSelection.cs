@@ -303,6 +303,7 @@ namespace Agilent.BasebandStudio.HwSystem
 			this.Controls.Add(this.viewPropertiesButton);
 			this.Name = "N6030aResourceSelection";
 			this.Size = new System.Drawing.Size(436, 296);
+			this.Load += new System.EventHandler(this.N6030aResourceSelection_Load);
 			this.resourceGroupBox.ResumeLayout(false);
 			this.visaInterfaceGroupBox.ResumeLayout(false);
 			((System.ComponentModel.ISupportInitialize)(this.numericUpDown3)).EndInit();
