@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Xml;
 
@@ -204,10 +205,9 @@ namespace Agilent.BasebandStudio.N5101A
 		{
 			writer.WriteStartElement("U1Image");
 
-			// DateTime.ToString uses the current culture, and FromXml parses with DateTime.Parse
-			// under the current culture. Files may not read back correctly under a different
-			// culture.
-			writer.WriteElementString("CreationTime", _CreationTime.ToString());
+			// The time is written in the culture-independent sortable format of the update files.
+			// FromXml also accepts older files written under the current culture.
+			writer.WriteElementString("CreationTime", _CreationTime.ToString("s", CultureInfo.InvariantCulture));
 
 			// The CRC is written as lowercase hex with no padding, for information only.
 			writer.WriteElementString("Crc", string.Format("{0:x}", Crc));
@@ -229,7 +229,7 @@ namespace Agilent.BasebandStudio.N5101A
 
 			writer.WriteStartElement("Bytes");
 			// For an empty image, Length is 0, so no base64 is written.
-			writer.WriteBase64(Bytes, 0, Length);
+			writer.WriteBase64(Bytes == null ? new byte[0] : Bytes, 0, Length);
 			writer.WriteEndElement();
 
 			writer.WriteEndElement();
@@ -243,7 +243,12 @@ namespace Agilent.BasebandStudio.N5101A
 		{
 			reader.ReadStartElement("U1Image");
 
-			DateTime creationTime = DateTime.Parse(reader.ReadElementString("CreationTime"));
+			string creationText = reader.ReadElementString("CreationTime");
+			DateTime creationTime;
+			if (!DateTime.TryParseExact(creationText, "s", CultureInfo.InvariantCulture, DateTimeStyles.None, out creationTime))
+			{
+				creationTime = DateTime.Parse(creationText);
+			}
 
 			// The stored CRC is discarded. Create computes it again from the decoded bytes.
 			reader.ReadElementString("Crc");
