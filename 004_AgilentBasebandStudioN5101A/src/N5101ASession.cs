@@ -227,8 +227,8 @@ namespace Agilent.BasebandStudio.N5101A
 			// This cast throws InvalidCastException for any IAsyncResult not returned by
 			// BeginUpdateFlash.
 			UpdateFlashAsyncResult result = (UpdateFlashAsyncResult)ar;
-			// Blocks until the worker thread exits. An exception thrown on that thread does not
-			// reach this caller.
+			// Blocks until the worker thread exits. An exception thrown on that thread is rethrown
+			// to this caller.
 			result.End();
 		}
 

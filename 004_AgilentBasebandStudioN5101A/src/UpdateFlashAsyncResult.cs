@@ -59,6 +59,11 @@ namespace Agilent.BasebandStudio.N5101A
 		private N5101AFlashU1Image _FlashImage;
 		private IAsyncResult _AsyncResult;
 
+		/// <summary>
+		/// The exception raised by the worker thread, if any.
+		/// </summary>
+		private Exception _Exception;
+
 		#endregion
 
 		#region Private Methods
@@ -69,6 +74,8 @@ namespace Agilent.BasebandStudio.N5101A
 		/// </summary>
 		private void WorkerThread()
 		{
+			try
+			{
 			// Begin sets either a file name or a stream. If neither is set, update stays null and
 			// the loop throws.
 			N5101AFlashUpdate update = null;
@@ -114,8 +121,14 @@ namespace Agilent.BasebandStudio.N5101A
 				_Mutex.ReleaseMutex();
 			}
 
-			// If any image throws, this line is never reached, so the wait handle stays unset. End
-			// still returns because it joins the thread.
+			}
+			catch (Exception ex)
+			{
+				_Exception = ex;
+			}
+
+			// The wait handle is set whether or not an image throws. End rethrows any failure
+			// after joining the thread.
 			_ThreadEvent.Set();
 		}
 
@@ -237,9 +250,11 @@ namespace Agilent.BasebandStudio.N5101A
 		/// </summary>
 		public void End()
 		{
-			// Join waits for the thread to exit. It does not wait on the event, so it returns even
-			// if the worker failed.
+			// Join waits for the thread to exit. It does not wait on the event. A failure in the
+			// worker is rethrown here.
 			_Thread.Join();
+			if (_Exception != null)
+				throw _Exception;
 		}
 
 		/// <summary>
