@@ -169,9 +169,10 @@ namespace Agilent.BasebandStudio.N5102
             }
             set
             {
-                // Replacing the whole parameter set reprograms everything, then reports it as a
-                // Copy change.
+                // Replacing the whole parameter set (e.g. a copy from another control) reloads the
+                // FPGA images and reprograms everything, then reports it as a Copy change.
                 m_param = value;
+                m_reloadFpga = true;
                 do_fullSetup();
                 mOnDsimSettingChange(N5102Properties.Copy);
             }
@@ -3388,6 +3389,7 @@ namespace Agilent.BasebandStudio.N5102
                 }
                 catch
                 {
+                    retVal = false;
                 }
             }
 
@@ -3401,10 +3403,10 @@ namespace Agilent.BasebandStudio.N5102
         #endregion
         #region FIELDS
         /// <summary>
-        /// This flag is static, so it is shared by every N5102Control instance. Setting it on one
-        /// instance makes every other instance reload its FPGA images on its next IsDsimOn call.
+        /// This flag belongs to each N5102Control instance. Setting it makes this instance reload
+        /// its FPGA images on its next IsDsimOn call.
         /// </summary>
-        static bool m_reloadFpga = true;
+        bool m_reloadFpga = true;
         #endregion
         unsafe void getClockRateLimits(double* min_rate, double* max_rate)
         {
