@@ -635,6 +635,7 @@ namespace Agilent.BasebandStudio.N5102
         {
             // Rounds the length up to a multiple of 8, to match the 8-byte word transfer. For
             // example, 13 becomes 16, and 16 stays 16.
+            int dataLen = blkLen;
             int BlkPad = 8 - ((blkLen) % 8);
             if (BlkPad < 8) 
                 blkLen += BlkPad;    // make sure we get enough bytes to send
@@ -644,10 +645,10 @@ namespace Agilent.BasebandStudio.N5102
                 m_sBuf = recurseTransferBlk(blkLen);  // for shorter lengths, pad with 0.  the padding should occur after the important data.  not before.
                 transferBlkAllocated = true;
             }
-            // Reads blkLen bytes from buf after padding, so buf must hold the padded length.
+            // Reads the caller's length from buf and fills the padded tail with zeros.
             for (int count = 0; count < blkLen; count++)
             {
-                m_sBuf.Bytes[count] = this.reverse_bits(buf[count]);
+                m_sBuf.Bytes[count] = count < dataLen ? this.reverse_bits(buf[count]) : (byte)0;
 
             }
             //the nonpadding iq data now exists in the Transfer Block.
