@@ -96,9 +96,9 @@ namespace Agilent.BasebandStudio.N5102
 					// "2.5 uS".
 					while (intv > 1000)
 					{
-						// count can reach units.Length, which would overrun the units lookup that
-						// follows.
-						if (count >= max_count) break;
+						// count stops at the last index so the units lookup that follows stays in
+						// range.
+						if (count >= max_count - 1) break;
 						intv /= 1000;
 						intv = Math.Round(intv, 12);
 						count++;
