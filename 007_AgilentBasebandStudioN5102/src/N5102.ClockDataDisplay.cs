@@ -784,8 +784,8 @@ namespace Agilent.BasebandStudio.N5102
 				{
 					// Up to 8 bits per component, every one of the 2 * _wordSize bit slots is
 					// drawn and labelled.
-					phaseDegrees = ((float)_clockPhase) / 360 * 31 * unitWidth / _wordSize;
-					phaseSkew = (float)_clockSkew * (float)_clockRate * 31 * unitWidth / _wordSize;
+					phaseDegrees = ((float)_clockPhase) / 360 * 31 * unitWidth / (2 * _wordSize);
+					phaseSkew = (float)_clockSkew * (float)_clockRate * 31 * unitWidth / (2 * _wordSize);
 					d.drawClock(g, blackPen, 2 * _wordSize,
 						2 * unitWidth + phaseDegrees + phaseSkew,
 						2 * unitWidth, 15 * unitWidth, 49 * unitWidth,
