@@ -377,6 +377,8 @@ namespace Agilent.BasebandStudio.N5102
             mPropertyBag.Properties.Add(new PropertySpec("Q Offset", typeof(double), m_groups[m_groupIndex+4], "I or Q can be DC shifted independently as a percentage of full scale to compensate for DC path differences. Disabled with resampler off", HgQOffset, null, typeof(PercentTypeConverter)));
             mPropertyBag.Properties.Add(new PropertySpec("Scaling", typeof(double), m_groups[m_groupIndex+4], "Reduces the waveform values to a selected percentage of full scale, to reduce overshoot in the test device. Disabled with resampler off.", HgScale, null, typeof(PercentTypeConverter)));
             mPropertyBag.Properties.Add(new PropertySpec("Rotation", typeof(double), m_groups[m_groupIndex+4], "Allows the phase of the I/Q constellation to be rotated relative to the center frequency. Disabled with resampler off.", HgRotation, null, typeof(DegreeTypeConverter)));
+            if (N5102PortConfiguration.SERIAL == HgPortConfiguration)
+                updateSerialParallel();
 
             // Sorting is set before SelectedObject, so the first layout is already categorized.
             N5102PropertyGrid.PropertySort = System.Windows.Forms.PropertySort.Categorized;
@@ -397,7 +399,7 @@ namespace Agilent.BasebandStudio.N5102
 
         /// <summary>
         /// Redraws every diagram setting from the control and re-applies the resampler greying.
-        /// Both mapping chains run; the serial one runs last.
+        /// The serial mapping chain runs last, and only in serial mode.
         /// </summary>
         public void updateDisplay()
         {
@@ -437,12 +439,15 @@ namespace Agilent.BasebandStudio.N5102
                 clockDataDisplay1.setSignalMappingIQTOIQ();
             else
                 clockDataDisplay1.setSignalMappingREALIFTOREALIF();
-            if (HgSerialSignalMapping == N5102SerialSignalMapping.BIT_INTERLEAVED_IQ)
-                clockDataDisplay1.setSignalMappingIQTOBITINTERLEAVEDIQ();
-            else if (HgSerialSignalMapping == N5102SerialSignalMapping.IQ)
-                clockDataDisplay1.setSignalMappingIQTOIQ();
-            else
-                clockDataDisplay1.setSignalMappingIQTOSAMPLEINTERLEAVEDIQ();
+            if (N5102PortConfiguration.PARALLEL != HgPortConfiguration)
+            {
+                if (HgSerialSignalMapping == N5102SerialSignalMapping.BIT_INTERLEAVED_IQ)
+                    clockDataDisplay1.setSignalMappingIQTOBITINTERLEAVEDIQ();
+                else if (HgSerialSignalMapping == N5102SerialSignalMapping.IQ)
+                    clockDataDisplay1.setSignalMappingIQTOIQ();
+                else
+                    clockDataDisplay1.setSignalMappingIQTOSAMPLEINTERLEAVEDIQ();
+            }
 
             //clocks
             clockDataDisplay1.setClockRate(HgClockRate);
