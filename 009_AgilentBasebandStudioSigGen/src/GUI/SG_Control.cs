@@ -53,8 +53,7 @@ namespace Agilent.BasebandStudio.SigGen.GUI
 			InitializeComponent();
 			this.m_API = api;
 			this.m_createUI();
-			// The handler is attached to a static event, and Dispose never detaches it. The event
-			// therefore keeps this control alive and keeps calling it after disposal.
+			// The handler is attached to a static event and is detached again in Dispose.
 			Agilent.BasebandStudio.SigGen.API.Param.sg_baseParameter.ParamChangedEvent += new SigGenValueChangedEventHandler(baseParameter_ParamChangedEvent);
 			HintVisible = true;
 			// Runs after m_createUI, because the coupling methods look rows up by name and would
@@ -78,33 +77,33 @@ namespace Agilent.BasebandStudio.SigGen.GUI
 		/// </summary>
 		protected void baseParameter_ParamChangedEvent(object sender, SigGenStatusArgs e)
 		{
-			// Names that affect which rows are read-only go to their coupling method and return
-			// early. Those paths only change row attributes and do not refresh the grid.
+			// Names that affect which rows are read-only go to their coupling method first and
+			// then fall through to the grid refresh below.
 			switch (e.statusText)
 			{
                 case "SigGen.IQState":
 					this.m_Coupling_IQState();
-					return;
+					break;
                 case "SigGen.IQAdjustmentsState":
 					this.m_Coupling_IQAdjustmentsState();
-					return;
+					break;
                 case "SigGen.ALCState":
 					this.m_Coupling_ALC();
-					return;
+					break;
                 case "SigGen.AttenuatorHoldState":
 					this.m_Coupling_AttenHold();
-					return;
+					break;
                 case "SigGen.ALCPowerSearchType":
 					this.m_Coupling_PowerSearch();
-					return;
+					break;
                 case "SigGen.ModAttenAuto":
 					this.m_Coupling_ModAttenAuto();
-					return;
+					break;
 				// "ForceUpdate" re-applies every read-only rule and the Immediate checkbox state
 				// from the current configuration.
 				case "ForceUpdate":
 					this.initializeValues();
-					return;
+					break;
 			}
 			// Check for all other shared properties
 			if (e.statusText.Length > 6 && e.statusText.IndexOfAny("SigGen".ToCharArray()) >= 0)
@@ -588,6 +587,10 @@ namespace Agilent.BasebandStudio.SigGen.GUI
 
 		protected override void Dispose(bool disposing)
 		{
+			if ( disposing )
+			{
+				Agilent.BasebandStudio.SigGen.API.Param.sg_baseParameter.ParamChangedEvent -= new SigGenValueChangedEventHandler(baseParameter_ParamChangedEvent);
+			}
 			if ( disposing && components != null )
 			{
 				components.Dispose();
