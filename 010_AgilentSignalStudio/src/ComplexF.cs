@@ -442,7 +442,7 @@ namespace Agilent.SignalStudio
             // With z = r e^(i theta) and w = c+di, the magnitude is r^c e^(-d theta) and the angle
             // c theta + d ln r.
             double var = System.Math.Pow(va2, 0.5 * exponent.Real) * System.Math.Exp(-exponent.Imag * ve2);
-            double ver = exponent.Real * ve2 + 0.5 * exponent.Imag * System.Math.Log(va2);
+            double ver = exponent.Real * ve2 + (exponent.Imag == 0 ? 0 : 0.5 * exponent.Imag * System.Math.Log(va2));
 
             return new ComplexF((float)(var * System.Math.Cos(ver)), (float)(var * System.Math.Sin(ver)));
 
