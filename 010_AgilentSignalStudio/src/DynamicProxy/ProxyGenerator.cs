@@ -183,9 +183,9 @@ namespace Agilent.SignalStudio.DynamicProxy
 			{
 				// Properties qualify when at least one accessor is virtual; the other accessor may
 				// still be non-virtual.
-				if ((propInfo.CanRead &&
+				if ((propInfo.GetGetMethod() != null &&
 					propInfo.GetGetMethod().IsVirtual) ||
-					(propInfo.CanWrite &&
+					(propInfo.GetSetMethod() != null &&
 					propInfo.GetSetMethod().IsVirtual))
 				{
 					// Get the property's index parameters
@@ -203,8 +203,8 @@ namespace Agilent.SignalStudio.DynamicProxy
 
 					// A name already in a table is skipped, so an overload or hiding property with
 					// the same accessor name gets only one builder.
-					if ((propInfo.CanRead && !hashBuilderGet.ContainsKey(getter.Name)) ||
-						(propInfo.CanWrite && !hashBuilderSet.ContainsKey(setter.Name)))
+					if ((getter != null && !hashBuilderGet.ContainsKey(getter.Name)) ||
+						(setter != null && !hashBuilderSet.ContainsKey(setter.Name)))
 					{
 						// Create a proxy property.
 						PropertyBuilder propertyBuilder = myTypeBuilder.DefineProperty(
@@ -239,12 +239,12 @@ namespace Agilent.SignalStudio.DynamicProxy
 							}
 						}
 
-						if (propInfo.CanRead)
+						if (getter != null)
 						{
 							hashBuilderGet[propInfo.GetGetMethod().Name] = propertyBuilder;
 						}
 
-						if (propInfo.CanWrite)
+						if (setter != null)
 						{
 							hashBuilderSet[propInfo.GetSetMethod().Name] = propertyBuilder;
 						}
