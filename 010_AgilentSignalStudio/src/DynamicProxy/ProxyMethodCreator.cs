@@ -358,7 +358,7 @@ namespace Agilent.SignalStudio.DynamicProxy
 					if (targetArgType.IsValueType && argType != targetArgType || !argType.IsAssignableFrom(targetArgType))
 					{
 						string argTypeStr = argType.ToString();
-						if (argTypeStr.EndsWith("&") && Type.GetType(argTypeStr.Substring(0, argTypeStr.Length - 1)) == targetArgType)
+						if (argTypeStr.EndsWith("&") && argType.GetElementType() == targetArgType)
 						{
 							byRef = true;
 						}
@@ -398,7 +398,7 @@ namespace Agilent.SignalStudio.DynamicProxy
 					if (targetArgType.IsValueType && argType != targetArgType || !argType.IsAssignableFrom(targetArgType))
 					{
 						string argTypeStr = argType.ToString();
-						if (argTypeStr.EndsWith("&") && Type.GetType(argTypeStr.Substring(0, argTypeStr.Length - 1)) == targetArgType)
+						if (argTypeStr.EndsWith("&") && argType.GetElementType() == targetArgType)
 						{
 							byRef = true;
 						}
