@@ -2756,9 +2756,9 @@ namespace Agilent.SignalStudio
                 throw new ArgumentOutOfRangeException("srcOffset");
             }
 
-            // Only dstI is checked against dstLength. dstQ is indexed over the same range, so it
+            // Only dstI is checked against dstOffset + dstLength. dstQ is indexed over the same range, so it
             // must be at least as long.
-            if (dstI.Length != dstLength)
+            if (dstI.Length < dstOffset + dstLength)
             {
                 throw new ArgumentOutOfRangeException("dstLength");
             }
@@ -3625,6 +3625,11 @@ namespace Agilent.SignalStudio
                                                 assignable = false;
                                                 break;
                                             }
+                                        }
+                                        else
+                                        {
+                                            assignable = false;
+                                            break;
                                         }
                                     }
                                 }
