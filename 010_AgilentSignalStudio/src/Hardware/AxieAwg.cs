@@ -4,6 +4,7 @@ namespace Agilent.SignalStudio.Hardware
     using System.Linq;
     using System.ComponentModel;
     using System.Diagnostics;
+    using System.Globalization;
     using Agilent.SignalStudio;
 
     /// <summary>
@@ -1109,9 +1110,8 @@ namespace Agilent.SignalStudio.Hardware
                 string[] strFreqParts = strFreq.Split(new char[] { ',' });
                 // The reply carries two comma-separated numbers, whole hertz and a fractional
                 // part, and the property value is their sum. A reply without a comma makes
-                // indexing the second part throw IndexOutOfRangeException, and the parse uses the
-                // current culture.
-                double sum = double.Parse(strFreqParts[0]) + double.Parse(strFreqParts[1]);
+                // indexing the second part throw IndexOutOfRangeException.
+                double sum = double.Parse(strFreqParts[0], CultureInfo.InvariantCulture) + double.Parse(strFreqParts[1], CultureInfo.InvariantCulture);
                 return sum;
             }
 
@@ -1129,7 +1129,7 @@ namespace Agilent.SignalStudio.Hardware
                 }
                 else
                 {
-                    this.Send(":CARR1:FREQ " + absolutePart + "," + relativePart);
+                    this.Send(":CARR1:FREQ " + absolutePart + "," + relativePart.ToString(CultureInfo.InvariantCulture));
                 }
             }
         }
@@ -1148,7 +1148,7 @@ namespace Agilent.SignalStudio.Hardware
                 string[] strFreqParts = strFreq.Split(new char[] { ',' });
                 // The reply must hold two comma-separated parts, or the second index throws
                 // IndexOutOfRangeException.
-                double sum = double.Parse(strFreqParts[0]) + double.Parse(strFreqParts[1]);
+                double sum = double.Parse(strFreqParts[0], CultureInfo.InvariantCulture) + double.Parse(strFreqParts[1], CultureInfo.InvariantCulture);
                 return sum;
             }
 
@@ -1164,7 +1164,7 @@ namespace Agilent.SignalStudio.Hardware
                 }
                 else
                 {
-                    this.Send(":CARR2:FREQ " + absolutePart + "," + relativePart);
+                    this.Send(":CARR2:FREQ " + absolutePart + "," + relativePart.ToString(CultureInfo.InvariantCulture));
                 }
             }
         }
