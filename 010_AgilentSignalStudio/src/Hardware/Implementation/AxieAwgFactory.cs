@@ -7,7 +7,7 @@ namespace Agilent.SignalStudio.Hardware.Implementation
     public class AxieAwgFactory : IAxieAwgFactory
     {
         /// <summary>
-        /// Holds the most recently created setup; the change handlers read its proxy.
+        /// Holds the most recently created setup.
         /// </summary>
         protected IInstrumentSetup setup;
         public AxieAwgFactory()
@@ -30,7 +30,8 @@ namespace Agilent.SignalStudio.Hardware.Implementation
 
 
             setup.Interceptor.BeforeDataChanged += Interceptor_BeforeDataChanged;
-            setup.Interceptor.AfterDataChanged += Interceptor_AfterDataChanged;
+            IInstrumentSetup created = setup;
+            setup.Interceptor.AfterDataChanged += delegate(object sender, DynamicProxy.DataChangedEventArgs e) { Interceptor_AfterDataChanged(created, e); };
 
             setup.AfterFromInstrument += setup_AfterFromInstrument;
             setup.AfterToInstrument += setup_AfterToInstrument;
@@ -69,10 +70,10 @@ namespace Agilent.SignalStudio.Hardware.Implementation
         /// <summary>
         /// Every data change re-runs GuiCouple so the field states follow the new values.
         /// </summary>
-        void Interceptor_AfterDataChanged(object sender, DynamicProxy.DataChangedEventArgs e)
+        void Interceptor_AfterDataChanged(IInstrumentSetup sender, DynamicProxy.DataChangedEventArgs e)
         {
 
-            M8190ANavigator proxy = setup.Proxy as M8190ANavigator;
+            M8190ANavigator proxy = sender.Proxy as M8190ANavigator;
             GuiCouple(proxy);
         }
 
@@ -111,7 +112,7 @@ namespace Agilent.SignalStudio.Hardware.Implementation
                     // change event when the model is unchanged.
                     if (proxy.InstrumentModelNumber != instrumentModel)
                     {
-                        SignalGenerator esg = setup.Proxy as SignalGenerator;
+                        SignalGenerator esg = sender.Proxy as SignalGenerator;
                         esg.InstrumentModelNumber = instrumentModel;
                     }
                     // The running state is read before the write because UpdateModelToInstrument
