@@ -172,6 +172,8 @@ namespace Agilent.SignalStudio.Hardware.Implementation
 
 				// GetValue from Instrument and SetValue to Proxy.
 				object val;
+				try
+				{
 				foreach (PropertyInfo pi in filterPi)
 				{
 					if (pi.CanRead && pi.CanWrite)
@@ -183,9 +185,12 @@ namespace Agilent.SignalStudio.Hardware.Implementation
 						pi.SetValue(proxy, val, null);
 					}
 				}
-
-				// Revert immediacySet flag.
-				interceptor.ImmediacySet = immediacySet;
+				}
+				finally
+				{
+					// Revert immediacySet flag, even if a getter or setter throws.
+					interceptor.ImmediacySet = immediacySet;
+				}
 
 				// AfterFromInstrument event.
 				if (afterFromInstrument != null)
@@ -218,6 +223,8 @@ namespace Agilent.SignalStudio.Hardware.Implementation
 
 				// GetValue from Proxy and SetValue to Instrument.
 				object val;
+				try
+				{
 				foreach (PropertyInfo pi in filterPi)
 				{
 					// Settings marked inactive or read-only for the current model and mode are
@@ -232,9 +239,12 @@ namespace Agilent.SignalStudio.Hardware.Implementation
 						pi.SetValue(target, val, null);
 					}
 				}
-
-				// Revert immediacyGet flag.
-				Interceptor.ImmediacyGet = immediacyGet;
+				}
+				finally
+				{
+					// Revert immediacyGet flag, even if a getter or setter throws.
+					Interceptor.ImmediacyGet = immediacyGet;
+				}
 				
 				// AfterToInstrument event.
 				if (afterToInstrument != null)

@@ -131,6 +131,7 @@ namespace Agilent.SignalStudio.Hardware.Implementation {
                 
                 // Have the property setters set the values into the proxy
                 // without causing the proxy device to be updated.
+                try {
                 foreach (PropertyInfo property in filteredPropertyInfo) {
                     // Properties without both a getter and a setter are skipped, since they can't
                     // be copied in either direction.
@@ -140,9 +141,10 @@ namespace Agilent.SignalStudio.Hardware.Implementation {
                     }
                 }
 
-                // If a getter or setter throws above, this line is never reached and immediate set
-                // stays off.
-                interceptor.ImmediacySet = setting;
+                } finally {
+                    // Immediate set is restored even if a getter or setter throws above.
+                    interceptor.ImmediacySet = setting;
+                }
 
                 // Notify the client
                 if (AfterFromInstrument != null) {
@@ -179,6 +181,7 @@ namespace Agilent.SignalStudio.Hardware.Implementation {
                 }
 
                 // Have the property setters set the values into the target instrument
+                try {
                 foreach (PropertyInfo property in filteredPropertyInfo) {
                     // A value is written to the device only if its Active note is set and its
                     // ReadOnly note is not. Both notes are looked up on the proxy by property
@@ -189,8 +192,10 @@ namespace Agilent.SignalStudio.Hardware.Implementation {
                     }
                 }
 
-                // As in the read direction, an exception inside the loop skips this restore.
-                Interceptor.ImmediacyGet = setting;
+                } finally {
+                    // As in the read direction, this restore runs even if the loop throws.
+                    Interceptor.ImmediacyGet = setting;
+                }
 
                 //Notify the client
                 if (AfterToInstrument != null) {
