@@ -56,7 +56,7 @@ namespace Agilent.SignalStudio.Hardware.Implementation
                 return;
             }
 
-            SignalGenerator sigGen = setup.Proxy as SignalGenerator;
+            SignalGenerator sigGen = proxy as SignalGenerator;
             GuiCouple(sigGen);            
 
             if (e.MemberName == "InstrumentModelNumber")
@@ -114,12 +114,12 @@ namespace Agilent.SignalStudio.Hardware.Implementation
 
         private void setup_BeforeFromInstrument(IInstrumentSetup sender, UpdateInstrumentEventArgs e)
         {
-            UpdateModel(setup);
+            UpdateModel(sender);
         }
 
         private void setup_BeforeToInstrument(IInstrumentSetup sender, UpdateInstrumentEventArgs e)
         {
-            UpdateModel(setup);
+            UpdateModel(sender);
             // The model number is read from the instrument and is never sent to it.
             for (int i = 0; i < e.PropertyInfoList.Count; i++)
             {

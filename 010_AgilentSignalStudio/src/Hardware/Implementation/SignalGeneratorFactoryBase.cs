@@ -14,8 +14,7 @@ namespace Agilent.SignalStudio.Hardware.Implementation
     public abstract class SignalGeneratorFactoryBase : ISignalGeneratorFactory
     {
         /// <summary>
-        /// Assigned by each GetSignalGeneratorSetup call. RangeChangeCouple and UpdateValueByRange
-        /// read its interceptor, so they need a setup to have been built first.
+        /// Assigned by each GetSignalGeneratorSetup call: the most recently built setup.
         /// </summary>
         protected IInstrumentSetup setup;
 
@@ -147,9 +146,9 @@ namespace Agilent.SignalStudio.Hardware.Implementation
         /// </summary>
         protected void RangeChangeCouple(SignalGenerator proxy)
         {
-            // The table is shared with the interceptor, so changes here affect validation of later
-            // edits directly.
-            Hashtable table = setup.Interceptor.HashNameNumValue;
+            // The table is shared with the proxy's interceptor, so changes here affect validation
+            // of later edits directly.
+            Hashtable table = ((IInstrumentInterceptor)((IInterceptorProvider)proxy).GetInterceptor()).HashNameNumValue;
 
             if (proxy.InstrumentModelNumber == InstrumentModelNumber.N5182A)  //MXG
             {
@@ -198,7 +197,7 @@ namespace Agilent.SignalStudio.Hardware.Implementation
         /// </summary>
         protected void UpdateValueByRange(SignalGenerator proxy)
         {
-            Hashtable table = setup.Interceptor.HashNameNumValue;
+            Hashtable table = ((IInstrumentInterceptor)((IInterceptorProvider)proxy).GetInterceptor()).HashNameNumValue;
 
             // Properties are looked up on the base type of the proxy, which is where the named
             // properties are declared.
