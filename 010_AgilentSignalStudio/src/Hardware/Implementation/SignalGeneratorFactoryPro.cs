@@ -29,7 +29,8 @@ namespace Agilent.SignalStudio.Hardware.Implementation
 
             setup = new InstrumentSetupPro(signalGenerator);
             setup.Interceptor.BeforeDataChanged += new DataChangedEventHandler(Interceptor_BeforeDataChanged);
-            setup.Interceptor.AfterDataChanged += new DataChangedEventHandler(Interceptor_AfterDataChanged);
+            IInstrumentSetup created = setup;
+            setup.Interceptor.AfterDataChanged += delegate(object sender, DataChangedEventArgs e) { Interceptor_AfterDataChanged(created, e); };
 
             setup.AfterFromInstrument += new UpdateInstrumentEventHandler(setup_AfterFromInstrument);
             setup.AfterToInstrument += new UpdateInstrumentEventHandler(setup_AfterToInstrument);
@@ -47,9 +48,9 @@ namespace Agilent.SignalStudio.Hardware.Implementation
         /// Model changes also reset the ranges and clamp values. A sample clock above 50e6 forces
         /// NoiseBandFactor to 1.
         /// </summary>
-        private void Interceptor_AfterDataChanged(object sender, DataChangedEventArgs e)
+        private void Interceptor_AfterDataChanged(IInstrumentSetup sender, DataChangedEventArgs e)
         {
-            SignalGenerator proxy = setup.Proxy as SignalGenerator;
+            SignalGenerator proxy = sender.Proxy as SignalGenerator;
             GuiCouple(proxy);
 
             if (e.MemberName == "InstrumentModelNumber")
@@ -58,7 +59,7 @@ namespace Agilent.SignalStudio.Hardware.Implementation
                 UpdateValueByRange(proxy);                
             }
 
-            SignalGeneratorNavigator navigator = setup.Target as SignalGeneratorNavigator;
+            SignalGeneratorNavigator navigator = sender.Target as SignalGeneratorNavigator;
             if (navigator != null)
             {
                 if (navigator.SampleClock > 50e6)
@@ -82,9 +83,13 @@ namespace Agilent.SignalStudio.Hardware.Implementation
                 option.IsHEC = installed[0];
                 option.Is403 = installed[1];
                 option.IsUNB = installed[2];
-                // The model is set before DoUpdate, so the navigator's coupling reflects the
-                // actual instrument.
-                nav.InstrumentModelNumber = sigGen.InstrumentModelNumber;
+                // The model is set through the proxy before DoUpdate, so the change event applies
+                // the new ranges and the navigator's coupling reflects the actual instrument.
+                if (nav.InstrumentModelNumber != sigGen.InstrumentModelNumber)
+                {
+                    SignalGenerator proxy = sender.Proxy as SignalGenerator;
+                    proxy.InstrumentModelNumber = sigGen.InstrumentModelNumber;
+                }
                 DoUpdate(sigGen, nav, option);
             }
         }
@@ -105,7 +110,7 @@ namespace Agilent.SignalStudio.Hardware.Implementation
                 // applies the new ranges.
                 if (nav.InstrumentModelNumber != sigGen.InstrumentModelNumber)
                 {
-                    SignalGenerator proxy = setup.Proxy as SignalGenerator;
+                    SignalGenerator proxy = sender.Proxy as SignalGenerator;
                     proxy.InstrumentModelNumber = sigGen.InstrumentModelNumber;
                 }
                 //Assume sampleclock is always sent before carrier bw, so need to check this
