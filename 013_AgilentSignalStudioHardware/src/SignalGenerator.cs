@@ -441,8 +441,8 @@ namespace Agilent.SignalStudio.Hardware
                 // Defensive check for a reply of AUTO. This return is reached only if the auto
                 // query did not already return 1.
                 if (s == "AUTO") return AlcLoopBandwidth.BwAuto;
-                // Throws FormatException if the reply is not a plain integer, such as "1.000E+02".
-                int ip = int.Parse(s);
+                // The reply is parsed as a number, so a sign or exponent such as "1.000E+02" is accepted.
+                int ip = (int)Math.Round(double.Parse(s, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture));
                 switch (ip)
                 {
                     case 100: return AlcLoopBandwidth.Bw100Hz;

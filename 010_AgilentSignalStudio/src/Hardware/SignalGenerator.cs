@@ -483,9 +483,9 @@ namespace Agilent.SignalStudio.Hardware
                     if (bw == "AUTO")
                         return AlcLoopBandwidth.BwAuto;
 
-                    // int.Parse throws on a non-integer reply such as one with a unit or exponent.
+                    // The reply is parsed as a number, so a sign or exponent is accepted.
                     // Any unlisted value maps to 100 kHz.
-                    int value = int.Parse(bw, CultureInfo.InvariantCulture);
+                    int value = (int)Math.Round(double.Parse(bw, NumberStyles.Float, CultureInfo.InvariantCulture));
                     switch (value)
                     {
                         case 100:
