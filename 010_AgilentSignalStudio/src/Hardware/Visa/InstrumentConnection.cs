@@ -164,11 +164,12 @@ namespace Agilent.BasebandStudio.Visa
         {
             try
             {
-                return m_SendQueryCmdToESG(cmd);
+                string reply = m_SendQueryCmdToESG(cmd);
+                if (reply != null)
+                    return reply;
             }
             catch { }
             // Any failure yields "", which the numeric parsers below reject with FormatException.
-            // A null reply from an I/O error parses as 0.
             return "";
         }
 
@@ -263,7 +264,15 @@ namespace Agilent.BasebandStudio.Visa
             {
                 return false;
             }
-            m_io.Connect();
+            try
+            {
+                m_io.Connect();
+            }
+            catch
+            {
+                m_io = null;
+                throw;
+            }
             // Default I/O timeout; the long-timeout paths restore this value afterwards.
             m_io.TimeoutInMs = 10000;   // in ms
             return true;
