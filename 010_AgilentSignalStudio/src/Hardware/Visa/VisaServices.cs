@@ -188,7 +188,7 @@ namespace Agilent.BasebandStudio.Visa
                 // ICMP
                 EndPoint remoteEP = new IPEndPoint(ipaddr, 0);
                 IPHostEntry localhost = Dns.GetHostEntry(Dns.GetHostName());
-                EndPoint localEP = new IPEndPoint(localhost.AddressList[0], 0);
+                EndPoint localEP = new IPEndPoint(IPAddress.Any, 0);
                 Socket s = new Socket(AddressFamily.InterNetwork, SocketType.Raw, ProtocolType.Icmp);
                 s.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.SendTimeout, 500);
                 s.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReceiveTimeout, 1000);
