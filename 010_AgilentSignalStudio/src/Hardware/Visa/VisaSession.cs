@@ -230,7 +230,9 @@ namespace Agilent.BasebandStudio.Visa
 			while (dataLength > 0)
 			{
 				uint returnCount;
-				int status = VisaInterop.Write(_Session, data, (uint)data.Length, out returnCount);
+				byte[] remaining = new byte[dataLength];
+				Buffer.BlockCopy(data, offset, remaining, 0, dataLength);
+				int status = VisaInterop.Write(_Session, remaining, (uint)dataLength, out returnCount);
 				CheckStatus(status);
 				offset += (int)returnCount;
 				dataLength -= (int)returnCount;
