@@ -95,7 +95,7 @@ namespace Agilent.SignalStudio.PropertySupport
         public override bool CanResetValue(object component)
         {
             // Reset is offered only when a default exists and the current value differs from it.
-            return defaultValue != null && !GetValue(component).Equals(defaultValue);
+            return defaultValue != null && !object.Equals(GetValue(component), defaultValue);
         }
 
         public TypeConverter UserConverter {
