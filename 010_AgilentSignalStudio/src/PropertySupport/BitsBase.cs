@@ -198,7 +198,7 @@ namespace Agilent.SignalStudio.PropertySupport
                 {
                     // Every field is read as unsigned, with no sign extension. A 4-bit field
                     // holding 1111 comes back as 15 and never as -1.
-                    int value = GetBitsToInt32(data, index, bitOffset, count[i]);
+                    int value = count[i] <= 32 ? GetBitsToInt32(data, index, bitOffset, count[i]) : 0;
                     Type type = GetMemberType(i);
 
                     if (type == typeof(bool))
