@@ -26,12 +26,12 @@ namespace Agilent.SignalStudio.PropertySupport
                     if (!col.ReadOnly)
                     {
                         // Moving to the neighbouring column and back on an editable cell re-raises
-                        // the current cell change; column 0 goes to itself, e.g. (2,0) to (2,0)
+                        // the current cell change; column 0 goes to column 1, e.g. (2,0) to (2,1)
                         // and back.
                         int columnNumber = cell.ColumnNumber - 1;
                         if (columnNumber < 0)
                         {
-                            columnNumber = 0;
+                            columnNumber = cell.ColumnNumber + 1;
                         }
                         this.CurrentCell = new DataGridCell(cell.RowNumber, columnNumber);
                         this.CurrentCell = cell;
@@ -46,6 +46,7 @@ namespace Agilent.SignalStudio.PropertySupport
             else if (keyData == Keys.Subtract)
             {
                 this.OnKeyPress(new KeyPressEventArgs('-'));
+                SendKeys.Send("-");
                 return true;
             }
             return base.ProcessCmdKey(ref msg, keyData);

@@ -32,9 +32,9 @@ namespace Agilent.SignalStudio.PropertySupport
 					if ( tableStyle.ReadOnly == false )
 					{
 						int column = cell.ColumnNumber - 1;
-						if (column < 0 ) column =0;
+						if (column < 0 ) column = cell.ColumnNumber + 1;
 						// Moving to the neighbouring column and back ends the edit so the value is
-						// committed, leaving the same cell selected. Column 0 steps to itself.
+						// committed, leaving the same cell selected. Column 0 steps to column 1.
 						base.CurrentCell = new DataGridCell( cell.RowNumber, column); 
 						base.CurrentCell = cell; 
 					}
@@ -45,6 +45,7 @@ namespace Agilent.SignalStudio.PropertySupport
 			else if ( keyData == Keys.Subtract ) 
 			{
 				this.OnKeyPress(new KeyPressEventArgs('-'));
+				SendKeys.Send("-");
 				return true;
 			}
 			else

@@ -31,10 +31,10 @@ namespace Agilent.SignalStudio.PropertySupport
 
                         if (dataGridCellTemp < 0)
                         {
-                            dataGridCellTemp = 0;
+                            dataGridCellTemp = tmpCell.ColumnNumber + 1;
                         }
 
-                        // Moving to the cell on the left (or column 0) and back makes the grid end
+                        // Moving to the cell on the left (or column 1) and back makes the grid end
                         // the edit and commit the value, while the selection stays put.
                         this.CurrentCell = new DataGridCell(tmpCell.RowNumber, dataGridCellTemp);
                         this.CurrentCell = tmpCell;
@@ -51,6 +51,7 @@ namespace Agilent.SignalStudio.PropertySupport
             else if (keyData == Keys.Subtract)
             {
                 this.OnKeyPress(new KeyPressEventArgs('-'));
+                SendKeys.Send("-");
                 return true;
             }
 
