@@ -102,7 +102,7 @@ namespace Agilent.SignalStudio.PropertySupport
         {
             // GetValue may return a proxy, so comparing it to the default can compare a wrapper
             // with a raw value.
-            return DefaultValue != null && !GetValue((component)).Equals(DefaultValue);
+            return DefaultValue != null && !object.Equals(GetValue((component)), DefaultValue);
         }
 
         public override string Category
