@@ -81,8 +81,8 @@ namespace Agilent.SignalStudio.PropertySupport
             }
 
 
-            // A null target never counts as identical, so it is always wrapped in a new
-            // descriptor.
+            // A null target never counts as identical; it clears the selection, and any other
+            // target is wrapped in a new descriptor.
             if (identical)
             {
                 //we just refresh the grid to show that new values are there, if they exist
@@ -94,7 +94,7 @@ namespace Agilent.SignalStudio.PropertySupport
                 propertyGrid.SelectedObject = new Object();
 
                 //then we set the target as normal
-                propertyGrid.SelectedObject = new ProxyTypeDescriptor(target);
+                propertyGrid.SelectedObject = target == null ? null : new ProxyTypeDescriptor(target);
             }
         }
     }
