@@ -273,6 +273,11 @@ namespace Agilent.SignalStudio
             {
                 extent = str.IndexOf(",", extent + 1);
             }
+            if (extent < 0)
+            {
+                // The last dimension has no comma after it, so its index goes before the closing bracket.
+                extent = str.LastIndexOf(']');
+            }
 
             for (int j = 0; j < data.GetLength(order[current]); j++)
             {
