@@ -245,7 +245,7 @@ internal partial class Module1
 	[DllImport("", CallingConvention = CallingConvention.Cdecl, PreserveSig = true, CharSet = CharSet.None, ExactSpelling = false, EntryPoint = "std::_Lockit::_Lockit", SetLastError = true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern void agd(int p0);
 
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, PreserveSig = true, CharSet = CharSet.None, ExactSpelling = false, EntryPoint = "std::_Lockit::_Lockit", SetLastError = true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	[DllImport("", CallingConvention = CallingConvention.Cdecl, PreserveSig = true, CharSet = CharSet.None, ExactSpelling = false, EntryPoint = "std::_Lockit::~_Lockit", SetLastError = true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern void age(int p0);
 
 	[DllImport("", CallingConvention = CallingConvention.Cdecl, PreserveSig = true, CharSet = CharSet.None, ExactSpelling = false, EntryPoint = "abort", SetLastError = true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
