@@ -312,7 +312,14 @@ namespace Agilent.SignalStudio.DynamicProxy
 			{
 				// Requires the list type to have a public parameterless constructor; otherwise the
 				// raw list is returned unwrapped.
-				proxyList = Activator.CreateInstance(targetList.GetType()) as System.Collections.IList;
+				try
+				{
+					proxyList = Activator.CreateInstance(targetList.GetType()) as System.Collections.IList;
+				}
+				catch(MissingMethodException)
+				{
+					proxyList = null;
+				}
 				if(proxyList == null)
 				{
 					return targetList;
