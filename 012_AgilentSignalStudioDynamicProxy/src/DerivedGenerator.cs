@@ -189,11 +189,11 @@ namespace Agilent.SignalStudio.DynamicProxy
             PropertyInfo[] pi = targetType.GetProperties(BindingFlags.Public | BindingFlags.Instance);
             foreach (PropertyInfo p in pi)
             {
-                if (p.CanRead && p.GetGetMethod().IsVirtual)
+                if (p.CanRead && p.GetGetMethod() != null && p.GetGetMethod().IsVirtual)
                 {
                     properites[p.Name] = p;
                 }
-                if (p.CanWrite && p.GetSetMethod().IsVirtual)
+                if (p.CanWrite && p.GetSetMethod() != null && p.GetSetMethod().IsVirtual)
                 {
                     setters[p.Name] = p;
                 }
