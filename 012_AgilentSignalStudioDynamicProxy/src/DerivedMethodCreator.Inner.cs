@@ -63,7 +63,7 @@ namespace Agilent.SignalStudio.DynamicProxy
 							string name = interceptorParameter.ToString();
 							// Parameter type names ending in "&" are by-ref parameters. They match
 							// when the element type equals the target's parameter type.
-							if( name.EndsWith( "&" ) && ( Type.GetType( name.Substring( 0, name.Length - 1 ) ) == targetParameter ) ) {
+							if( name.EndsWith( "&" ) && ( interceptorParameter.GetElementType() == targetParameter ) ) {
 								isReference = true;
 							}
 							else {
@@ -94,7 +94,7 @@ namespace Agilent.SignalStudio.DynamicProxy
 						if( ( targetParameter.IsValueType && interceptorParameter != targetParameter )
 							|| !interceptorParameter.IsAssignableFrom( targetParameter ) ) {
 							string name = interceptorParameter.ToString();
-							if( name.EndsWith( "&" ) && ( Type.GetType( name.Substring( 0, name.Length - 1 ) ) == targetParameter ) ) {
+							if( name.EndsWith( "&" ) && ( interceptorParameter.GetElementType() == targetParameter ) ) {
 								isReferece = true;
 							}
 							else {
