@@ -231,6 +231,8 @@ namespace Agilent.SignalStudio.DynamicProxy
 					}
 				} // no else
 
+				table.Entry = EntryMode.Replace;
+
 				bool emittedReplace = false;
 				if( replaceCall != null ) {
 					// The indexer returns one ReplaceCallAttribute, so at most one replacement is
