@@ -48,10 +48,16 @@ namespace Agilent.SignalStudio.DynamicProxy
                 il.Emit(OpCodes.Ldc_I4, i);
                 EmitParam(il, i + 1);
                 // Value-type arguments are boxed so they fit the object array. By-ref arguments
-                // are stored as references, not boxed.
-                if (Table.ParamInfos[i].ParameterType.IsValueType)
+                // are dereferenced first.
+                Type paramType = Table.ParamInfos[i].ParameterType;
+                if (paramType.IsByRef)
                 {
-                    il.Emit(OpCodes.Box, Table.ParamInfos[i].ParameterType);
+                    paramType = paramType.GetElementType();
+                    il.Emit(OpCodes.Ldobj, paramType);
+                }
+                if (paramType.IsValueType)
+                {
+                    il.Emit(OpCodes.Box, paramType);
                 }
                 il.Emit(OpCodes.Stelem_Ref);
             }

@@ -53,10 +53,17 @@ namespace Agilent.SignalStudio.DynamicProxy
 				il.Emit( OpCodes.Ldloc,	refParams );
 				il.Emit( OpCodes.Ldc_I4, i );
 				EmitParam(il,i + 1 ); //Since 'this' passes as the first arg
-				if( Table.ParamInfos[i].ParameterType.IsValueType )
+				Type paramType = Table.ParamInfos[i].ParameterType;
+				if( paramType.IsByRef )
+				{
+					// Dereference ref/out argument
+					paramType = paramType.GetElementType();
+					il.Emit( OpCodes.Ldobj, paramType );
+				}
+				if( paramType.IsValueType )
 				{
 					// Box value type
-					il.Emit( OpCodes.Box, Table.ParamInfos[i].ParameterType );
+					il.Emit( OpCodes.Box, paramType );
 				}
 				il.Emit(OpCodes.Stelem_Ref );
 			}

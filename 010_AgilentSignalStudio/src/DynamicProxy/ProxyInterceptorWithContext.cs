@@ -81,11 +81,18 @@ namespace Agilent.SignalStudio.DynamicProxy
 				EmitParam(il, i + 1);
 				// this, targetObject, target, methodInfo, array, intValue, arg
 				
-				if (Table.ParamInfos[i].ParameterType.IsValueType)
+				Type paramType = Table.ParamInfos[i].ParameterType;
+				if (paramType.IsByRef)
+				{
+					// A ref or out argument is a pointer: its value is loaded first.
+					paramType = paramType.GetElementType();
+					il.Emit(OpCodes.Ldobj, paramType);
+				}
+				if (paramType.IsValueType)
 				{
 					// Stelem_Ref stores only references, so value-type arguments must be boxed
 					// first.
-					il.Emit(OpCodes.Box, Table.ParamInfos[i].ParameterType);
+					il.Emit(OpCodes.Box, paramType);
 				}
 				// this, targetObject, target, methodInfo, array, intValue, arg
 				
