@@ -99,7 +99,7 @@ namespace Agilent.SignalStudio.DynamicProxy
 						// if Reference
 						string str = interType.ToString();
 						if( str.EndsWith("&") &&
-							Type.GetType( str.Substring(0,str.Length-1) ) == targetType )
+							interType.GetElementType() == targetType )
 						{
 							hasRef = true;
 						}
@@ -137,7 +137,7 @@ namespace Agilent.SignalStudio.DynamicProxy
 						// if Reference
 						string str = interType.ToString();
 						if( str.EndsWith("&") &&
-							Type.GetType( str.Substring(0,str.Length-1) ) == targetType )
+							interType.GetElementType() == targetType )
 						{
 							hasRef = true;
 						}
