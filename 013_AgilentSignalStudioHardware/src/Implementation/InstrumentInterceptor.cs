@@ -170,8 +170,14 @@ namespace Agilent.SignalStudio.Hardware.Implementation
 				// a handler cannot change immediacy for the current set.
 				bool immediacy = ImmediacySet;
 				ImmediacySet = false;
-				this.beforeChangeEvent(context.Proxy, e);
-				ImmediacySet = immediacy;
+				try
+				{
+					this.beforeChangeEvent(context.Proxy, e);
+				}
+				finally
+				{
+					ImmediacySet = immediacy;
+				}
 			}
 
 			//To set the property instrument's must to immediacy, user can custom beforeChangeEvent handler to set it
@@ -192,11 +198,11 @@ namespace Agilent.SignalStudio.Hardware.Implementation
 			}
 			else if(value is System.ValueType && value is System.Enum == false)
 			{
-				// TypeCode.Char through Decimal spans the char and numeric codes. Boolean is below
-				// Char, so bools are cached as given.
+				// TypeCode.SByte through Decimal spans the numeric codes. Boolean and Char are below
+				// SByte, so bools and chars are cached as given.
 				TypeCode code = Type.GetTypeCode(value.GetType());
 				//it is a num
-				if(TypeCode.Char <= code && code <= TypeCode.Decimal)
+				if(TypeCode.SByte <= code && code <= TypeCode.Decimal)
 				{
 					NumValueAttribute attribute = this.hashNameNumValue[propertyName] as NumValueAttribute;
 					if(attribute == null)
@@ -224,8 +230,14 @@ namespace Agilent.SignalStudio.Hardware.Implementation
 				e.Handled = ImmediacySet;
 				bool immediacy = ImmediacySet;
 				ImmediacySet = false;
-				this.afterChangeEvent(context.Proxy, e);
-				ImmediacySet = immediacy;
+				try
+				{
+					this.afterChangeEvent(context.Proxy, e);
+				}
+				finally
+				{
+					ImmediacySet = immediacy;
+				}
 			}
 		}
 		#endregion

@@ -192,7 +192,6 @@ namespace Agilent.SignalStudio.Hardware.Implementation
 			{
 				switch(Convert.GetTypeCode(parameter))
 				{
-					case TypeCode.Char:
 					case TypeCode.SByte:
 					case TypeCode.Byte:
 					case TypeCode.Int16:
