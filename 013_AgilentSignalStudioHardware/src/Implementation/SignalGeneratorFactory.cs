@@ -64,7 +64,7 @@ namespace Agilent.SignalStudio.Hardware.Implementation
 			if (isCoupling) return;
 
 			// Couple generator settings to SignalGenerator model
-			SignalGenerator generator = setup.Proxy as SignalGenerator;
+			SignalGenerator generator = proxy as SignalGenerator;
 			SignalGeneratorFactoryBase.GuiCouple(generator);
 
 			// Set frequency, level, and output enable when model is changed (for instance real hardware is switched)
@@ -90,12 +90,12 @@ namespace Agilent.SignalStudio.Hardware.Implementation
 
 		private void setup_BeforeFromInstrument(IInstrumentSetup sender, UpdateInstrumentEventArgs e)
 		{
-			UpdateModel(setup);
+			UpdateModel(sender);
 		}
 
 		private void setup_BeforeToInstrument(IInstrumentSetup sender, UpdateInstrumentEventArgs e)
 		{
-			UpdateModel(setup);
+			UpdateModel(sender);
 
 			// Remove InstrumentModelNumber from the list of items & resort List so RFOutputEnabled setting is last
 			for (int i = 0; i < e.PropertyInfoList.Count; i++)

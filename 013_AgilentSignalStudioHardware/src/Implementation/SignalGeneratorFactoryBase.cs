@@ -114,7 +114,7 @@ namespace Agilent.SignalStudio.Hardware.Implementation
 			#region NumValueAttribute
 			// Assigning into the shared table replaces both attribute-based and earlier cached
 			// limits, which PostSet then uses for these names.
-			Hashtable hash = setup.Interceptor.HashNameNumValue;
+			Hashtable hash = ((IInstrumentInterceptor)((Agilent.SignalStudio.DynamicProxy.IInterceptorProvider)proxy).GetInterceptor()).HashNameNumValue;
 			if (proxy.InstrumentModelNumber == InstrumentModelNumber.N5182A)
 			{
 				// The Amplitude default of -30 lies inside both models' ranges, so it survives
@@ -146,7 +146,7 @@ namespace Agilent.SignalStudio.Hardware.Implementation
 		protected void UpdateValueByRange(SignalGenerator proxy)
 		{
 			#region NumValueAttribute
-			Hashtable hash = setup.Interceptor.HashNameNumValue;
+			Hashtable hash = ((IInstrumentInterceptor)((Agilent.SignalStudio.DynamicProxy.IInterceptorProvider)proxy).GetInterceptor()).HashNameNumValue;
 			// The proxy is a generated subclass, so properties are looked up on its base type.
 			Type proxyType = proxy.GetType().BaseType;
 			foreach(DictionaryEntry pair in hash)

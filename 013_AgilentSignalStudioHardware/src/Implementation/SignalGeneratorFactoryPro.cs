@@ -40,13 +40,14 @@ namespace Agilent.SignalStudio.Hardware.Implementation
 		/// <returns>SignalGenerator IInstrumentSetup.</returns>
 		public override IInstrumentSetup GetSignalGeneratorSetup(SignalGenerator signalGenerator)
 		{
-			// Each call replaces the setup field, so events and coupling follow the most recent
-			// setup only.
+			// Each call replaces the setup field; the change handler is given the setup it was
+			// made for.
 			if (signalGenerator == null) throw new ArgumentNullException("signalGenerator");
 
 			setup = new InstrumentSetupPro(signalGenerator);
 			setup.Interceptor.BeforeDataChanged += new DataChangedEventHandler(this.Interceptor_BeforeDataChanged);
-			setup.Interceptor.AfterDataChanged += new DataChangedEventHandler(this.Interceptor_AfterDataChanged);
+			IInstrumentSetup created = setup;
+			setup.Interceptor.AfterDataChanged += delegate(object sender, DataChangedEventArgs e) { this.Interceptor_AfterDataChanged(created, e); };
 
 			// Read-only and active marks are set once now, before any property change.
 			SignalGeneratorFactoryBase.GuiCouple(setup.Proxy as SignalGenerator);
@@ -60,9 +61,9 @@ namespace Agilent.SignalStudio.Hardware.Implementation
 		{
 		}
 
-		private void Interceptor_AfterDataChanged(object sender, DataChangedEventArgs e)
+		private void Interceptor_AfterDataChanged(IInstrumentSetup sender, DataChangedEventArgs e)
 		{
-			SignalGenerator proxy = setup.Proxy as SignalGenerator;
+			SignalGenerator proxy = sender.Proxy as SignalGenerator;
 
 			// Coupling marks are rebuilt after every property set, whichever property changed.
 			SignalGeneratorFactoryBase.GuiCouple(proxy);
