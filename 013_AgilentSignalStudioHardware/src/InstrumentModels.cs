@@ -129,9 +129,9 @@ namespace Agilent.SignalStudio.Hardware
                     for (int i = 0; i < dot; i++)
                     {
                         // Integer digits are grouped by their distance from the separator, so
-                        // "1234567.891" becomes "1 234 567.891"; when the digit count is a
-                        // multiple of three, a leading space is added, as in " 123.4".
-                        if ((dot - i) % 3 == 0)
+                        // "1234567.891" becomes "1 234 567.891"; no space is put before the
+                        // first digit or right after a sign, as in "123.4".
+                        if ((dot - i) % 3 == 0 && i > 0 && Char.IsDigit(s[i - 1]))
                         {
                             ret.Append(' ');
                         }
@@ -141,10 +141,10 @@ namespace Agilent.SignalStudio.Hardware
                     for (int i = dot + 1; i < s.Length; i++)
                     {
                         // Fraction digits are grouped from the separator onward, and each group of
-                        // three after the first is preceded by a space, so ".1234" becomes ". 123
-                        // 4"... in effect a space comes before digits 0, 3, 6, which puts one
-                        // right after the separator.
-                        if ((i - dot - 1) % 3 == 0)
+                        // three after the first is preceded by a space, so ".1234" becomes ".123
+                        // 4"; a space comes before digits 3, 6 and so on, never right after the
+                        // separator.
+                        if ((i - dot - 1) % 3 == 0 && i > dot + 1)
                         {
                             ret.Append(' ');
                         }
