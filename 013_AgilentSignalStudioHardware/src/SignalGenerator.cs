@@ -866,9 +866,9 @@ namespace Agilent.SignalStudio.Hardware
             }
             set
             {
-                // Written only while the ARB reference reads Internal. Otherwise the new value is
+                // Written only while the ARB reference reads External. Otherwise the new value is
                 // dropped.
-                if (ArbReference == Reference.Internal)
+                if (ArbReference == Reference.External)
                 {
                     SendNumber(":RAD:ARB:REF:EXT:FREQ", value);
                 }
