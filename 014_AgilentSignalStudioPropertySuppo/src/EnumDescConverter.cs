@@ -35,6 +35,8 @@ namespace Agilent.SignalStudio.PropertySupport
         public static string GetEnumDescription(Enum value)
         {
             FieldInfo fi = value.GetType().GetField(value.ToString());
+            if (fi == null)
+                return value.ToString();
 
             DescriptionAttribute[] attributes = (DescriptionAttribute[])fi.GetCustomAttributes(
               typeof(DescriptionAttribute), false);
