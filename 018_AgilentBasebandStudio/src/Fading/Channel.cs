@@ -2884,10 +2884,10 @@ namespace Agilent.BasebandStudio.Fading
 					double desiredRatio = Math.Pow(10.0, value / 10.0);
 
                     // This solves for C and N with C/N held at s, where noise counts
-                    // bandwidth/SymbolRate times. Adding SymbolRate/bandwidth to s gives the share
+                    // bandwidth/SymbolRate times. Adding bandwidth/SymbolRate to s gives the share
                     // of the target total that goes to N.
-                    double carrier = 10.0 * Math.Log10(s * desiredRatio / (s + this.symbolRate / flatNoiseBandwidth));
-                    double noise = 10.0 * Math.Log10(desiredRatio / (s + this.symbolRate / flatNoiseBandwidth));
+                    double carrier = 10.0 * Math.Log10(s * desiredRatio / (s + flatNoiseBandwidth / this.symbolRate));
+                    double noise = 10.0 * Math.Log10(desiredRatio / (s + flatNoiseBandwidth / this.symbolRate));
 
                     // startValue is used as the refernece value for the search and is proportional
                     // to the difference betwen the values of the c and n.  
