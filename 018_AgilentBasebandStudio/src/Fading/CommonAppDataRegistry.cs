@@ -38,8 +38,16 @@ namespace Agilent.BasebandStudio.Fading
                Assembly.GetExecutingAssembly().GetName().Version;
 			subKeyName += applicationVersion.ToString(2);	// "2.0";
 			// The key is opened once in the static constructor and shared for the life of the
-			// process; if opening fails, the type cannot be initialised.
-			subKey = CommonAppDataRegistry.GetRegistryKey();
+			// process; without write access it is opened read-only, and a missing key reads as empty.
+			try {
+				subKey = CommonAppDataRegistry.GetRegistryKey();
+			}
+			catch (UnauthorizedAccessException) {
+				subKey = Registry.LocalMachine.OpenSubKey(subKeyName);
+			}
+			catch (System.Security.SecurityException) {
+				subKey = Registry.LocalMachine.OpenSubKey(subKeyName);
+			}
 		}
 
 		private CommonAppDataRegistry()
@@ -151,7 +159,7 @@ namespace Agilent.BasebandStudio.Fading
 		/// <returns>result</returns>
 		public static object GetValue(string name)
 		{
-			return CommonAppDataRegistry.subKey.GetValue(name);
+			return CommonAppDataRegistry.subKey == null ? null : CommonAppDataRegistry.subKey.GetValue(name);
 		}
 
 		/// <summary>
@@ -162,7 +170,7 @@ namespace Agilent.BasebandStudio.Fading
 		/// <returns>result</returns>
 		public static object GetValue(string name, object defaultValue)
 		{
-			return CommonAppDataRegistry.subKey.GetValue(name, defaultValue);
+			return CommonAppDataRegistry.subKey == null ? defaultValue : CommonAppDataRegistry.subKey.GetValue(name, defaultValue);
 		}
 
 		/// <summary>
