@@ -572,7 +572,7 @@ namespace Agilent.BasebandStudio.Fading
 							// leaves the table value unchanged, while empty cells are skipped.
 							value = (double) curObj * power;
 
-							// Clipping compares against limits in table units, after scaling by
+							// Clipping compares against the adapter's limits, after scaling by
 							// power. For example, a delay cell of 2.5 µs becomes 2.5e-6 before it
 							// is compared with MinPathDelay and MaxPathDelay.
 							if (value < minValue)
@@ -726,8 +726,8 @@ namespace Agilent.BasebandStudio.Fading
 				string caption2 = "Speed (km/h)";
 				string columnName = string.Format("Path{0}Speed", pathNumberString);
 				string propertyDisplayName = "Path Speed";
-				double minValue = DynamicFadingTable.MinPathVehicleSpeed;
-				double maxValue = DynamicFadingTable.MaxPathVehicleSpeed;
+				double minValue = DynamicFadingTable.MinPathVehicleSpeed * (3600.0 / 1000.0);
+				double maxValue = DynamicFadingTable.MaxPathVehicleSpeed * (3600.0 / 1000.0);
 				const double power = 1.0;
 
 				Initialize(caption1, caption2, columnName, propertyDisplayName, minValue, maxValue, power);
