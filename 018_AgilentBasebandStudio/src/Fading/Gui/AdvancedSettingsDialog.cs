@@ -264,6 +264,7 @@ namespace Agilent.BasebandStudio.Fading.Gui
 			}
 
 			// Ignore implicit phase shift
+			this.ignoreImplicitPhaseShiftWhenDynamicFadingCheckBox.DataBindings.Clear();
 			this.ignoreImplicitPhaseShiftWhenDynamicFadingCheckBox.DataBindings.Add("Checked", this.Project.Simulation, "IgnoreImplicitPhaseShiftDueToPathDelayWhenDynamicFading");
 
 			// Data Grid
