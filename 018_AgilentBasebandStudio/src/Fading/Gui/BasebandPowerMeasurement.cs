@@ -158,11 +158,11 @@ namespace Agilent.BasebandStudio.Fading.Gui
 			mode &= ~0x1;
 			n5101ASession.WriteU2Register(MODE, (ulong)mode);
 			
-			// With exponential averaging, or with N of zero, progress ends at 2^N samples.
+			// With mean averaging, or with N of zero, progress ends at 2^N samples.
 			endCount = (ulong)1 << N;
-			if (averagingMode == BasebandPowerAveragingMode.Mean && N != 0)
+			if (averagingMode == BasebandPowerAveragingMode.Exponential && N != 0)
 			{
-				// With mean averaging the end is the sample count at which (1 - 2^-N)^k drops to
+				// With exponential averaging the end is the sample count at which (1 - 2^-N)^k drops to
 				// 10^-3; for N = 1 that is k = ceil(3 / log10 2) = 10.
 				endCount = (ulong)Math.Ceiling(-3.0 / Math.Log10(1 - Math.Pow(2, -N)));
 			}
