@@ -2585,14 +2585,6 @@ namespace Agilent.BasebandStudio.Fading.Gui
 			{
 				this.SyncFaderBandwidthTableDualN5101AModeEnabled();
 
-				// The edit is stored against the current arb waveform, so the next upload of that
-				// waveform can reuse it.
-				if (this.arbWaveformInfo != null)
-				{
-					this.arbWaveformInfo.SymbolRate = (double)this.symbolRateNumericControl.Value;
-					this.arbWaveformInfo.WriteValuesToRegistry();
-				}
-
 				if (this.Channel.AutoCalculateFaderBandwidth == false)
 				{
 					double symbolRate = (double)this.symbolRateNumericControl.Value;
@@ -2644,6 +2636,13 @@ namespace Agilent.BasebandStudio.Fading.Gui
 				else // autoCalculateFaderBandwidth == true
 				{
 					this.Channel.SymbolRate = (double)this.symbolRateNumericControl.Value;
+					// The accepted rate is stored against the current arb waveform, so the next
+					// upload of that waveform can reuse it.
+					if (this.arbWaveformInfo != null)
+					{
+						this.arbWaveformInfo.SymbolRate = this.Channel.SymbolRate;
+						this.arbWaveformInfo.WriteValuesToRegistry();
+					}
 					// With auto-calculation the rate is applied first. The warning is only
 					// advisory, and the return skips the second assignment below.
 					if (1.6 * this.Channel.SymbolRate > this.Channel.MaxFaderBandwidth)
@@ -2660,6 +2659,13 @@ namespace Agilent.BasebandStudio.Fading.Gui
 				// This is reached when auto-calculation is off and either no increase was needed
 				// or the increase was accepted.
 				this.Channel.SymbolRate = (double)this.symbolRateNumericControl.Value;
+				// The accepted rate is stored against the current arb waveform, so the next
+				// upload of that waveform can reuse it.
+				if (this.arbWaveformInfo != null)
+				{
+					this.arbWaveformInfo.SymbolRate = this.Channel.SymbolRate;
+					this.arbWaveformInfo.WriteValuesToRegistry();
+				}
 				this.UpdateFrequencyControlValuesFromChannel();
 			}
 		}
