@@ -136,6 +136,13 @@ namespace Agilent.BasebandStudio.Fading.Gui
 			{
 				this.usingJakesMethod = value;
 				this.InitializeFadingTypeSelections ();
+				int row = this.editRow;
+				this.editRow = -1;
+				this.comboBox.DataSource = null;
+				this.comboBox.DataSource = this.comboBoxDataSource;
+				this.comboBox.DisplayMember = "DisplayName";
+				this.comboBox.ValueMember = "FadingType";
+				this.editRow = row;
 			}
 			
 		}
@@ -170,6 +177,7 @@ namespace Agilent.BasebandStudio.Fading.Gui
 				}
 				// Edit may have given the combo box a one-off list holding the cell's current
 				// type, so the shared list is put back.
+				this.editRow = -1;
 				this.comboBox.DataSource = this.comboBoxDataSource;
 				this.comboBox.DisplayMember = "DisplayName";
 				this.comboBox.ValueMember = "FadingType";
@@ -195,6 +203,7 @@ namespace Agilent.BasebandStudio.Fading.Gui
 					// Saves only when the selection changed during this edit.
 					this.SetColumnValueAtRow(dataSource, rowNum, this.comboBox.SelectedValue);
 				}
+				this.editRow = -1;
 				this.comboBox.DataSource = this.comboBoxDataSource;
 				this.comboBox.DisplayMember = "DisplayName";
 				this.comboBox.ValueMember = "FadingType";
