@@ -185,6 +185,7 @@ namespace Agilent.BasebandStudio.Fading.Gui {
 							// "eoh". Only the lines after that marker are read as numbers.
 							do {
 								fileLine = miscStream.ReadLine();
+								if (fileLine == null) throw new EndOfStreamException("\"eoh\" not found, \"" + miscFileName + "\".");
 							}
 							while( fileLine != "eoh" );
 		
@@ -196,11 +197,13 @@ namespace Agilent.BasebandStudio.Fading.Gui {
 
 							do {
 								fileLine = filter1Stream.ReadLine();
+								if (fileLine == null) throw new EndOfStreamException("\"eoh\" not found, \"" + filter1FileName + "\".");
 							}
 							while( fileLine != "eoh" );
 		
 							do {
 								fileLine = filter2Stream.ReadLine();
+								if (fileLine == null) throw new EndOfStreamException("\"eoh\" not found, \"" + filter2FileName + "\".");
 							}
 							while( fileLine != "eoh" );
 		
@@ -214,6 +217,7 @@ namespace Agilent.BasebandStudio.Fading.Gui {
 
 							do {
 								fileLine = waveformStream.ReadLine();
+								if (fileLine == null) throw new EndOfStreamException("\"eoh\" not found, \"" + waveformFileName + "\".");
 							}
 							while( fileLine != "eoh" );
 		
