@@ -152,13 +152,13 @@ namespace Agilent.BasebandStudio.Fading.Gui
 		public override string ToString()
 		{
 			string str = this.UnitString();
-			return frequencyValue.ToString() + " " + str;
+			return this.ValueInUnits.ToString() + " " + str;
 		}
 		
 		public string ToString(string format)
 		{
 			string str = this.UnitString();
-			return frequencyValue.ToString(format) + " " + str;
+			return this.ValueInUnits.ToString(format) + " " + str;
 		}
 
 	}   
