@@ -1395,7 +1395,10 @@ namespace Agilent.BasebandStudio.Fading.Gui
 
         private void saveFileDialog_FileOk(object sender, CancelEventArgs e)
         {
-            SaveAs(saveFileDialog.FileName);
+            if (SaveAs(saveFileDialog.FileName) == DialogResult.Cancel)
+            {
+                e.Cancel = true;
+            }
         }
 
         private void toolBar_ButtonClick(object sender, ToolBarButtonClickEventArgs e)
