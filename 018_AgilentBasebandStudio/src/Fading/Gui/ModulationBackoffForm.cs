@@ -126,6 +126,9 @@ namespace Agilent.BasebandStudio.Fading.Gui
 			// closed only after the dialog returns.
 			DialogResult result = base.ShowDialog(owner);
 
+			this.timer.Stop();
+			this.n5101ASession.Close();
+
 			project.DisableFader();
 			project.Close();
 
