@@ -937,51 +937,51 @@ namespace Agilent.BasebandStudio.Fading.Gui
 		{
 			this.vehicleSpeedColumn.Unit = SpeedUnit.MetersPerSecond;
 			// The unit is written to the channel's extended properties so it is kept with that
-			// channel and restored when the channel is shown again; these handlers assume Channel
-			// is not null.
-			this.Channel.ExtendedProperties[VehicleSpeedUnitKey] = this.vehicleSpeedColumn.Unit;
+			// channel and restored when the channel is shown again; with no channel it is only
+			// applied to the column.
+			if (this.Channel != null) this.Channel.ExtendedProperties[VehicleSpeedUnitKey] = this.vehicleSpeedColumn.Unit;
 		}
 
 		private void kilometersPerHourMenuItem_Click(object sender, System.EventArgs e)
 		{
 			this.vehicleSpeedColumn.Unit = SpeedUnit.KilometersPerHour;
-			this.Channel.ExtendedProperties[VehicleSpeedUnitKey] = this.vehicleSpeedColumn.Unit;
+			if (this.Channel != null) this.Channel.ExtendedProperties[VehicleSpeedUnitKey] = this.vehicleSpeedColumn.Unit;
 		}
 
 		private void milesPerHourMenuItem_Click(object sender, System.EventArgs e)
 		{
 			this.vehicleSpeedColumn.Unit = SpeedUnit.MilesPerHour;
-			this.Channel.ExtendedProperties[VehicleSpeedUnitKey] = this.vehicleSpeedColumn.Unit;
+			if (this.Channel != null) this.Channel.ExtendedProperties[VehicleSpeedUnitKey] = this.vehicleSpeedColumn.Unit;
 		}
 
 		private void angleOfArrivalDegreesMenuItem_Click(object sender, System.EventArgs e)
 		{
 			this.angleOfArrivalColumn.Unit = AngleUnit.Degree;
-			this.Channel.ExtendedProperties[AngleOfArrivalUnitKey] = this.angleOfArrivalColumn.Unit;
+			if (this.Channel != null) this.Channel.ExtendedProperties[AngleOfArrivalUnitKey] = this.angleOfArrivalColumn.Unit;
 		}
 
 		private void angleOfArrivalRadiansMenuItem_Click(object sender, System.EventArgs e)
 		{
 			this.angleOfArrivalColumn.Unit = AngleUnit.Radian;
-			this.Channel.ExtendedProperties[AngleOfArrivalUnitKey] = this.angleOfArrivalColumn.Unit;
+			if (this.Channel != null) this.Channel.ExtendedProperties[AngleOfArrivalUnitKey] = this.angleOfArrivalColumn.Unit;
 		}
 
 		private void angleOfArrivalFrequencyRatioMenuItem_Click(object sender, System.EventArgs e)
 		{
 			this.angleOfArrivalColumn.Unit = AngleUnit.Cosine;
-			this.Channel.ExtendedProperties[AngleOfArrivalUnitKey] = this.angleOfArrivalColumn.Unit;
+			if (this.Channel != null) this.Channel.ExtendedProperties[AngleOfArrivalUnitKey] = this.angleOfArrivalColumn.Unit;
 		}
 
 		private void phaseShiftDegreesMenuItem_Click(object sender, System.EventArgs e)
 		{
 			this.phaseShiftColumn.Unit = AngleUnit.Degree;
-			this.Channel.ExtendedProperties[PhaseShiftUnitKey] = this.phaseShiftColumn.Unit;
+			if (this.Channel != null) this.Channel.ExtendedProperties[PhaseShiftUnitKey] = this.phaseShiftColumn.Unit;
 		}
 
 		private void phaseShiftRadiansMenuItem_Click(object sender, System.EventArgs e)
 		{
 			this.phaseShiftColumn.Unit = AngleUnit.Radian;
-			this.Channel.ExtendedProperties[PhaseShiftUnitKey] = this.phaseShiftColumn.Unit;
+			if (this.Channel != null) this.Channel.ExtendedProperties[PhaseShiftUnitKey] = this.phaseShiftColumn.Unit;
 		}
 
 		private void MultipathFadingPathsDataGrid_Leave(object sender, System.EventArgs e)
@@ -1031,19 +1031,19 @@ namespace Agilent.BasebandStudio.Fading.Gui
 		private void millisecondsMenuItem_Click(object sender, System.EventArgs e)
 		{
 			this.delayColumn.Unit = DelayUnit.Milliseconds;
-			this.Channel.ExtendedProperties[DelayUnitKey] = this.delayColumn.Unit;
+			if (this.Channel != null) this.Channel.ExtendedProperties[DelayUnitKey] = this.delayColumn.Unit;
 		}
 
 		private void microsecondsMenuItem_Click(object sender, System.EventArgs e)
 		{
 			this.delayColumn.Unit = DelayUnit.Microseconds;
-			this.Channel.ExtendedProperties[DelayUnitKey] = this.delayColumn.Unit;
+			if (this.Channel != null) this.Channel.ExtendedProperties[DelayUnitKey] = this.delayColumn.Unit;
 		}
 
 		private void nanosecondsMenuItem_Click(object sender, System.EventArgs e)
 		{
 			this.delayColumn.Unit = DelayUnit.Nanoseconds;
-			this.Channel.ExtendedProperties[DelayUnitKey] = this.delayColumn.Unit;
+			if (this.Channel != null) this.Channel.ExtendedProperties[DelayUnitKey] = this.delayColumn.Unit;
 		}
 
 		private void dopplerColumnHeaderContextMenu_Popup(object sender, System.EventArgs e)
@@ -1053,13 +1053,13 @@ namespace Agilent.BasebandStudio.Fading.Gui
 		private void menuItemHertz_Click(object sender, System.EventArgs e)
 		{
 			this.maxDopplerColumn.Unit = FrequencyUnit.Hertz;
-			this.Channel.ExtendedProperties[FrequencyUnitKey] = this.maxDopplerColumn.Unit;
+			if (this.Channel != null) this.Channel.ExtendedProperties[FrequencyUnitKey] = this.maxDopplerColumn.Unit;
 		}
 
 		private void menuItemKiloHertz_Click(object sender, System.EventArgs e)
 		{
 			this.maxDopplerColumn.Unit = FrequencyUnit.KiloHertz;
-			this.Channel.ExtendedProperties[FrequencyUnitKey] = this.maxDopplerColumn.Unit;
+			if (this.Channel != null) this.Channel.ExtendedProperties[FrequencyUnitKey] = this.maxDopplerColumn.Unit;
 		}
 
 		private void dataGrid_Click(object sender, System.EventArgs e)
