@@ -313,9 +313,16 @@ namespace Agilent.BasebandStudio.Fading.Gui
 		private void readButton_Click(object sender, System.EventArgs e)
 		{
 			String addrText = readAddressTextBox.Text;
-			// The address is parsed as hex before the connection check, so malformed text throws
-			// here even when not connected.
-			uint addr = uint.Parse(addrText, System.Globalization.NumberStyles.HexNumber);
+			// The address is parsed as hex before the connection check, so malformed text is
+			// reported here even when not connected.
+			uint addr;
+			try{
+				addr = uint.Parse(addrText, System.Globalization.NumberStyles.HexNumber);
+			}
+			catch(FormatException){
+				readValueLabel.Text = "Invalid address";
+				return;
+			}
 
 			if(connected == false){
 				readValueLabel.Text = "Not connected...";
@@ -345,7 +352,14 @@ namespace Agilent.BasebandStudio.Fading.Gui
 		private void writeButton_Click(object sender, System.EventArgs e)
 		{
 			String addrText = textBoxWriteAddr.Text;
-			uint addr = uint.Parse(addrText, System.Globalization.NumberStyles.HexNumber);
+			uint addr;
+			try{
+				addr = uint.Parse(addrText, System.Globalization.NumberStyles.HexNumber);
+			}
+			catch(FormatException){
+				textBoxWriteValue.Text = "Invalid address";
+				return;
+			}
 
 			if(connected == false){
 				// Status messages go into the value box and replace the value typed there.
@@ -359,7 +373,14 @@ namespace Agilent.BasebandStudio.Fading.Gui
 			}
 
 			String valText = textBoxWriteValue.Text;
-			uint writeVal = uint.Parse(valText, System.Globalization.NumberStyles.HexNumber);
+			uint writeVal;
+			try{
+				writeVal = uint.Parse(valText, System.Globalization.NumberStyles.HexNumber);
+			}
+			catch(FormatException){
+				textBoxWriteValue.Text = "Invalid value";
+				return;
+			}
 
 			int statusWord;
 			statusWord = etherCom.writeWord(addr, writeVal);
