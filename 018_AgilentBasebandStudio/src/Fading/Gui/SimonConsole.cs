@@ -67,7 +67,6 @@ namespace Agilent.BasebandStudio.Fading.Gui
             consoleDisplay.ForeColor = Color.White;
 
             clearScreen();
-            timer1.Enabled = true;
 
             // With a null resource, ether is never created.
             if (resource != null)
@@ -79,9 +78,11 @@ namespace Agilent.BasebandStudio.Fading.Gui
                 if (errString.StartsWith("OK") == false)
                 {
                     MessageBox.Show("Unable to locate Mercury card.");
-                    Dispose(true); 
+                    Load += delegate { Close(); };
+                    return;
                 }
                 Text = ether.CardName; 
+                timer1.Enabled = true;
             }
 		}
 
