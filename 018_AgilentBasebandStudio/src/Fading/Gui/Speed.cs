@@ -165,7 +165,7 @@ namespace Agilent.BasebandStudio.Fading.Gui
                     unitString = "mph";
                     break;
             }
-            return speedValue + " " + unitString;
+            return ValueInUnits + " " + unitString;
         }
 
         public string ToString(string format)
@@ -185,7 +185,7 @@ namespace Agilent.BasebandStudio.Fading.Gui
                     unitString = "mph";
                     break;
             }
-            return speedValue.ToString(format) + " " + unitString;
+            return ValueInUnits.ToString(format) + " " + unitString;
         }
     }
 }
