@@ -46,6 +46,7 @@ namespace Agilent.BasebandStudio.Fading.Hardware {
         private uint[,] pathStateTable = null;
         private int nRows = 0;
         private int currentRow = 0;
+        private readonly object pathStateLock = new object();
         private IFaderErrorListener errorListener = null;
         private Channel errorSourceChannel = null;
         /// <summary>
@@ -145,11 +146,12 @@ namespace Agilent.BasebandStudio.Fading.Hardware {
             if (table == null) {
                 throw new System.ArgumentNullException("table");
             }
-            // Playback restarts at row zero whenever new data is set; replacing the table while
-            // the pump runs can break the row and column count used during a transfer.
-            this.currentRow = 0;
-            this.nRows = table.GetLength(0);
-            this.pathStateTable = table;
+            // Playback restarts at row zero whenever new data is set.
+            lock (this.pathStateLock) {
+                this.currentRow = 0;
+                this.nRows = table.GetLength(0);
+                this.pathStateTable = table;
+            }
         }
 
 
@@ -160,7 +162,9 @@ namespace Agilent.BasebandStudio.Fading.Hardware {
         /// </summary>
         private void pathStatePump() {
             while (dynamicFadingEnabled) {
-                pumpData();
+                lock (this.pathStateLock) {
+                    pumpData();
+                }
                 try {
                     Thread.Sleep(this.pumpPollingPeriod);
                 } catch (ThreadInterruptedException) {
@@ -301,6 +305,7 @@ namespace Agilent.BasebandStudio.Fading.Hardware {
             if (this.dynamicFadingPathStatePump != null  &&  
                 this.dynamicFadingPathStatePump.IsAlive) {
                 // Left over from a previous dynamic fade run.
+                this.dynamicFadingEnabled = false;
                 this.dynamicFadingPathStatePump.Join();
                 this.dynamicFadingPathStatePump = null;
             }
