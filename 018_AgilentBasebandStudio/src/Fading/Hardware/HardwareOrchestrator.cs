@@ -194,6 +194,7 @@ namespace Agilent.BasebandStudio.Fading.Hardware {
 						} else if(ch.Source is E5515C) {
 							E5515C sg = (E5515C) ch.Source;
 							cInfo.BasebandFormat = sg.BasebandFormat;
+							cInfo.Supported = true;
 						}
 						correlationInfos.Add(cInfo);
 					}
