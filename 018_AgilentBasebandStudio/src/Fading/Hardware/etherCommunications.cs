@@ -331,7 +331,7 @@ namespace Agilent.BasebandStudio.Fading.Hardware
 
             if (doRegisterWrites)
             {
-                for (int i = 0; i < words.Length; ++i)
+                for (int i = offset; i < offset + count; ++i)
                 {
                     bool ret = mercurySession.WriteU2Register(myAddr, words[i], driverTimeout);
 
