@@ -95,14 +95,22 @@ namespace Agilent.BasebandStudio.Fading.HwSystem
 				try
 				{
 					hwSystemPropertyBag.IsRefreshing = true;
-					propertyGrid.Refresh();
+					RefreshPropertyGrid();
 					hwSystem.TestIOConnections();
 				}
 				catch {}
 
 				hwSystemPropertyBag.IsRefreshing = false;
-				propertyGrid.Refresh();
+				RefreshPropertyGrid();
 			}
+		}
+
+		private void RefreshPropertyGrid()
+		{
+			if (propertyGrid.InvokeRequired)
+				propertyGrid.Invoke(new MethodInvoker(propertyGrid.Refresh));
+			else
+				propertyGrid.Refresh();
 		}
 		
 		protected override void Dispose(bool disposing)
