@@ -114,26 +114,40 @@ namespace Agilent.BasebandStudio.Fading.HwSystem
             N5101ASession sessionB = cardB.CreateSession();
 
             sessionA.Open();
-            sessionB.Open();
-            // Both U2 devices are reset before the test image is loaded so each starts from a
-            // known state.
-            LoadU2ImageForReset(sessionA);
-            LoadU2ImageForReset(sessionB);
+            try
+            {
+                sessionB.Open();
+                try
+                {
+                    // Both U2 devices are reset before the test image is loaded so each starts from a
+                    // known state.
+                    LoadU2ImageForReset(sessionA);
+                    LoadU2ImageForReset(sessionB);
 
-            MemoryStream u2TestImageStream = new MemoryStream(U2TestImageBytes);
-            sessionA.ConfigureU2(u2TestImageStream, U2TestImageBytes.Length);
-            // Both cards share one stream of the same image, so it is rewound before the second
-            // configure.
-            u2TestImageStream.Position = 0;
-            sessionB.ConfigureU2(u2TestImageStream, U2TestImageBytes.Length);
+                    MemoryStream u2TestImageStream = new MemoryStream(U2TestImageBytes);
+                    sessionA.ConfigureU2(u2TestImageStream, U2TestImageBytes.Length);
+                    // Both cards share one stream of the same image, so it is rewound before the second
+                    // configure.
+                    u2TestImageStream.Position = 0;
+                    sessionB.ConfigureU2(u2TestImageStream, U2TestImageBytes.Length);
 
-            U2Write(sessionB, LVDSB_MODE_CNTRL, 0x02, twiddleTimeout);
+                    U2Write(sessionB, LVDSB_MODE_CNTRL, 0x02, twiddleTimeout);
 
-            AuxIOTester tester = new AuxIOTester();
-            // Only the static (non-AC) part of the auxiliary I/O test is run.
-            tester.SkipACTests = true;
-            tester.Test(sessionA, true);
-            return tester.Status == TestStatusOptions.Pass;
+                    AuxIOTester tester = new AuxIOTester();
+                    // Only the static (non-AC) part of the auxiliary I/O test is run.
+                    tester.SkipACTests = true;
+                    tester.Test(sessionA, true);
+                    return tester.Status == TestStatusOptions.Pass;
+                }
+                finally
+                {
+                    sessionB.Close();
+                }
+            }
+            finally
+            {
+                sessionA.Close();
+            }
         }
 
         private static void U2Write(N5101ASession session, ushort reg, ulong val, TimeSpan timeout)
