@@ -245,6 +245,10 @@ namespace Agilent.BasebandStudio.Fading.HwSystem
             }
             finally
             {
+                if (sess != null)
+                {
+                    sess.Disconnect();
+                }
                 // The cursor is reset and the grid refreshed even on failure, so the displayed
                 // values match the new rate.
                 this.TopLevelControl.Cursor = System.Windows.Forms.Cursors.Default;
