@@ -35,6 +35,7 @@ namespace Agilent.BasebandStudio.Fading
 		public MultipathFadingChannel()
 		{
 			pathCollection = new MultipathFadingPathCollection( this );
+			dynamicFadingTable.Modified += new EventHandler( dynamicFadingTable_Modified );
 		}
 
 		#endregion Public Constructors
