@@ -793,7 +793,7 @@ namespace Agilent.BasebandStudio.Fading {
             DateTime mostRecentMpspClassInitTime = DateTime.MinValue;
             double vehicleSpeed = -1;
             foreach (MultipathFadingPath mpp in paths) {
-                if (mpp.vehicleSpeedSetClassInitTime >= mostRecentMpspClassInitTime && mpp.vehicleSpeedSetCounterValue > mostRecentMpspCounterValue) { 
+                if (mpp.vehicleSpeedSetClassInitTime > mostRecentMpspClassInitTime || (mpp.vehicleSpeedSetClassInitTime == mostRecentMpspClassInitTime && mpp.vehicleSpeedSetCounterValue > mostRecentMpspCounterValue)) { 
                     vehicleSpeed = mpp.vehicleSpeed;
                     mostRecentMpspCounterValue = mpp.vehicleSpeedSetCounterValue;;
                     mostRecentMpspClassInitTime = mpp.vehicleSpeedSetClassInitTime;
