@@ -350,7 +350,9 @@ namespace Agilent.BasebandStudio.Fading
             if (!Object.ReferenceEquals(oldValue, newValue))
             {
                 Path newPath = (Path)newValue;
+                this.channel.OnPathRemoved((Path)oldValue);
                 newPath.SetItemInPathCollection(this, index);
+                this.channel.OnPathAdded(newPath);
                 this.RaiseListChanged(ListChangedType.ItemChanged, index);
                 this.channel.RaiseModified();
             }
