@@ -408,7 +408,7 @@ namespace Agilent.BasebandStudio.Fading
 		{
 			MovingPropagationChannel copy = (MovingPropagationChannel)CreateCopy(this);
 			copy.pathCollection = new MovingPropagationPathCollection(copy);
-			for(int i=0; i<copy.Paths.Count; i++)
+			for(int i=copy.Paths.Count-1; i>=0; i--)
 			{
 				copy.Paths[i].CopyFrom(this.Paths[i]);
 			}
