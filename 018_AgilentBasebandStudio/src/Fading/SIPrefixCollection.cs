@@ -292,8 +292,8 @@ namespace Agilent.BasebandStudio.Fading
       prefixOnly = prefixOnly.Replace("u", SIPrefix.Micro.Symbol);
 
       SIPrefix retPrefix = null;
-      // The first text position where any symbol matches wins. At one position, prefixes are tried
-      // in ascending exponent order, so the lowest-exponent match is chosen.
+      // The first text position where any symbol matches wins. At one position, the longest
+      // matching symbol is chosen, and among equal lengths the lowest-exponent match.
       for (int i = 0; i < prefixOnly.Length; ++i)
       {
         foreach (SIPrefix prefix in this)
@@ -301,10 +301,10 @@ namespace Agilent.BasebandStudio.Fading
           // Ignore 'no' prefixes.
           if (prefix.Symbol != String.Empty)
           {
-            if (prefixOnly.IndexOf(prefix.Symbol, i) == i)
+            if (prefixOnly.IndexOf(prefix.Symbol, i) == i &&
+                (retPrefix == null || prefix.Symbol.Length > retPrefix.Symbol.Length))
             {
               retPrefix = prefix;
-              break;
             }
           }
         }
