@@ -140,6 +140,12 @@ namespace Agilent.BasebandStudio.Fading
 
             protected override void OnInsert(int index, object value)
             {
+                if(List.Contains(value))
+                {
+                    string message = "Duplicate elements are not allowed in this collection.";
+                    throw new ArgumentException(message, "value");
+                }
+
                 ThrowInvalidOperationExceptionIfFaderEnabledLockIsTrue();
 
                 // Count is checked before the item is stored, so with MaxChannels = 2 the third
@@ -186,6 +192,12 @@ namespace Agilent.BasebandStudio.Fading
 
             protected override void OnSet(int index, object oldValue, object newValue)
             {
+                if(!ReferenceEquals(oldValue, newValue) && List.Contains(newValue))
+                {
+                    string message = "Duplicate elements are not allowed in this collection.";
+                    throw new ArgumentException(message, "value");
+                }
+
                 ThrowInvalidOperationExceptionIfFaderEnabledLockIsTrue();
 
                 // The slot being replaced is ignored, so a resource may replace one it would
@@ -249,8 +261,8 @@ namespace Agilent.BasebandStudio.Fading
             }
 
             /// <summary>
-            /// Runs before every insert and set: rejects null, an instance already in the list, and
-            /// subclasses, since only the exact ChannelResource type passes.
+            /// Runs before every insert, set and remove: rejects null and subclasses, since only the
+            /// exact ChannelResource type passes. Duplicates are rejected in OnInsert and OnSet.
             /// </summary>
             protected override void OnValidate(object value)
             {
@@ -259,11 +271,6 @@ namespace Agilent.BasebandStudio.Fading
                 {
                     string message = "Null references are not accepted into this collection.";
                     throw new ArgumentNullException("value", message);
-                }
-                if(List.Contains(value))
-                {
-                    string message = "Duplicate elements are not allowed in this collection.";
-                    throw new ArgumentException(message, "value");
                 }
 
                 Type expectedType = typeof(ChannelResource);
