@@ -95,4 +95,20 @@ public class HwSystemTests
 		Assert.Equal("<Simulated ESG/PSG/MXG Signal Generator>", Row(rows, "System Details", "ESG/PSG/MXG Signal Generator Connection").GetValue(null));
 		Assert.DoesNotContain(rows.Cast<PropertyDescriptor>(), r => r.Category.Contains("Options"));
 	}
+
+	[Fact]
+	public void SystemDetailsShowTheCardsDram()
+	{
+		// As the add wizard's memory page stores it.
+		N5101A_Source_HwSystem system = new N5101A_Source_HwSystem("Bench", N5101AExplorer.Discover()[0].Name, "TCPIP0::127.0.0.1::5025::SOCKET") { DRAM = DramSize._1_GB };
+		Assert.Equal("1 GB", Row(TypeDescriptor.GetProperties(system.SystemDetailsAsPropertyBag), "1. System Details", "DRAM").GetValue(null));
+	}
+
+	[Fact]
+	public void TroubleshootingBlamesTheGeneratorWhenOnlyItsTestsFail()
+	{
+		N5101A_Source_HwSystem system = new N5101A_Source_HwSystem();
+		// Results by test number: system, card with cable, card alone, generator alone, generator with cable.
+		Assert.Equal(system.VisaResourceDescription, new N5101A_Source_HwSystem_SelfTestsEngine(system).GetProbableCauseOfFailure(new[] { false, true, true, false, false }));
+	}
 }
