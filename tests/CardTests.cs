@@ -1,6 +1,8 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Text;
+using System.Threading;
 using System.Xml;
 using Agilent.BasebandStudio.N5101A;
 using Agilent.BasebandStudio.N5101A.Runtime;
@@ -129,5 +131,50 @@ public class CardTests
 	public void WaitForAppSignalWithoutAnEdgeTimesOut()
 	{
 		WithCard(session => Assert.False(session.WaitForAppSignalFromU2(2, TimeSpan.FromMilliseconds(100))));
+	}
+
+	[Fact]
+	public void U1ImageSavedUnderOneCultureLoadsUnderAnother()
+	{
+		CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+		MemoryStream file = new MemoryStream();
+		N5101AU1Image image = new N5101AU1Image();
+		try
+		{
+			Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+			XmlTextWriter writer = new XmlTextWriter(file, Encoding.UTF8);
+			// An image without bytes, as the default constructor makes one.
+			new N5101AU1Image(new DateTime(2003, 9, 10, 12, 30, 0), N5101AU1ImageVoltage._1_2V, N5101AU1ImageMode.ElectronicTestCard, null).ToXml(writer);
+			writer.Flush();
+			Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US");
+			file.Position = 0;
+			image.FromXml(new XmlTextReader(file));
+		}
+		finally
+		{
+			Thread.CurrentThread.CurrentCulture = culture;
+		}
+		Assert.Equal(new DateTime(2003, 9, 10, 12, 30, 0), image.CreationTime);
+		Assert.Equal(0, image.Length);
+	}
+
+	[Fact]
+	public void FlashUpdateWithAnImageForNoSlotFailsAtEnd()
+	{
+		N5101AU1Image image = new N5101AU1Image(DateTime.Now, (N5101AU1ImageVoltage)7, N5101AU1ImageMode.Production, new byte[] { 1 });
+		MemoryStream update = new MemoryStream();
+		XmlTextWriter writer = new XmlTextWriter(update, Encoding.UTF8);
+		writer.WriteStartElement("U1Images");
+		image.ToXml(writer);
+		writer.WriteEndElement();
+		writer.Flush();
+		update.Position = 0;
+
+		WithCard(session =>
+		{
+			IAsyncResult result = session.BeginUpdateFlash(update, null);
+			Assert.True(result.AsyncWaitHandle.WaitOne(10000));
+			Assert.ThrowsAny<Exception>(() => session.EndUpdateFlash(result));
+		});
 	}
 }
