@@ -1,4 +1,7 @@
 using System;
+using System.ComponentModel;
+using System.Linq;
+using System.Windows.Forms;
 using Agilent.BasebandStudio.HwSystem;
 using Agilent.BasebandStudio.N5101A;
 using Agilent.BasebandStudio.N5102;
@@ -109,5 +112,18 @@ public class N5102Tests
 		control.IGain = 1.2;
 		Assert.Equal(1.125, control.IGain);
 		Assert.Equal(N5102StatusEventArgs.N5102ClippedToUpper, message);
+	}
+
+	[Fact]
+	public void PanelOpenedInSerialModeOffersTheSerialSettings()
+	{
+		N5102Control control = new N5102Control(0x2C, null);
+		control.PortConfiguration = N5102PortConfiguration.Serial;
+		using (N5102_User_Control panel = new N5102_User_Control(control))
+		{
+			object bag = panel.Controls.OfType<PropertyGrid>().Single().SelectedObject;
+			Assert.Equal(typeof(N5102SerialSignalMapping), TypeDescriptor.GetProperties(bag)["Signal Mapping"].PropertyType);
+			Assert.False(TypeDescriptor.GetProperties(bag)["Frame Polarity"].IsReadOnly);
+		}
 	}
 }
