@@ -68,4 +68,63 @@ public class SigGenTests
 				yield return child;
 		}
 	}
+
+	/// <summary>
+	/// Counts how often the panel reads the I/Q state, as its coupling rules do on every I/Q change.
+	/// </summary>
+	private class CountingPanel : SG_Control
+	{
+		public int IQStateReads;
+
+		public CountingPanel(SigGenConfig config) : base(config)
+		{
+		}
+
+		protected override bool sgIQState
+		{
+			get { IQStateReads++; return base.sgIQState; }
+			set { base.sgIQState = value; }
+		}
+	}
+
+	[Fact]
+	public void ClosedPanelNoLongerFollowsTheSettings()
+	{
+		using (InstrumentStandIn sg = new InstrumentStandIn(Identity))
+		{
+			SigGenConfig config = new SigGenConfig();
+			config.VisaResourceName = sg.LanResource;
+			CountingPanel panel = new CountingPanel(config);
+			panel.Dispose();
+			panel.IQStateReads = 0;
+			config.IQState = !config.IQState;
+			Assert.Equal(0, panel.IQStateReads);
+		}
+	}
+
+	[Fact]
+	public void PanelGreysTheIQRowsWhenIQIsTurnedOffFromOutside()
+	{
+		using (InstrumentStandIn sg = new InstrumentStandIn(Identity))
+		{
+			SigGenConfig config = new SigGenConfig();
+			config.VisaResourceName = sg.LanResource;
+			config.IQState = true;
+			using (SG_Control panel = new SG_Control(config))
+			{
+				PropertyGrid grid = Controls(panel).OfType<PropertyGrid>().Single();
+				Assert.False(GridRow(grid, "I/Q Scaling").PropertyDescriptor.IsReadOnly);
+				config.IQState = false;
+				Assert.True(GridRow(grid, "I/Q Scaling").PropertyDescriptor.IsReadOnly);
+			}
+		}
+	}
+
+	private static GridItem GridRow(PropertyGrid grid, string label)
+	{
+		GridItem root = grid.SelectedGridItem;
+		while (root.Parent != null)
+			root = root.Parent;
+		return root.GridItems.Cast<GridItem>().SelectMany(g => g.GridItems.Cast<GridItem>()).Single(g => g.Label == label);
+	}
 }
