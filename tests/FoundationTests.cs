@@ -3,6 +3,7 @@ using System.Linq;
 using Xunit;
 using Agilent.BasebandStudio.Visa;
 using Agilent.BasebandStudio.IOConfig.Runtime;
+using Agilent.SignalStudio;
 using Agilent.SignalStudio.DynamicProxy;
 
 public class FoundationTests : IDisposable
@@ -112,5 +113,148 @@ public class FoundationTests : IDisposable
 		Assert.Equal("set_Frequency=2.5", interceptor.Seen);
 		Assert.Equal(2.5, target.Stored);
 		Assert.Equal(2.5, proxy.Frequency);
+	}
+
+	public enum Band { Low, High }
+
+	public class Tuned
+	{
+		public Band Selected;
+		public double Level;
+
+		public Tuned()
+		{
+		}
+
+		public Tuned(double level)
+		{
+			Level = level;
+		}
+
+		public virtual string Model { get; private set; }
+
+		public virtual System.Collections.Generic.IList<double> Levels
+		{
+			get { return Array.AsReadOnly(new[] { Level }); }
+		}
+
+		[PreCall("PreSelect")]
+		public virtual void Select(Band band)
+		{
+			Selected = band;
+		}
+
+		[PreCall("PreAdjust")]
+		public virtual void Adjust(ref double level)
+		{
+			Level = level;
+		}
+
+		[PreCall("Check"), ReplaceCall("Twice")]
+		public virtual double Scale(double x)
+		{
+			return x;
+		}
+	}
+
+	public class TunedInterceptor
+	{
+		public string Seen;
+
+		[NameFilter("Select", EntryMode.Pre)]
+		public void PreSelect(ref Band band)
+		{
+			band = Band.High;
+		}
+
+		[NameFilter("Adjust", EntryMode.Pre)]
+		public void PreAdjust(MethodContext context)
+		{
+			Seen = "Adjust=" + context.Parameter[0];
+		}
+
+		public void Check(double x)
+		{
+		}
+
+		public double Twice(double x)
+		{
+			return 2 * x;
+		}
+	}
+
+	[Fact]
+	public void ProxyPassesRefArgumentsToInterceptors()
+	{
+		Tuned target = new Tuned();
+		TunedInterceptor interceptor = new TunedInterceptor();
+		Tuned proxy = (Tuned)Dynamic.GetProxyGenerator().CreateInstance(target, interceptor);
+
+		proxy.Select(Band.Low);
+		Assert.Equal(Band.High, target.Selected);
+
+		double level = 4;
+		proxy.Adjust(ref level);
+		Assert.Equal("Adjust=4", interceptor.Seen);
+		Assert.Equal(4, target.Level);
+
+		Tuned wrapped = (Tuned)new ProxySetup(new BaseInterceptor(null)).GetProxy(new Tuned(3));
+		Assert.Equal(new[] { 3.0 }, wrapped.Levels);
+	}
+
+	[Fact]
+	public void DerivedProxyKeepsConstructorsAndCalls()
+	{
+		Type type = new DerivedGenerator().GetType(typeof(Tuned), typeof(TunedInterceptor));
+		Tuned derived = (Tuned)Activator.CreateInstance(type);
+		Assert.Equal(6, derived.Scale(3));
+
+		derived.Select(Band.Low);
+		Assert.Equal(Band.High, derived.Selected);
+
+		double level = 4;
+		derived.Adjust(ref level);
+		Assert.Equal("Adjust=4", ((TunedInterceptor)((IInterceptorProvider)derived).GetInterceptor()).Seen);
+		Assert.Equal(4, derived.Level);
+	}
+
+	[Fact]
+	public void HeldConnectionReconnectsAndReportsFailedQueries()
+	{
+		InstrumentConnection connection = new InstrumentConnection();
+		connection.VisaResourceName = "GPIB0::24::INSTR";
+		connection.KeepConnection = true;
+		Assert.Throws<FormatException>(() => connection.SendQueryGetDouble(":FREQ?"));
+
+		instrument.MapVisaResource("GPIB0::24::INSTR");
+		Assert.True(connection.SendCmdsToESG(":FREQ 2e9"));
+		Assert.Equal(2e9, connection.SendQueryGetDouble(":FREQ?"));
+		connection.KeepConnection = false;
+	}
+
+	public class Overloads
+	{
+		public string Set(int value)
+		{
+			return "int";
+		}
+
+		public string Set(string value)
+		{
+			return "string";
+		}
+	}
+
+	[Fact]
+	public void SignalMathsHandlesOffsetsOverloadsAndZero()
+	{
+		Assert.Equal("string", Function.Invoke(new Overloads(), "Set", new object[] { "x" }));
+
+		double[] i = new double[3], q = new double[3];
+		Function.EsgWaveToDouble(new byte[] { 0x40, 0, 0xC0, 0 }, 0, i, q, 2, 1);
+		Assert.Equal(new[] { 0, 0, 0.5 }, i);
+		Assert.Equal(new[] { 0, 0, -0.5 }, q);
+
+		Assert.Equal(0f, new ComplexF(0, 0).Pow(new ComplexF(2, 0)).Real);
 	}
 }
