@@ -1,6 +1,8 @@
 using System;
 using System.ComponentModel;
+using System.Globalization;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using Agilent.SignalStudio;
 using Agilent.SignalStudio.Cpp;
@@ -117,5 +119,50 @@ public class SignalStudioTests : IDisposable
 	{
 		Assert.Equal(0.520499877813, Methods.Erf(0.5), 10);
 		Assert.Equal(2.20904969986e-5, Methods.Erfc(3), 15);
+	}
+
+	[Fact]
+	public void CarrierFrequenciesWithAFractionGoToTheAwgAndBackInACommaCulture()
+	{
+		CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+		Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+		try
+		{
+			AxieAwg awg = new AxieAwg(esg.LanResource);
+			awg.Carrier1Frequency = 1000.5;
+			awg.Carrier2Frequency = 2000.25;
+			Assert.Equal(1000.5, awg.Carrier1Frequency);
+			Assert.Equal(2000.25, awg.Carrier2Frequency);
+		}
+		finally
+		{
+			Thread.CurrentThread.CurrentCulture = culture;
+		}
+	}
+
+	[Fact]
+	public void EachSetupOfOneFactoryTakesTheLimitsOfItsOwnModel()
+	{
+		SignalGeneratorFactory factory = new SignalGeneratorFactory();
+		SignalGenerator first = (SignalGenerator)factory.GetSignalGeneratorSetup(esg.LanResource).Proxy;
+		SignalGenerator second = (SignalGenerator)factory.GetSignalGeneratorSetup(esg.LanResource).Proxy;
+		first.InstrumentModelNumber = InstrumentModelNumber.E8267D;
+		first.Frequency = 20e9;
+		second.Frequency = 20e9;
+		Assert.Equal(20e9, first.Frequency);
+		Assert.Equal(6e9, second.Frequency);
+	}
+
+	[Fact]
+	public void NavigatorSetupReadFromAPsgTakesThePsgLimits()
+	{
+		using (InstrumentStandIn psg = new InstrumentStandIn("Agilent Technologies,E8267D,MY1,C.05.24"))
+		{
+			IInstrumentSetup setup = new SignalGeneratorFactoryPro().GetSignalGeneratorSetup(psg.LanResource);
+			setup.UpdateFromInstrument();
+			SignalGenerator proxy = (SignalGenerator)setup.Proxy;
+			proxy.Frequency = 20e9;
+			Assert.Equal(20e9, proxy.Frequency);
+		}
 	}
 }
