@@ -167,6 +167,48 @@ public class FadingProgramTests : IClassFixture<MainWindow>
 	}
 
 	[Fact]
+	public void TotalPowerWithTheCarrierToNoiseRatioHeldIsReached()
+	{
+		Channel channel = StandardChannels.Default;
+		channel.AwgnEnabled = true;
+		double ratio = channel.GetCarrierToNoiseRatio();
+
+		// The noise counts fader bandwidth / symbol rate times; that ratio is above one here.
+		channel.SetTotalPower(-30, AwgnConstraint.CarrierToNoiseRatio);
+
+		Assert.Equal(-30, channel.GetTotalPower(), 2);
+		Assert.Equal(ratio, channel.GetCarrierToNoiseRatio(), 6);
+	}
+
+	[Fact]
+	public void SpeedSetAfterOpeningAProjectOfAnEarlierStartGoesToAllPaths()
+	{
+		MultipathFadingChannel channel = (MultipathFadingChannel)NewDualChannelProject().Simulation.Channels[0];
+		// Path 1 as a project saved by an earlier start of the program brings it: an older start
+		// time and a higher count.
+		typeof(MultipathFadingPath).GetField("vehicleSpeedSetClassInitTime", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(channel.Paths[0], DateTime.Now.AddDays(-1));
+		typeof(MultipathFadingPath).GetField("vehicleSpeedSetCounterValue", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(channel.Paths[0], 1000000L);
+
+		// Filtered noise: the speed just set goes to every path.
+		channel.Paths[1].VehicleSpeed = 50;
+
+		Assert.Equal(50, channel.Paths[0].VehicleSpeed, 6);
+	}
+
+	[Fact]
+	public void CopyChannelCopiesAMovingPropagationChannelWithItsPeriod()
+	{
+		FadingSimulation simulation = NewDualChannelProject().Simulation;
+		MovingPropagationChannel moving = new MovingPropagationChannel();
+		moving.Paths[1].Period = 20;
+		simulation.Channels[0] = moving;
+
+		simulation.CopyChannel(0, 1);
+
+		Assert.Equal(20, ((MovingPropagationChannel)simulation.Channels[1]).Paths[0].Period);
+	}
+
+	[Fact]
 	public void CarrierToNoiseRatioOutOfRangeIsRefusedWithASuggestedValue()
 	{
 		Channel channel = StandardChannels.Default;
@@ -363,5 +405,111 @@ public class FadingProgramTests : IClassFixture<MainWindow>
 			if (item.Text == text) return item;
 		}
 		throw new InvalidOperationException("No menu item " + text);
+	}
+
+	[Fact]
+	public void PowerMeasurementProgressEndsAt2PowerNSamplesForTheMeanAndLaterForTheExponential()
+	{
+		Agilent.BasebandStudio.N5101A.N5101ASession card = Agilent.BasebandStudio.N5101A.N5101AExplorer.Find("1,0").CreateSession();
+		try
+		{
+			BasebandPowerMeasurement measurement = new BasebandPowerMeasurement(card);
+			measurement.N = 4;
+			measurement.StartMeasurement();
+			// The card's counters as they stand after 2^4 samples (FINE at zero).
+			card.WriteU2Register(0xF4, 0);
+			Assert.Equal(100, measurement.GetProgressPercentage());
+
+			// Weight 2^-4: (15/16)^k falls to 10^-3 at k = 108, so 16 samples are 14 %.
+			measurement.AveragingMode = BasebandPowerAveragingMode.Exponential;
+			measurement.StartMeasurement();
+			Assert.Equal(14, measurement.GetProgressPercentage());
+		}
+		finally
+		{
+			card.Close();
+		}
+	}
+
+	[Fact]
+	public void FadingTypeCellKeepsATypeTheMethodDoesNotOfferAndJakesOffersRayleighShift()
+	{
+		ChannelDetails details = NewInMainWindow();
+		object paths = Field(Field(details, "pathsDataGrid"), "multipathFadingPathsDataGrid");
+		DataGrid grid = (DataGrid)Field(paths, "dataGrid");
+		DataGridColumnStyle column = (DataGridColumnStyle)Field(paths, "fadingTypeColumn");
+
+		// Filtered noise offers no Rayleigh Shift; a path that holds it keeps it when its cell is
+		// entered and left.
+		MultipathFadingChannel channel = (MultipathFadingChannel)details.Channel;
+		channel.Paths[1].FadingType = FadingType.RayleighWithFrequencyShift;
+		grid.CurrentCell = new DataGridCell(1, grid.TableStyles[0].GridColumnStyles.IndexOf(column));
+		grid.CurrentCell = new DataGridCell(2, 0);
+		Assert.Equal(FadingType.RayleighWithFrequencyShift, channel.Paths[1].FadingType);
+
+		// Advanced Settings: Jakes; the new channel pages offer every type but Nakagami.
+		form.Project.Simulation.Method = SimulationMethod.Jakes;
+		FadingHardwareTests.Invoke(form, "ResetChannelDetailsTabPages");
+		paths = Field(Field(FirstChannelPage(), "pathsDataGrid"), "multipathFadingPathsDataGrid");
+		Assert.Equal(6, ((ComboBox)Field(Field(paths, "fadingTypeColumn"), "comboBox")).Items.Count);
+	}
+
+	[Fact]
+	public void FailedSaveKeepsTheSaveDialogOpen()
+	{
+		NewInMainWindow();
+		// Saved into a folder that does not exist; the error box is closed.
+		((SaveFileDialog)Field(form, "saveFileDialog")).FileName = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid().ToString(), "fader1.fdr");
+		Timer timer = new Timer();
+		timer.Interval = 200;
+		timer.Tick += delegate
+		{
+			foreach (Form open in Application.OpenForms)
+			{
+				if (open.GetType().Name != "MessageBoxForm") continue;
+				timer.Stop();
+				open.Close();
+				break;
+			}
+		};
+		timer.Start();
+		System.ComponentModel.CancelEventArgs e = new System.ComponentModel.CancelEventArgs();
+		FadingHardwareTests.Invoke(form, "saveFileDialog_FileOk", null, e);
+		Assert.True(e.Cancel);
+	}
+
+	// Ctrl+Shift+Advanced...: the card panel of channel 1, which has no card on simulated hardware.
+	N5101ADiagnostics CardDiagnostics()
+	{
+		NewInMainWindow();
+		N5101ADiagnostics diagnostics = new N5101ADiagnostics();
+		diagnostics.Project = form.Project;
+		diagnostics.ChannelIndex = 0;
+		return diagnostics;
+	}
+
+	[Fact]
+	public void CardDiagnosticsTellAnAddressWithAPrefixIsInvalid()
+	{
+		N5101ADiagnostics diagnostics = CardDiagnostics();
+		((TextBox)Field(diagnostics, "readAddressTextBox")).Text = "0x4000";
+		FadingHardwareTests.Invoke(diagnostics, "readButton_Click", null, EventArgs.Empty);
+		Assert.Equal("Invalid address", ((Label)Field(diagnostics, "readValueLabel")).Text);
+
+		((TextBox)Field(diagnostics, "textBoxWriteAddr")).Text = "0x4000";
+		FadingHardwareTests.Invoke(diagnostics, "writeButton_Click", null, EventArgs.Empty);
+		Assert.Equal("Invalid address", ((TextBox)Field(diagnostics, "textBoxWriteValue")).Text);
+	}
+
+	[Fact]
+	public void SimonConsoleOfAChannelWithoutACardStaysOpen()
+	{
+		FadingHardwareTests.Invoke(CardDiagnostics(), "simonConsoleButton_Click", null, EventArgs.Empty);
+		Form console = Application.OpenForms[Application.OpenForms.Count - 1];
+		// Past the console's 20 ms poll.
+		System.Threading.Thread.Sleep(50);
+		Application.DoEvents();
+		Assert.True(console.Visible);
+		console.Close();
 	}
 }
