@@ -300,11 +300,11 @@ namespace Agilent.BasebandStudio.HwSystem
 
 		public override string GetProbableCauseOfFailure( bool[] testResults )
 		{
-			bool isN5101ALoopbackNoCablePassed   = false;
-			bool isN5101ALoopbackExternalPassed  = false;
-			bool isN5101ALoopbackInternalPassed  = false;
-			bool isSourceLoopbackNoCablePassed   = false;
-			bool isSourceLoopbackExternalPassed  = true;
+			bool isSystemTestPassed                  = false;
+			bool isN5101ALoopbackFixturePassed       = false;
+			bool isSourceLoopbackFixturePassed       = false;
+			bool isN5101ALoopbackCableFixturePassed  = false;
+			bool isSourceLoopbackCableFixturePassed  = true;
 
 			string cause = "Unknown";
 
@@ -312,25 +312,25 @@ namespace Agilent.BasebandStudio.HwSystem
 			if ( testResults.Length != 5 )
 				return cause;
 
-			isSourceLoopbackExternalPassed = testResults[ 4 ];
-			isN5101ALoopbackNoCablePassed = testResults[ 0 ];
-			isN5101ALoopbackExternalPassed = testResults[ 2 ];
-			isN5101ALoopbackInternalPassed = testResults[ 3 ];
-			isSourceLoopbackNoCablePassed = testResults[ 1 ];
+			isSourceLoopbackCableFixturePassed = testResults[ 4 ];
+			isSystemTestPassed = testResults[ 0 ];
+			isN5101ALoopbackFixturePassed = testResults[ 2 ];
+			isSourceLoopbackFixturePassed = testResults[ 3 ];
+			isN5101ALoopbackCableFixturePassed = testResults[ 1 ];
 
 			// Rules are checked in order and the first match wins, so the two "Digital Bus cable"
 			// rules cover different result patterns.
-			if ( ! isSourceLoopbackNoCablePassed && isN5101ALoopbackExternalPassed && isN5101ALoopbackInternalPassed && ! isSourceLoopbackExternalPassed )
+			if ( ! isN5101ALoopbackCableFixturePassed && isN5101ALoopbackFixturePassed && isSourceLoopbackFixturePassed && ! isSourceLoopbackCableFixturePassed )
 				cause = "Digital Bus cable";
-			else if (! isSourceLoopbackNoCablePassed && ! isN5101ALoopbackExternalPassed && isN5101ALoopbackInternalPassed && isSourceLoopbackExternalPassed )
+			else if (! isN5101ALoopbackCableFixturePassed && ! isN5101ALoopbackFixturePassed && isSourceLoopbackFixturePassed && isSourceLoopbackCableFixturePassed )
 				cause = "N5101A PCI card";
-			else if (! isN5101ALoopbackNoCablePassed && isN5101ALoopbackExternalPassed  && ! isN5101ALoopbackInternalPassed && ! isSourceLoopbackExternalPassed  )
+			else if (! isSystemTestPassed && isN5101ALoopbackFixturePassed  && ! isSourceLoopbackFixturePassed && ! isSourceLoopbackCableFixturePassed  )
 				cause = SourceDescription;
-			else if (! isN5101ALoopbackNoCablePassed && ! isN5101ALoopbackExternalPassed  && ! isN5101ALoopbackInternalPassed && ! isSourceLoopbackExternalPassed  )
+			else if (! isSystemTestPassed && ! isN5101ALoopbackFixturePassed  && ! isSourceLoopbackFixturePassed && ! isSourceLoopbackCableFixturePassed  )
 				cause = "Loopback Fixture";
-			else if (! isSourceLoopbackExternalPassed && isN5101ALoopbackNoCablePassed && isN5101ALoopbackExternalPassed && isN5101ALoopbackInternalPassed && isSourceLoopbackNoCablePassed )
+			else if (! isSourceLoopbackCableFixturePassed && isSystemTestPassed && isN5101ALoopbackFixturePassed && isSourceLoopbackFixturePassed && isN5101ALoopbackCableFixturePassed )
 				cause = "Digital Bus cable";
-			else if ( isSourceLoopbackExternalPassed && isN5101ALoopbackNoCablePassed && isN5101ALoopbackExternalPassed  && isN5101ALoopbackInternalPassed && isSourceLoopbackNoCablePassed )
+			else if ( isSourceLoopbackCableFixturePassed && isSystemTestPassed && isN5101ALoopbackFixturePassed  && isSourceLoopbackFixturePassed && isN5101ALoopbackCableFixturePassed )
 				cause = "None";
 			else
 				cause = "Digital Bus connections";
