@@ -243,12 +243,12 @@ namespace Agilent.BasebandStudio.HwSystem
 
 		public override string GetProbableCauseOfFailure( bool[] testResults )
 		{
-			bool isN5101ALoopbackExternalPassed  = false;
-			bool isN5101ALoopbackNoCablePassed   = false;
-			bool isN5102ALoopbackExternalPassed  = false;
+			bool isN5101ALoopbackCableFixturePassed  = false;
+			bool isN5102ABusPassed                   = false;
+			bool isN5101ALoopbackFixturePassed       = false;
 			// testResults is read in run order: 0 system, 1 N5102 bus, 2 cable plus fixture, 3
 			// fixture on card.
-			bool isN5102ALoopbackNoCablePassed   = true;
+			bool isSystemTestPassed                  = true;
 
 			string cause = "Unknown";
 
@@ -256,20 +256,20 @@ namespace Agilent.BasebandStudio.HwSystem
 			if ( testResults.Length != 4 )
 				return cause;
 
-			isN5102ALoopbackNoCablePassed = testResults[ 0 ];
-			isN5101ALoopbackNoCablePassed = testResults[ 1 ];
-			isN5101ALoopbackExternalPassed = testResults[ 2 ];
-			isN5102ALoopbackExternalPassed = testResults[ 3 ];
+			isSystemTestPassed = testResults[ 0 ];
+			isN5102ABusPassed = testResults[ 1 ];
+			isN5101ALoopbackCableFixturePassed = testResults[ 2 ];
+			isN5101ALoopbackFixturePassed = testResults[ 3 ];
 
 			// Rules are checked in order and the first match wins, e.g. results {true, false,
 			// true, true} match the third rule and name the N5102 device.
-			if ( ! isN5101ALoopbackExternalPassed && ! isN5102ALoopbackExternalPassed  && ! isN5101ALoopbackNoCablePassed )
+			if ( ! isN5101ALoopbackCableFixturePassed && ! isN5101ALoopbackFixturePassed  && ! isN5102ABusPassed )
 				cause = "Digital Bus cable";
-			else if (! isN5101ALoopbackExternalPassed && ! isN5102ALoopbackExternalPassed  && isN5101ALoopbackNoCablePassed )
+			else if (! isN5101ALoopbackCableFixturePassed && ! isN5101ALoopbackFixturePassed  && isN5102ABusPassed )
 				cause = "N5101A PCI card or Loopback Fixture";
-			else if (! isN5101ALoopbackNoCablePassed && isN5101ALoopbackExternalPassed  && isN5102ALoopbackExternalPassed )
+			else if (! isN5102ABusPassed && isN5101ALoopbackCableFixturePassed  && isN5101ALoopbackFixturePassed )
 				cause = N5102ADescription;
-			else if ( isN5102ALoopbackNoCablePassed && isN5101ALoopbackExternalPassed  && isN5102ALoopbackExternalPassed  && isN5101ALoopbackNoCablePassed )
+			else if ( isSystemTestPassed && isN5101ALoopbackCableFixturePassed  && isN5101ALoopbackFixturePassed  && isN5102ABusPassed )
 				cause = "None";
 			else
 				cause = "Digital Bus connections";
