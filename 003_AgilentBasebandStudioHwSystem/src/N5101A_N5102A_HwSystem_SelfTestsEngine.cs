@@ -118,16 +118,16 @@ namespace Agilent.BasebandStudio.HwSystem
 
 			switch ( testNumber )
 			{
-				case 0:
+				case System_Test:
 					testDescription = "System Self-Tests:  N5101A PCI card, " + N5102ADescription + " and Digital Bus cable";
 					break;
-				case 2:
+				case N5101ALoopback_CableFixture_Test:
 					testDescription += "N5101A PCI card, Digital Bus cable and Loopback Fixture";
 					break;
-				case 3:
+				case N5101ALoopback_Fixture_Test:
 					testDescription += "N5101A PCI card and Loopback Fixture";
 					break;
-				case 1:
+				case N5102ABus_Test:
 					testDescription += N5102ADescription + " Digital Bus";
 					break;
 				default:
@@ -142,15 +142,15 @@ namespace Agilent.BasebandStudio.HwSystem
 
 			switch ( testNumber )
 			{
-				case 0:
-				case 1:
+				case System_Test:
+				case N5102ABus_Test:
 					// Tests 0 and 1 use the same setup diagram.
 					testDiagram = testDiagram + "N5101A_N5102A_HwSystem_SelfTests.jpg";
 					break;
-				case 2:
+				case N5101ALoopback_CableFixture_Test:
 					testDiagram = testDiagram + "N5101A_N5102A_HwSystem_N5101ALoopback_CableFixture.jpg";
 					break;
-				case 3:
+				case N5101ALoopback_Fixture_Test:
 					testDiagram = testDiagram + "N5101A_N5102A_HwSystem_N5101ALoopback_Fixture.jpg";
 					break;
 				default:
@@ -166,25 +166,25 @@ namespace Agilent.BasebandStudio.HwSystem
 						
 			switch ( testNumber )
 			{
-				case 0:
+				case System_Test:
 					testInstructions = new string[] {
 						"1.  Ensure that the N5101A PCI card with the lit LED is securely connected to the " + N5102ADescription + ".", "",
 						"2.  Ensure that the Loopback Test board is securely connected to the " + N5102ADescription + ".", "",
 						"3.  Press the Next button to run the system self-tests."};
 					break;
-				case 2:
+				case N5101ALoopback_CableFixture_Test:
 					testInstructions = new string[] {
 						"1.  Disconnect the Digital Bus cable from the " + N5102ADescription + ".", "",
 						"2.  Connect the Loopback Fixture to the Digital Bus cable.", "",
 						"3.  Press the Next button to run the test."};
 					break;
-				case 3:
+				case N5101ALoopback_Fixture_Test:
 					testInstructions = new string[] {
 						"1.  Disconnect the Digital Bus cable from the N5101A PCI card.", "",
 						"2.  Move the Loopback Fixture from the Digital Bus cable to the N5101A PCI card.", "",
 						"3.  Press the Next button to run the test."};
 					break;
-				case 1:
+				case N5102ABus_Test:
 					testInstructions = new string[] {
 						"1.  Press the Next button to run the test."};
 					break;
@@ -201,11 +201,11 @@ namespace Agilent.BasebandStudio.HwSystem
 
 			switch ( testNumber )
 			{
-				case 1:
-				case 2:
+				case N5102ABus_Test:
+				case N5101ALoopback_CableFixture_Test:
 					testRepeatInstruction = "ensure that the connections are secure";
 					break;
-				case 3:
+				case N5101ALoopback_Fixture_Test:
 					testRepeatInstruction = "ensure that the Loopback Fixture is securely attached to the N5101A PCI card";
 					break;
 				default:
@@ -220,17 +220,17 @@ namespace Agilent.BasebandStudio.HwSystem
 
 			switch ( testNumber )
 			{
-				case 0:
+				case System_Test:
 					isPassed = RunSelfTests();
 					break;
-				case 2:
-				case 3:
+				case N5101ALoopback_CableFixture_Test:
+				case N5101ALoopback_Fixture_Test:
 					// The external N5101A loopback tests for both fixture positions share one
 					// call; only the hardware setup differs.
 					ResetN5101AAfterLoopbackTest();
 					isPassed = RunN5101AExternalLoopbackTest();
 					break;
-				case 1:
+				case N5102ABus_Test:
 					// The detail lines are discarded here; only the pass result is used.
 					string[] testDetail = null;
 					isPassed = RunN5102ALoopbackTest( N5102LoopbackTestType.External, ref testDetail );
@@ -256,10 +256,10 @@ namespace Agilent.BasebandStudio.HwSystem
 			if ( testResults.Length != 4 )
 				return cause;
 
-			isSystemTestPassed = testResults[ 0 ];
-			isN5102ABusPassed = testResults[ 1 ];
-			isN5101ALoopbackCableFixturePassed = testResults[ 2 ];
-			isN5101ALoopbackFixturePassed = testResults[ 3 ];
+			isSystemTestPassed = testResults[ System_Test ];
+			isN5102ABusPassed = testResults[ N5102ABus_Test ];
+			isN5101ALoopbackCableFixturePassed = testResults[ N5101ALoopback_CableFixture_Test ];
+			isN5101ALoopbackFixturePassed = testResults[ N5101ALoopback_Fixture_Test ];
 
 			// Rules are checked in order and the first match wins, e.g. results {true, false,
 			// true, true} match the third rule and name the N5102 device.

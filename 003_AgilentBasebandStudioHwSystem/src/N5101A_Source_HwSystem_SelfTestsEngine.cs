@@ -90,19 +90,19 @@ namespace Agilent.BasebandStudio.HwSystem
 
 			switch ( testNumber )
 			{
-				case 0:
+				case System_Test:
 					testDescription = "System Self-Tests:  N5101A PCI card, " + SourceDescription + " and Digital Bus cable";
 					break;
-				case 1:
+				case N5101ALoopback_CableFixture_Test:
 					testDescription += "N5101A PCI card, Digital Bus cable and Loopback Fixture";
 					break;
-				case 2:
+				case N5101ALoopback_Fixture_Test:
 					testDescription += "N5101A PCI card and Loopback Fixture";
 					break;
-				case 3:
+				case SourceLoopback_Fixture_Test:
 					testDescription += SourceDescription + " and Loopback Fixture";
 					break;
-				case 4:
+				case SourceLoopback_CableFixture_Test:
 					testDescription += SourceDescription + ", Digital Bus cable and Loopback Fixture";
 					break;
 				default:
@@ -117,19 +117,19 @@ namespace Agilent.BasebandStudio.HwSystem
 
 			switch ( testNumber )
 			{
-				case 0:
+				case System_Test:
 					testDiagram = testDiagram + "N5101A_Source_HwSystem_SelfTests.jpg";
 					break;
-				case 1:
+				case N5101ALoopback_CableFixture_Test:
 					testDiagram = testDiagram + "N5101A_Source_HwSystem_N5101ALoopback_CableFixture.jpg";
 					break;
-				case 2:
+				case N5101ALoopback_Fixture_Test:
 					testDiagram = testDiagram + "N5101A_Source_HwSystem_N5101ALoopback_Fixture.jpg";
 					break;
-				case 3:
+				case SourceLoopback_Fixture_Test:
 					testDiagram = testDiagram + "N5101A_Source_HwSystem_SourceLoopback_Fixture.jpg";
 					break;
-				case 4:
+				case SourceLoopback_CableFixture_Test:
 					testDiagram = testDiagram + "N5101A_Source_HwSystem_SourceLoopback_CableFixture.jpg";
 					break;
 				default:
@@ -144,30 +144,30 @@ namespace Agilent.BasebandStudio.HwSystem
 						
 			switch ( testNumber )
 			{
-				case 0:
+				case System_Test:
 					testInstructions = new string[] {
 						"1.  Check all connectors: they should be clean and undamaged.", "",
 						"2.  Ensure that the N5101A PCI card with the lit LED is securely connected to the " + SourceDescription + " displaying \"N5101A LOOPBACK TEST\".", "",
 						"3.  Press the Next button to run the system self-tests."};
 					break;
-				case 1:
+				case N5101ALoopback_CableFixture_Test:
 					testInstructions = new string[] {
 						"1.  Disconnect the Digital Bus cable from the " + SourceDescription + ".", "",
 						"2.  Connect the Loopback Fixture to the Digital Bus cable.", "",
 						"3.  Press the Next button to run the test."};
 					break;
-				case 2:
+				case N5101ALoopback_Fixture_Test:
 					testInstructions = new string[] {
 						"1.  Disconnect the Digital Bus cable from the N5101A PCI card.", "",
 						"2.  Move the Loopback Fixture from the Digital Bus cable to the N5101A PCI card.", "",
 						"3.  Press the Next button to run the test."};
 					break;
-				case 3:
+				case SourceLoopback_Fixture_Test:
 					testInstructions = new string[] {
 						"1.  Move the Loopback Fixture from the N5101A PCI card to the " + SourceDescription + ".", "",
 						"2.  Press the Next button to run the test."};
 					break;
-				case 4:
+				case SourceLoopback_CableFixture_Test:
 					testInstructions = new string[] {
 						"1.  Remove the Loopback Fixture from the " + SourceDescription + ".", "",
 						"2.  Connect the Loopback Fixture to one end of the Digital Bus cable and connect the other end to the " + SourceDescription + ".", "",
@@ -185,16 +185,16 @@ namespace Agilent.BasebandStudio.HwSystem
 
 			switch ( testNumber )
 			{
-				case 1:
+				case N5101ALoopback_CableFixture_Test:
 					testRepeatInstruction = "ensure that the connections are secure";
 					break;
-				case 2:
+				case N5101ALoopback_Fixture_Test:
 					testRepeatInstruction = "ensure that the Loopback Fixture is securely attached to the N5101A PCI card";
 					break;
-				case 3:
+				case SourceLoopback_Fixture_Test:
 					testRepeatInstruction = "ensure that the Loopback Fixture is securely attached to the " + SourceDescription;
 					break;
-				case 4:
+				case SourceLoopback_CableFixture_Test:
 					testRepeatInstruction = "ensure that the connections are secure";
 					break;
 				default:
@@ -209,16 +209,16 @@ namespace Agilent.BasebandStudio.HwSystem
 
 			switch ( testNumber )
 			{
-				case 0:
+				case System_Test:
 					isPassed = RunSelfTests();
 					break;
-				case 1:
-				case 2:
+				case N5101ALoopback_CableFixture_Test:
+				case N5101ALoopback_Fixture_Test:
 					ResetN5101AAfterLoopbackTest();
 					isPassed = RunN5101AExternalLoopbackTest();
 					break;
-				case 3:
-				case 4:
+				case SourceLoopback_Fixture_Test:
+				case SourceLoopback_CableFixture_Test:
 					// Both fixture setups send the LOOP mode; test 0 uses MESS through
 					// RunSelfTests.
 					isPassed = RunSourceExternalLoopbackTest( true );
@@ -312,11 +312,11 @@ namespace Agilent.BasebandStudio.HwSystem
 			if ( testResults.Length != 5 )
 				return cause;
 
-			isSourceLoopbackCableFixturePassed = testResults[ 4 ];
-			isSystemTestPassed = testResults[ 0 ];
-			isN5101ALoopbackFixturePassed = testResults[ 2 ];
-			isSourceLoopbackFixturePassed = testResults[ 3 ];
-			isN5101ALoopbackCableFixturePassed = testResults[ 1 ];
+			isSourceLoopbackCableFixturePassed = testResults[ SourceLoopback_CableFixture_Test ];
+			isSystemTestPassed = testResults[ System_Test ];
+			isN5101ALoopbackFixturePassed = testResults[ N5101ALoopback_Fixture_Test ];
+			isSourceLoopbackFixturePassed = testResults[ SourceLoopback_Fixture_Test ];
+			isN5101ALoopbackCableFixturePassed = testResults[ N5101ALoopback_CableFixture_Test ];
 
 			// Rules are checked in order and the first match wins, so the two "Digital Bus cable"
 			// rules cover different result patterns.
