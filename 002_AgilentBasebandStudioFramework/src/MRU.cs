@@ -19,7 +19,7 @@ namespace Agilent.BasebandStudio.Framework
 	///					  public void Remove(path)
 	///					  public int Length
 	///					  public string this[int i]
-	///					  private RefreshRegistry(aL)
+	///					  private RefreshRegistry(paths)
 	///					  public static string FormatPath(path)						
 	/// </summary>
 	public class MRU
@@ -122,7 +122,7 @@ namespace Agilent.BasebandStudio.Framework
 		// RefreshRegistry
 		//
 		//-------------------------------------------------------
-		private void RefreshRegistry(ArrayList aL)
+		private void RefreshRegistry(ArrayList paths)
 		{
 			// Deleting and recreating the subkey keeps the value names contiguous from File0, with
 			// no leftovers from a longer earlier list. false means no exception is thrown if the
@@ -130,9 +130,9 @@ namespace Agilent.BasebandStudio.Framework
 			Registry.CurrentUser.DeleteSubKey(registryKey, false);
 			RegistryKey rk = Registry.CurrentUser.CreateSubKey(registryKey);
 			
-			for(int i=0; i < aL.Count; i++)
+			for(int i=0; i < paths.Count; i++)
 			{
-				rk.SetValue("File"+i, aL[i]);
+				rk.SetValue("File"+i, paths[i]);
 			}			
 		} // end RefreshRegistry
 		

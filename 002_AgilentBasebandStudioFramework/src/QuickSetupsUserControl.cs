@@ -274,11 +274,11 @@ namespace Agilent.BasebandStudio.Framework
 						ListViewItem li = quickSetupsListView.Items.Add(dc.Name);
 						// Demo will be denoted by a parenthetical one-liner.
 						li.SubItems.Add(dc.Capability.Function + " (Sim HW)");
-						Type c = dc.Capability.SystemType;
+						Type systemType = dc.Capability.SystemType;
 						// Each rebuild creates a new instance of the demo's system type by
 						// reflection. The details panel then shows that instance, not a shared
 						// one.
-						li.Tag = c.Assembly.CreateInstance(c.FullName);
+						li.Tag = systemType.Assembly.CreateInstance(systemType.FullName);
 					}
 				}
 				// Load all non-demo quick setups.

@@ -183,14 +183,14 @@ namespace Agilent.BasebandStudio.Framework
 			// Worked example with no file: checks read 0 through 14 and write 1 through 15. The
 			// 16th check reads 15, returns true and writes 16, and after that the count never
 			// changes.
-			bool flag            = times == m_popupWebSurveyLimit  ? true : false;
+			bool isTimeToPopup   = times == m_popupWebSurveyLimit  ? true : false;
 			if (times <= m_popupWebSurveyLimit)
 			{
 				times++;
 				WebSurveyCount(times);
 			}
 
-			return flag;
+			return isTimeToPopup;
 		}
 
 		private void WebSurveyCount(int count)
