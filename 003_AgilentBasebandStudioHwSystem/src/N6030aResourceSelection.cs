@@ -378,11 +378,11 @@ namespace Agilent.BasebandStudio.HwSystem
 		/// Each value must lie within 0..99, the spinners' range, or NumericUpDown throws. Every
 		/// assignment raises ValueChanged and rebuilds the resource.
 		/// </summary>
-		public void SetDefaultAddress(int a1, int a2, int a3)
+		public void SetDefaultAddress(int bus, int device, int function)
 		{
-			numericUpDown1.Value = a1;
-			numericUpDown2.Value = a2;
-			numericUpDown3.Value = a3;
+			numericUpDown1.Value = bus;
+			numericUpDown2.Value = device;
+			numericUpDown3.Value = function;
 		}
 
 		/// <summary>

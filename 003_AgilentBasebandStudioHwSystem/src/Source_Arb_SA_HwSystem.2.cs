@@ -30,14 +30,14 @@ namespace Agilent.BasebandStudio.HwSystem {
 			InitializeComponent();
 
             // Apply BS standard application icon
-			System.Reflection.Assembly ExecutingAssembly = System.Reflection.Assembly.GetEntryAssembly();
-			string[] ManifestResourceNames = ExecutingAssembly.GetManifestResourceNames();
+			System.Reflection.Assembly entryAssembly = System.Reflection.Assembly.GetEntryAssembly();
+			string[] ManifestResourceNames = entryAssembly.GetManifestResourceNames();
 			// Every resource ending in App.ico is applied in turn, so the last match wins.
 			foreach( string ManifestResourceName in ManifestResourceNames )
 			{
 				if( ManifestResourceName.EndsWith( "App.ico" ) )
 				{
-					System.IO.Stream stm = ExecutingAssembly.GetManifestResourceStream( ManifestResourceName );
+					System.IO.Stream stm = entryAssembly.GetManifestResourceStream( ManifestResourceName );
 					if(stm != null)
 					{
 						this.Icon = new System.Drawing.Icon(stm);

@@ -372,7 +372,7 @@ namespace Agilent.BasebandStudio.HwSystem
             // Goes by the first letter only, not by how the word is spoken. "ESG" gives "an",
             // "MXG" gives "a", and an empty string gives "a". A null argument throws
             // NullReferenceException.
-            string MyString = "a";
+            string article = "a";
             if (followingWord.Length > 0)
             {
                 switch (followingWord.ToLower()[0])
@@ -382,11 +382,11 @@ namespace Agilent.BasebandStudio.HwSystem
                     case 'i':
                     case 'o':
                     case 'u':
-                        { MyString = MyString + "n"; }
+                        { article = article + "n"; }
                         break;
                 }
             }
-            return MyString;
+            return article;
 
         }//WriteAOrAn(followingWord)
 

@@ -20,10 +20,10 @@ namespace Agilent.BasebandStudio.HwSystem
         /// Copy constructor used by the wizard: it takes the resource and the name from a built
         /// setup. The default base constructor runs first.
         /// </summary>
-        public Source_MadMax_HwSystem(Source_IntArb_HwSystem sih)
+        public Source_MadMax_HwSystem(Source_IntArb_HwSystem intArbHwSystem)
         {
-            SourceVisaResource = sih.SourceVisaResource;
-            Name = sih.Name;
+            SourceVisaResource = intArbHwSystem.SourceVisaResource;
+            Name = intArbHwSystem.Name;
         }
         public Source_MadMax_HwSystem(string name, VisaDeviceResource source)
             : base(name, source)
@@ -80,12 +80,12 @@ namespace Agilent.BasebandStudio.HwSystem
             /// </summary>
             public override Base_HwSystem GetNewHwSystem()
             {
-                Base_HwSystem o = base.GetNewHwSystem();
+                Base_HwSystem newHwSystem = base.GetNewHwSystem();
 
                 Base_HwSystem r = null;
                 // Its return value is ignored; the name comes from the copied setup instead.
                 GetSystemName();
-                r = new Source_MadMax_HwSystem(o as Source_IntArb_HwSystem);
+                r = new Source_MadMax_HwSystem(newHwSystem as Source_IntArb_HwSystem);
                 return r;
             }
         }
