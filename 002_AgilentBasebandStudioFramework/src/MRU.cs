@@ -326,7 +326,7 @@ namespace Agilent.BasebandStudio.Framework
 					}
 					if(indexAt == -1)
 					{
-						fileLength = (int)0;
+						fileLength = 0;
 
 						for(int i=0;i<stringAryLst.Count; i++)
 						{	// check that this one is greater than the longest one found

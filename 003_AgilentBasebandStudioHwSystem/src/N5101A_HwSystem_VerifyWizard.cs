@@ -76,7 +76,7 @@ namespace Agilent.BasebandStudio.HwSystem
 
 		#region Wizard Specific Code
 
-		public N5101A_HwSystem_VerifyWizard(N5101A_HwSystem hwSystem) : base( (Base_HwSystem)hwSystem)
+		public N5101A_HwSystem_VerifyWizard(N5101A_HwSystem hwSystem) : base(hwSystem)
 		{
 			// Required for Windows Form Designer support
 			InitializeComponent();
