@@ -164,8 +164,6 @@ namespace Agilent.BasebandStudio.Framework
             }
             sb.AppendLine();
 
-            // Throws if no switches are defined, because Max has nothing to work on.
-            var length = dict.Keys.Max(s => s.Length);
             foreach (KeyValuePair<string, ArgumentInfo> pair in dict)
             {
                 sb.AppendFormat("/{0}", pair.Key.ToLower());

@@ -891,7 +891,6 @@ namespace Agilent.BasebandStudio.Framework
 			// Both collections are rebuilt on each call, so calling again replaces the previous
 			// set of components.
 			m_demoQuickSetups.Clear(); 
-			ArrayList demos = new ArrayList();
 			ArrayList componentCaps = new ArrayList();	// Keep a list of caps to send to HwSystemManager
 
 			foreach( ISupportFramework iSupportFramework in components )

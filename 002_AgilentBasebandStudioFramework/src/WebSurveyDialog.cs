@@ -197,7 +197,6 @@ namespace Agilent.BasebandStudio.Framework
 		{
 			try
 			{
-				string user     = Environment.UserName;			
 				string appPath  = string.Format(@"{0}\{1}\{2}\{3}",
 					Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData),
 					@"Keysight",

@@ -58,7 +58,6 @@ namespace Agilent.BasebandStudio.HwSystem
 			// This call is required by the Windows Form Designer.
 			InitializeComponent();
 	
-			ArrayList supportedFunctions = new ArrayList();
 			m_hwSystemsByFunction	= new Hashtable();
 		}
 			
