@@ -67,36 +67,31 @@ namespace Agilent.BasebandStudio.HwSystem
 
         public override string GetTestDescription(int testNumber)
         {
-			string desc = "";
-            return(desc);
+            return("");
         }
 
 
         public override string GetTestDiagram(int testNumber)
         {
-            string diag = "";
-            return(diag);
+            return("");
         }
 
 
         public override string[] GetTestInstructions(int testNumber)
         {
-            string[] instructions = null;
-            return(instructions);
+            return(null);
         }
 
 
         public override string GetTestRepeatInstruction(int testNumber)
         {
-            string repeat = "";
-            return(repeat);
+            return("");
         }
 
         ///////////////////////////////////////////////////////////////////
         public override bool RunTest(int testNumber)
         {
-            bool passed = false;
-            return(passed);
+            return(false);
         }
 
 
@@ -157,8 +152,7 @@ namespace Agilent.BasebandStudio.HwSystem
 
         public override string GetProbableCauseOfFailure(bool[] testResults)
         {
-            string probableCause = "Unknown";
-            return(probableCause);
+            return("Unknown");
         }
     }
 }

@@ -70,8 +70,7 @@ namespace Agilent.BasebandStudio.HwSystem
 			get
 			{
                 // A system without a source VISA resource counts as a simulation.
-                bool isSim = SourceVisaResource == null;
-				return isSim;
+				return SourceVisaResource == null;
 			}
 		}
         public override bool ExportEnabled { get { return true; } }

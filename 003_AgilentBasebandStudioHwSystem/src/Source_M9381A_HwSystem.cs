@@ -59,9 +59,7 @@ namespace Agilent.BasebandStudio.HwSystem
             get
             {
                 // Only the source decides simulation, because this system has no arb or analyser.
-                bool simulation = (SourceVisaResource == null);
-
-                return simulation;
+                return (SourceVisaResource == null);
             }
         }
         

@@ -82,11 +82,9 @@ namespace Agilent.BasebandStudio.HwSystem
             {
                 Base_HwSystem newHwSystem = base.GetNewHwSystem();
 
-                Base_HwSystem r = null;
                 // Its return value is ignored; the name comes from the copied setup instead.
                 GetSystemName();
-                r = new Source_MadMax_HwSystem(newHwSystem as Source_IntArb_HwSystem);
-                return r;
+                return new Source_MadMax_HwSystem(newHwSystem as Source_IntArb_HwSystem);
             }
         }
     }
