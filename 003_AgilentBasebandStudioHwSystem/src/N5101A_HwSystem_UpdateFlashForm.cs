@@ -341,8 +341,7 @@ namespace Agilent.BasebandStudio.HwSystem
 					m_session.Close();
 					m_stream.Close();
 				}
-                // On success the bar is forced full. This is the only place the session and
-                // stream are closed and Finish is enabled.
+                // On success the bar is forced full; the session and stream were closed above.
                 progressBar.Value = progressBar.Maximum;
 				flashUpdateResultLabel.Visible = true;
 				shutdownLabel.Visible = true;
