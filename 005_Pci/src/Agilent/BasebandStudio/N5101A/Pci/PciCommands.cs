@@ -37,7 +37,7 @@ namespace Agilent.BasebandStudio.N5101A.Pci
       _ReadU2RegisterResponse = (Mercury._MERCURY_READ_U2_REGISTER_RESPONSE*)global::Module.@new((uint)sizeof(Mercury._MERCURY_READ_U2_REGISTER_RESPONSE));
 
       // The response size passed here is the byte count CheckResult expects to get back.
-      base.Begin(handle, 2236452u, new IntPtr(_ReadU2Register), (uint)sizeof(Mercury._MERCURY_READ_U2_REGISTER), new IntPtr(_ReadU2RegisterResponse), (uint)sizeof(Mercury._MERCURY_READ_U2_REGISTER_RESPONSE), asyncState);
+      base.Begin(handle, (uint)Mercury.IoControlCodes.IOCTL_MERCURY_READ_U2_REGISTER, new IntPtr(_ReadU2Register), (uint)sizeof(Mercury._MERCURY_READ_U2_REGISTER), new IntPtr(_ReadU2RegisterResponse), (uint)sizeof(Mercury._MERCURY_READ_U2_REGISTER_RESPONSE), asyncState);
     }
 
     protected internal override unsafe void End()

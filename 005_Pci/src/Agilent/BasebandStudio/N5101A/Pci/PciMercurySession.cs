@@ -609,7 +609,7 @@ namespace Agilent.BasebandStudio.N5101A.Pci
             writeFlash->NumBytesToWrite = numBytesToWrite;
 
             // The payload starts right after the 12-byte header, in the same allocation.
-            IntPtr inputBufferToCopyTo = new IntPtr( (void*)( _InBuffer + 12 ) );
+            IntPtr inputBufferToCopyTo = new IntPtr( (void*)( _InBuffer + structSize ) );
             IntPtr inputBufferToCopyFrom = new IntPtr( (void*)(_InBuffer) );
             Marshal.Copy( bytes, (int)offset, inputBufferToCopyTo, (int)numBytesToWrite );
             IntPtr outputBuffer = new IntPtr( 0 );
