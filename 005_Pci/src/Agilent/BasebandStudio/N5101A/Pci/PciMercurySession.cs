@@ -65,7 +65,7 @@ namespace Agilent.BasebandStudio.N5101A.Pci
                 this._NativeHandle = new IntPtr( Module.CreateFileA( (SByte*)( pDevicePath.ToPointer() ), GENERIC_WRITE | GENERIC_READ, 0, null, OPEN_EXISTING, FILE_FLAG_OVERLAPPED, null ) );
                 
                 // -1 is INVALID_HANDLE_VALUE; Win32Exception picks up the last Win32 error code.
-                if( (IntPtr)this._NativeHandle == new IntPtr( -1 ) )
+                if( this._NativeHandle == new IntPtr( -1 ) )
                 {
                     throw new System.ComponentModel.Win32Exception();
                 }
@@ -80,7 +80,7 @@ namespace Agilent.BasebandStudio.N5101A.Pci
         {
             // Makes Close repeatable: the handle is reset to -1 after the first close, so a second
             // call does nothing.
-            if( (IntPtr)this._NativeHandle != new IntPtr( -1 ) )
+            if( this._NativeHandle != new IntPtr( -1 ) )
             {
                 Module.CloseHandle( (void*)this._NativeHandle );
                 this._NativeHandle = new IntPtr( -1 );
