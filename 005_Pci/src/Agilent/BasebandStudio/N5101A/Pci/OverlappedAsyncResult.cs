@@ -28,11 +28,7 @@ namespace Agilent.BasebandStudio.N5101A.Pci
         {
             get
             {
-                IntPtr overlapped = new IntPtr( 0 );
-
-                overlapped = new IntPtr( (void*)this._Overlapped );
-
-                return overlapped;
+                return new IntPtr( (void*)this._Overlapped );
             }
         }
 
@@ -302,8 +298,7 @@ namespace Agilent.BasebandStudio.N5101A.Pci
         {
             // The response struct is allocated unmanaged so the driver can fill it while the call
             // is pending.
-            Mercury._MERCURY_GET_FLASH_PROGRESS_RESPONSE* getFlashProgressResponse = (Mercury._MERCURY_GET_FLASH_PROGRESS_RESPONSE*)Module.@new( (uint)sizeof( Mercury._MERCURY_GET_FLASH_PROGRESS_RESPONSE ) );
-            this._GetFlashProgressResponse = getFlashProgressResponse;
+            this._GetFlashProgressResponse = (Mercury._MERCURY_GET_FLASH_PROGRESS_RESPONSE*)Module.@new( (uint)sizeof( Mercury._MERCURY_GET_FLASH_PROGRESS_RESPONSE ) );
 
             IntPtr outputBuffer = new IntPtr( (void*)this._GetFlashProgressResponse );
             IntPtr inputBuffer = new IntPtr( 0 );

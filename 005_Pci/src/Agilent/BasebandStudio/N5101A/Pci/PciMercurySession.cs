@@ -511,8 +511,7 @@ namespace Agilent.BasebandStudio.N5101A.Pci
         {
             _NumBytesToRead = numBytesToRead;
 
-            Mercury._MERCURY_READ_FLASH* readFlash = (Mercury._MERCURY_READ_FLASH*)Module.@new( (uint)sizeof( Mercury._MERCURY_READ_FLASH ) );
-            this._ReadFlash = readFlash;
+            this._ReadFlash = (Mercury._MERCURY_READ_FLASH*)Module.@new( (uint)sizeof( Mercury._MERCURY_READ_FLASH ) );
 
             _ReadFlash->MessageSize = (uint)sizeof( Mercury._MERCURY_READ_FLASH );
             _ReadFlash->FlashOffsetInBytes = flashOffsetInBytes;
@@ -520,8 +519,7 @@ namespace Agilent.BasebandStudio.N5101A.Pci
 
             // Pinning keeps the array from moving while the driver writes into it; the caller must
             // ensure offset plus count fits in the array.
-            GCHandle pinnedBytes = GCHandle.Alloc( bytes, GCHandleType.Pinned );
-            _PinnedBytes = pinnedBytes;
+            _PinnedBytes = GCHandle.Alloc( bytes, GCHandleType.Pinned );
 
             // The driver writes directly into the caller's array at byte offset, with no copy back
             // afterwards.
@@ -600,8 +598,7 @@ namespace Agilent.BasebandStudio.N5101A.Pci
             // Adding the header can overflow for counts near uint.MaxValue, leaving a buffer
             // smaller than the copy.
             UInt32 inBufferSize = numBytesToWrite + structSize;
-            byte* inBuffer = (byte*)Module.@new( inBufferSize );
-            _InBuffer = inBuffer;
+            _InBuffer = (byte*)Module.@new( inBufferSize );
 
             Mercury._MERCURY_WRITE_FLASH* writeFlash = (Mercury._MERCURY_WRITE_FLASH*)_InBuffer;
             writeFlash->MessageSize = structSize;
@@ -681,8 +678,7 @@ namespace Agilent.BasebandStudio.N5101A.Pci
 
         public unsafe void Begin( IntPtr handle, uint whichRegister, object asyncState )
         {
-            Mercury._MERCURY_READ_U1_REGISTER* readU1Register = (Mercury._MERCURY_READ_U1_REGISTER*)Module.@new( (uint)sizeof( Mercury._MERCURY_READ_U1_REGISTER ) );
-            this._ReadU1Register = readU1Register;
+            this._ReadU1Register = (Mercury._MERCURY_READ_U1_REGISTER*)Module.@new( (uint)sizeof( Mercury._MERCURY_READ_U1_REGISTER ) );
             *_ReadU1Register = new Mercury._MERCURY_READ_U1_REGISTER();
 
             _ReadU1Register->MessageSize = (uint)sizeof( Mercury._MERCURY_READ_U1_REGISTER );
@@ -690,8 +686,7 @@ namespace Agilent.BasebandStudio.N5101A.Pci
 
             // The response word starts at zero, so a short read leaves 0 instead of leftover
             // memory.
-            uint* readU1RegisterResponse = (uint*)Module.@new( sizeof( UInt32 ) );
-            this._ReadU1RegisterResponse = readU1RegisterResponse;
+            this._ReadU1RegisterResponse = (uint*)Module.@new( sizeof( UInt32 ) );
             *_ReadU1RegisterResponse = 0;
 
             IntPtr outBuffer = new IntPtr( (void*)this._ReadU1RegisterResponse );
@@ -764,8 +759,7 @@ namespace Agilent.BasebandStudio.N5101A.Pci
 
         public unsafe void Begin( IntPtr handle, uint whichRegister, uint value, object asyncState )
         {
-            Mercury._MERCURY_WRITE_U1_REGISTER* writeU1Register = (Mercury._MERCURY_WRITE_U1_REGISTER*)Module.@new( (uint)sizeof( Mercury._MERCURY_WRITE_U1_REGISTER ) );
-            this._WriteU1Register = writeU1Register;
+            this._WriteU1Register = (Mercury._MERCURY_WRITE_U1_REGISTER*)Module.@new( (uint)sizeof( Mercury._MERCURY_WRITE_U1_REGISTER ) );
             *_WriteU1Register = new Mercury._MERCURY_WRITE_U1_REGISTER();
 
             _WriteU1Register->MessageSize = (uint)sizeof( Mercury._MERCURY_WRITE_U1_REGISTER );
@@ -838,8 +832,7 @@ namespace Agilent.BasebandStudio.N5101A.Pci
 
         public unsafe void Begin( IntPtr handle, int whichAppSignal, object asyncState )
         {
-            Mercury._MERCURY_WAIT_FOR_APP_SIGNAL_INPUT* waitForAppSignalInput = (Mercury._MERCURY_WAIT_FOR_APP_SIGNAL_INPUT*)Module.@new( (uint)sizeof( Mercury._MERCURY_WAIT_FOR_APP_SIGNAL_INPUT ) );
-            this._WaitForAppSignalInput = waitForAppSignalInput;
+            this._WaitForAppSignalInput = (Mercury._MERCURY_WAIT_FOR_APP_SIGNAL_INPUT*)Module.@new( (uint)sizeof( Mercury._MERCURY_WAIT_FOR_APP_SIGNAL_INPUT ) );
 
             _WaitForAppSignalInput->MessageSize = (uint)sizeof( Mercury._MERCURY_WAIT_FOR_APP_SIGNAL_INPUT );
             // The signal index is passed as is, with no range check on this side.
