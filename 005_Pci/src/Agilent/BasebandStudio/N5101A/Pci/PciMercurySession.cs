@@ -421,9 +421,9 @@ namespace Agilent.BasebandStudio.N5101A.Pci
             return transaction;
         }
 
-        public override void EndStreamToU2( IAsyncResult asyncReuslt )
+        public override void EndStreamToU2( IAsyncResult asyncResult )
         {
-            (asyncReuslt as StreamToU2AsyncResult).End();
+            (asyncResult as StreamToU2AsyncResult).End();
         }
 
         public override void CancelStreamToU2( IAsyncResult asyncResult )
