@@ -87,10 +87,10 @@ namespace Agilent.BasebandStudio.N5101A
 
 			foreach (N5101AU1Image image in update.Images)
 			{
-				// The label is chosen from the numeric value: 0 is 3 V and anything else is 5 V,
-				// matching the ThreeVolts and FiveVolts enum values.
-				string voltage = (int)image.Voltage == 0 ? "3 volt" : "5 volt";
-				string mode = (int)image.Mode == 0 ? "failsafe" : "production";
+				// ThreeVolts is labelled 3 V and any other voltage 5 V; Failsafe is labelled failsafe
+				// and any other mode production.
+				string voltage = image.Voltage == N5101AU1ImageVoltage.ThreeVolts ? "3 volt" : "5 volt";
+				string mode = image.Mode == N5101AU1ImageMode.Failsafe ? "failsafe" : "production";
 
 				StringBuilder description = new StringBuilder();
 
