@@ -19,11 +19,11 @@ namespace Agilent.BasebandStudio.N5101A
 				int data = bytes[i];
 				// Bits are taken from the most significant end of each byte, and each is XORed
 				// with bit 15 of the register.
-				int temp = ((data >> j) ^ (fCrc >> 15)) & 1;
+				int feedback = ((data >> j) ^ (fCrc >> 15)) & 1;
 
 				fCrc <<= 1;
 
-				if (temp == 1)
+				if (feedback == 1)
 					fCrc ^= 0x8005;
 			}
 
