@@ -2395,7 +2395,7 @@ namespace Agilent.BasebandStudio.N5102
                  (q_offset == DEFAULT_OFFSET) &&
                  (scale == DEFAULT_SCALE * 100.0) &&
                  (rotation == DEFAULT_ROTATION) &&
-                 (host_rate == (double)(clock_rate / cps)) &&
+                 (host_rate == (clock_rate / cps)) &&
                  (host_rate <= 100E6)))
             {
                 return true;
@@ -2448,7 +2448,7 @@ namespace Agilent.BasebandStudio.N5102
             if (N5102State.On == Resampler)
             {
                 m_orch.bypassResampler(false);
-                double breakoutRate = (double)clock_rate / cps;
+                double breakoutRate = clock_rate / cps;
                 m_orch.setupResampler(host_rate, breakoutRate);
             }
             else

@@ -300,7 +300,7 @@ namespace Agilent.BasebandStudio.N5102
 				writeRegister(N5102ControlRegister.RESAMPLER_BYPASS_REGISTER, RESAMPLER_BYPASS_ON);
 				// All three resampler status bits are masked together while bypassed; they are
 				// enabled again only when bypass is turned off.
-				setAppsStatusBitEnable (false, (N5102StatusBits) N5102StatusBits.EXPL_STAT_RESAMP_OVFLW | 
+				setAppsStatusBitEnable (false, N5102StatusBits.EXPL_STAT_RESAMP_OVFLW | 
 					N5102StatusBits.EXPL_STAT_RESAMP_BACKUP | 
 					N5102StatusBits.EXPL_STAT_RESAMP_FIFO_EMPTY);
 				// Force clock divider to divide by 1 when changing downconvert rate
@@ -387,7 +387,7 @@ namespace Agilent.BasebandStudio.N5102
 			
 			// Mask off the un-needed data lines for the FIR resampler
 			// Data size mask
-			m_resamplerControl.setNoiseRoundingMask(Convert.ToUInt32 (21u - size));
+			m_resamplerControl.setNoiseRoundingMask(21u - size);
 		}
 
 		public void setNumericFormat(N5102NumericFormat format)

@@ -102,7 +102,7 @@ namespace Agilent.BasebandStudio.N5102
                 // Without a session, reads return 0 and writes are dropped silently, so callers
                 // can run without hardware attached.
                 if (!HasSession) { return 0; }
-                return Convert.ToUInt64(Session.ReadU2Register(m_baseAddress));
+                return Session.ReadU2Register(m_baseAddress);
             }
             set
             {
