@@ -355,15 +355,15 @@ namespace Agilent.BasebandStudio.N5102
             get { return (N5102State)Convert.ToInt16(this.IsDsimOn()); }
             set
             {
-                bool b = Convert.ToBoolean(value);
+                bool on = Convert.ToBoolean(value);
 
                 // Setting the state it already has does nothing, including no setup and no event.
-                if (b == m_isOn) return;
+                if (on == m_isOn) return;
 
                 // Without a connected device the module can never be turned on.
                 if (this.isN5102Connected)
                 {
-                    m_isOn = b;
+                    m_isOn = on;
                 }
                 else
                 {
@@ -1505,10 +1505,10 @@ namespace Agilent.BasebandStudio.N5102
             bool retVal = true;
 
             // Phase and skew are only re-limited when the clock rate was clipped.
-            bool b = limitClockRate();
+            bool rateClipped = limitClockRate();
             bool phaseChanged = false;
 
-            if (b)
+            if (rateClipped)
             {
                 phaseChanged = limitClockPhase();
                 limitClockSkew();
@@ -1635,9 +1635,9 @@ namespace Agilent.BasebandStudio.N5102
 
         internal bool do_setDataDirection()
         {
-            bool b;
-            b = limitClockRate();
-            if (b)
+            bool rateClipped;
+            rateClipped = limitClockRate();
+            if (rateClipped)
             {
                 limitClockPhase();
                 limitClockSkew();
@@ -1697,9 +1697,9 @@ namespace Agilent.BasebandStudio.N5102
             }
             bool retVal = true;
 
-            bool b = limitClockRate(); bool phaseChanged = false;
+            bool rateClipped = limitClockRate(); bool phaseChanged = false;
 
-            if (b)
+            if (rateClipped)
             {
                 phaseChanged = limitClockPhase();
                 limitClockSkew();
@@ -1763,9 +1763,9 @@ namespace Agilent.BasebandStudio.N5102
             }
             bool retVal = true;
 
-            bool b = limitClockRate(); bool phaseChanged = false;
+            bool rateClipped = limitClockRate(); bool phaseChanged = false;
 
-            if (b)
+            if (rateClipped)
             {
                 phaseChanged = limitClockPhase();
                 limitClockSkew();
@@ -2043,9 +2043,9 @@ namespace Agilent.BasebandStudio.N5102
             }
             bool retVal = true;
 
-            bool b = limitClockRate(); bool phaseChanged = false;
+            bool rateClipped = limitClockRate(); bool phaseChanged = false;
 
-            if (b)
+            if (rateClipped)
             {
                 phaseChanged = limitClockPhase();
                 limitClockSkew();
@@ -2135,9 +2135,9 @@ namespace Agilent.BasebandStudio.N5102
             }
             bool retVal = true;
 
-            bool b = limitClockRate();
+            bool rateClipped = limitClockRate();
 
-            if (b)
+            if (rateClipped)
             {
                 limitClockPhase();
                 limitClockSkew();
@@ -2566,7 +2566,7 @@ namespace Agilent.BasebandStudio.N5102
         }
 
         // Allows the DLL client to disable the N5102
-        public bool setDisableNotEnable(bool b)
+        public bool setDisableNotEnable(bool disable)
         {
             if (null == m_orch)
             {
@@ -2579,7 +2579,7 @@ namespace Agilent.BasebandStudio.N5102
             {
                 fullSetupGuts();
             }
-            m_Driver.blankStatus(b);
+            m_Driver.blankStatus(disable);
             return true;
         }
 

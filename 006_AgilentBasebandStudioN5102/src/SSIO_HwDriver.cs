@@ -451,7 +451,7 @@ namespace Agilent.BasebandStudio.N5102
         /// </summary>
         public void send_serial_word(byte[] out_data, int num_bytes, bool lsb_first, bool fWord)
         {
-            UInt64 temp = 0;
+            UInt64 word = 0;
 
             write_byte(0x60, false);
 
@@ -465,14 +465,14 @@ namespace Agilent.BasebandStudio.N5102
                 {
                     for (int j = 0; j < 8; j++)
                     {
-                        temp <<= 8;
+                        word <<= 8;
                         if (lsb_first)
                         {
-                            temp |= reverse_bits(out_data[i + j]);
+                            word |= reverse_bits(out_data[i + j]);
                         }
                         else
                         {
-                            temp |= out_data[i + j];
+                            word |= out_data[i + j];
                         }
                     }
                 }
@@ -480,19 +480,19 @@ namespace Agilent.BasebandStudio.N5102
                 {
                     for (int j = 7; j >= 0; j--)
                     {
-                        temp <<= 8;
+                        word <<= 8;
                         if (lsb_first)
                         {
-                            temp |= reverse_bits(out_data[i + j]);
+                            word |= reverse_bits(out_data[i + j]);
                         }
                         else
                         {
-                            temp |= out_data[i + j];
+                            word |= out_data[i + j];
                         }
                     }
                 }
 
-                write_word(temp);
+                write_word(word);
             }
             UART_PROG_STAT_REG = 0x00;
 
@@ -517,15 +517,15 @@ namespace Agilent.BasebandStudio.N5102
                 if (m_reg_length == 0)
                     Console.Write("stop!\n");
                 int num_bytes = Convert.ToInt32(((m_reg_length - 1) / 8) + 1);
-                byte[] temp = new byte[num_bytes];
+                byte[] bytes = new byte[num_bytes];
 
                 for (int i = 0; i < num_bytes; i++)
                 {
-                    temp[i] = Convert.ToByte(out_data & 0xFF);
+                    bytes[i] = Convert.ToByte(out_data & 0xFF);
                     out_data >>= 8;
                 }
 
-                return register_write(reg_addr, temp, num_bytes);
+                return register_write(reg_addr, bytes, num_bytes);
             }
         }
 
@@ -538,15 +538,15 @@ namespace Agilent.BasebandStudio.N5102
             else
             {
                 int num_bytes = Convert.ToInt32(((m_reg_length - 1) / 8) + 1);
-                byte[] temp = new byte[num_bytes];
+                byte[] bytes = new byte[num_bytes];
 
                 for (int i = 0; i < num_bytes; i++)
                 {
-                    temp[i] = Convert.ToByte(out_data & 0xFF);
+                    bytes[i] = Convert.ToByte(out_data & 0xFF);
                     out_data >>= 8;
                 }
 
-                return register_write(reg_addr, temp, num_bytes);
+                return register_write(reg_addr, bytes, num_bytes);
             }
         }
 
@@ -559,8 +559,8 @@ namespace Agilent.BasebandStudio.N5102
             }
             else
             {
-                byte[] temp = { out_data };
-                return register_write(reg_addr, temp, 1);
+                byte[] bytes = { out_data };
+                return register_write(reg_addr, bytes, 1);
             }
         }
 
@@ -619,11 +619,11 @@ namespace Agilent.BasebandStudio.N5102
         {
             // Allocates until it gets a buffer with Offset 0. Nothing limits the number of tries,
             // and rejected buffers are not released here.
-            Agilent.BasebandStudio.N5101A.StreamingBuffer tTB = Session.AllocStreamingBuffer(blkLen);
+            Agilent.BasebandStudio.N5101A.StreamingBuffer transferBlock = Session.AllocStreamingBuffer(blkLen);
 
-            if (tTB.Offset == 0)
+            if (transferBlock.Offset == 0)
             {
-                return tTB;
+                return transferBlock;
             }
             else
             {
@@ -668,8 +668,8 @@ namespace Agilent.BasebandStudio.N5102
                 IAsyncResult r = Session.BeginStreamToU2(m_sBuf, m_sBuf.Offset, blkLen, null);
                 // Waits at most 1 second; on time-out or any failure the same generic exception is
                 // thrown and the inner error is lost.
-                bool rflag = r.AsyncWaitHandle.WaitOne(1000, false);
-                if (!rflag)
+                bool completed = r.AsyncWaitHandle.WaitOne(1000, false);
+                if (!completed)
                 {
                     throw new Exception("Failed to complete and async transfer.");
                 }
@@ -714,8 +714,8 @@ namespace Agilent.BasebandStudio.N5102
             int BlkPad = 8 - (num_bytes % 8);
             num_bytes += BlkPad;
 
-            StreamingBuffer tTB = Session.AllocStreamingBuffer(num_bytes);
-            prog_image.Read(tTB.Bytes, 0, num_bytes);      // Get file into streaming buffer.
+            StreamingBuffer transferBlock = Session.AllocStreamingBuffer(num_bytes);
+            prog_image.Read(transferBlock.Bytes, 0, num_bytes);      // Get file into streaming buffer.
 
             //  now reverse the bits on only the stuff THE FILE SET INTO THE BUFFER
             int count;
@@ -724,14 +724,14 @@ namespace Agilent.BasebandStudio.N5102
             {
                 for (count = 0; count < num_bytes - BlkPad; count++)
                 {
-                    tTB.Bytes[count] = this.reverse_bits(tTB.Bytes[count]);
+                    transferBlock.Bytes[count] = this.reverse_bits(transferBlock.Bytes[count]);
                 }
             }
 
             // Starting Programming
             UART_PROG_STAT_REG = 0x01;
             UART_CTRL_REG |= TX_SEND_BIT;
-            IAsyncResult r = Session.BeginStreamToU2(tTB, tTB.Offset, num_bytes - BlkPad, null);
+            IAsyncResult r = Session.BeginStreamToU2(transferBlock, transferBlock.Offset, num_bytes - BlkPad, null);
             // The loop stops on stream completion or on TX_COMPLETE, whichever comes first;
             // EndStreamToU2 is never called.
             while ((!r.IsCompleted) && ((UART_STATUS_REG & TX_COMPLETE_BIT) != TX_COMPLETE_BIT))

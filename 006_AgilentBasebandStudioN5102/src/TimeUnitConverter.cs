@@ -53,7 +53,7 @@ namespace Agilent.BasebandStudio.N5102
 						
 					}
 
-					double scaler1 = 1e-12;
+					double scale = 1e-12;
 					string[] units = getUnits();
 					foreach( string unit in units )
 					{
@@ -65,13 +65,13 @@ namespace Agilent.BasebandStudio.N5102
 							string numstr = vstr.Substring(0, pos);
 							if (Microsoft.VisualBasic.Information.IsNumeric(numstr))
 							{
-								double intv = Convert.ToDouble(numstr);
-								intv*=scaler1;					
-								return intv;
+								double number = Convert.ToDouble(numstr);
+								number*=scale;					
+								return number;
 							}
 						}
 						// Rounding stops floating-point drift as the scale multiplies up to 1.
-						scaler1 = Math.Round( scaler1 * 1000, 12);
+						scale = Math.Round( scale * 1000, 12);
 					}
 					// Unparsable text returns null instead of throwing.
 					return null;
@@ -83,7 +83,7 @@ namespace Agilent.BasebandStudio.N5102
 			public override object ConvertTo(ITypeDescriptorContext context, CultureInfo culture, object value, Type destinationType)
 			{
 				// This cast assumes a double before checking the destination type.
-				double intv = (double)value;
+				double number = (double)value;
 				int count = 0;
 
 				// If you want to return a regular string, this will give you a nice English display
@@ -91,19 +91,19 @@ namespace Agilent.BasebandStudio.N5102
 				{
 					string[] units = getUnits();
 					int max_count=units.Length;  // the number of elements in units
-					intv *= 1e12;
+					number *= 1e12;
 					// For example, 2.5e-6 becomes 2500000 ps, then 2500 ns, then 2.5, shown as
 					// "2.5 uS".
-					while (intv > 1000)
+					while (number > 1000)
 					{
 						// count stops at the last index so the units lookup that follows stays in
 						// range.
 						if (count >= max_count - 1) break;
-						intv /= 1000;
-						intv = Math.Round(intv, 12);
+						number /= 1000;
+						number = Math.Round(number, 12);
 						count++;
 					}
-					string outstr = intv.ToString() + " " + (units[count]);
+					string outstr = number.ToString() + " " + (units[count]);
 					if (!(units[count]).Equals("s")) outstr += "S";
 					return outstr;
 				}
