@@ -1195,10 +1195,8 @@ namespace Agilent.BasebandStudio.N5102
 
                 if (!cableConnected && !this.IsSimulated)
                 {
-                    N5102StatusEventArgs _status = new N5102StatusEventArgs(N5102StatusEventArgs.AppStatusEnum.ERROR,
-                                                                            N5102StatusEventArgs.N5102CableDisconnected);
-
-                    mOnStatusChange(_status);
+                    mOnStatusChange(new N5102StatusEventArgs(N5102StatusEventArgs.AppStatusEnum.ERROR,
+                                                             N5102StatusEventArgs.N5102CableDisconnected));
                 }
 
                 // An input stays on only while the cable is connected.
@@ -1222,10 +1220,8 @@ namespace Agilent.BasebandStudio.N5102
 
                 if (m_reloadFpga && !this.IsSimulated)
                 {
-                    N5102StatusEventArgs _status = new N5102StatusEventArgs(N5102StatusEventArgs.AppStatusEnum.ERROR,
-                                                                            N5102StatusEventArgs.N5102CableDisconnected);
-
-                    mOnStatusChange(_status);
+                    mOnStatusChange(new N5102StatusEventArgs(N5102StatusEventArgs.AppStatusEnum.ERROR,
+                                                             N5102StatusEventArgs.N5102CableDisconnected));
                 }
 
                 if (m_isOn && !m_reloadFpga)
@@ -2946,10 +2942,9 @@ namespace Agilent.BasebandStudio.N5102
             {
                 if (m_param.m_clockPhase == 90 || m_param.m_clockPhase == 270)
                 {
-                    N5102StatusEventArgs _status = new N5102StatusEventArgs(
+                    mOnStatusChange(new N5102StatusEventArgs(
                         N5102StatusEventArgs.AppStatusEnum.ERROR,
-                        N5102StatusEventArgs.N5102FreqConlictWithPhaseSetting);
-                    mOnStatusChange(_status);
+                        N5102StatusEventArgs.N5102FreqConlictWithPhaseSetting));
                     m_param.m_clockPhase -= 90;
                     retVal = true;
                 }
@@ -3003,16 +2998,14 @@ namespace Agilent.BasebandStudio.N5102
             if (max < val)
             {
                 val = max;
-                N5102StatusEventArgs _status = new N5102StatusEventArgs(
-                    N5102StatusEventArgs.AppStatusEnum.ERROR, N5102StatusEventArgs.N5102ClippedToUpper);
-                mOnStatusChange(_status);
+                mOnStatusChange(new N5102StatusEventArgs(
+                    N5102StatusEventArgs.AppStatusEnum.ERROR, N5102StatusEventArgs.N5102ClippedToUpper));
             }
             else if (min > val)
             {
                 val = min;
-                N5102StatusEventArgs _status = new N5102StatusEventArgs(
-                    N5102StatusEventArgs.AppStatusEnum.ERROR, N5102StatusEventArgs.N5102ClippedToLower);
-                mOnStatusChange(_status);
+                mOnStatusChange(new N5102StatusEventArgs(
+                    N5102StatusEventArgs.AppStatusEnum.ERROR, N5102StatusEventArgs.N5102ClippedToLower));
             }
 
             return val;
@@ -3038,16 +3031,14 @@ namespace Agilent.BasebandStudio.N5102
             if (max < val)
             {
                 val = max;
-                N5102StatusEventArgs _status = new N5102StatusEventArgs(
-                    N5102StatusEventArgs.AppStatusEnum.ERROR, N5102StatusEventArgs.N5102ClippedToUpper);
-                mOnStatusChange(_status);
+                mOnStatusChange(new N5102StatusEventArgs(
+                    N5102StatusEventArgs.AppStatusEnum.ERROR, N5102StatusEventArgs.N5102ClippedToUpper));
             }
             else if (min > val)
             {
                 val = min;
-                N5102StatusEventArgs _status = new N5102StatusEventArgs(
-                    N5102StatusEventArgs.AppStatusEnum.ERROR, N5102StatusEventArgs.N5102ClippedToLower);
-                mOnStatusChange(_status);
+                mOnStatusChange(new N5102StatusEventArgs(
+                    N5102StatusEventArgs.AppStatusEnum.ERROR, N5102StatusEventArgs.N5102ClippedToLower));
             }
 
             return val;
@@ -3105,9 +3096,8 @@ namespace Agilent.BasebandStudio.N5102
                 m_param.m_clockSkew = Math.Floor(this_clock_skew * Math.Pow(10, 12)) / Math.Pow(10, 12);
                 valueClipped = true;
 
-                N5102StatusEventArgs _status = new N5102StatusEventArgs(
-                    N5102StatusEventArgs.AppStatusEnum.ERROR, N5102StatusEventArgs.N5102SkewClippedToLimit);
-                mOnStatusChange(_status);
+                mOnStatusChange(new N5102StatusEventArgs(
+                    N5102StatusEventArgs.AppStatusEnum.ERROR, N5102StatusEventArgs.N5102SkewClippedToLimit));
             }
 
             return valueClipped;

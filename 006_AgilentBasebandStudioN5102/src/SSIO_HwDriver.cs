@@ -756,9 +756,7 @@ namespace Agilent.BasebandStudio.N5102
             else
             {
                 *in_data = 0;
-                int result;
-                result = register_read(reg_addr, (byte*)in_data, 4);
-                return result;
+                return register_read(reg_addr, (byte*)in_data, 4);
             }
         }
 
@@ -771,9 +769,7 @@ namespace Agilent.BasebandStudio.N5102
             else
             {
                 *in_data = 0;
-                int result;
-                result = register_read(reg_addr, (byte*)in_data, 2);
-                return result;
+                return register_read(reg_addr, (byte*)in_data, 2);
             }
         }
 
@@ -785,9 +781,7 @@ namespace Agilent.BasebandStudio.N5102
             }
             else
             {
-                int result;
-                result = register_read(reg_addr, in_data, 1);
-                return result;
+                return register_read(reg_addr, in_data, 1);
             }
         }
 

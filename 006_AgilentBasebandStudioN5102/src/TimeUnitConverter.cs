@@ -48,8 +48,7 @@ namespace Agilent.BasebandStudio.N5102
 					//convert test string into number
 					if (Microsoft.VisualBasic.Information.IsNumeric(vstr))
 					{
-						double numdby100 = Convert.ToDouble(vstr);
-						return numdby100;
+						return Convert.ToDouble(vstr);
 						
 					}
 
