@@ -359,49 +359,49 @@ namespace Agilent.BasebandStudio.N5102
         }
         private void ClockDisplay_Paint(object sender, System.Windows.Forms.PaintEventArgs e)
         {
-            Graphics a = e.Graphics;
+            Graphics g = e.Graphics;
             Font printFont = new Font("Arial", 10);
             // The backslash prefix flags an inverted line; the non-inverted label puts a space in
             // its place.
             if(invertI == true)
             {
-                a.DrawString("\\I Data", printFont, Brushes.Black, new Point(0, 0));
+                g.DrawString("\\I Data", printFont, Brushes.Black, new Point(0, 0));
             }
             else
             {
-                a.DrawString(" I Data", printFont, Brushes.Black, new Point(0, 0));
+                g.DrawString(" I Data", printFont, Brushes.Black, new Point(0, 0));
             }
             if(invertQ == true)
             {
-                a.DrawString("\\Q Data", printFont, Brushes.Black, new Point(0, 20));
+                g.DrawString("\\Q Data", printFont, Brushes.Black, new Point(0, 20));
             }
             else
             {
-                a.DrawString(" Q Data", printFont, Brushes.Black, new Point(0, 20));
+                g.DrawString(" Q Data", printFont, Brushes.Black, new Point(0, 20));
             }
-            a.DrawString("  Clock", printFont, Brushes.Black, new Point(0, 40));
+            g.DrawString("  Clock", printFont, Brushes.Black, new Point(0, 40));
             Pen blackPen = new Pen(Color.Black, 1);
-            a.DrawLine(blackPen, new Point(60, 0), new Point(70, 0));
-            a.DrawLine(blackPen, new Point(60, 15), new Point(70, 15));
-            a.DrawLine(blackPen, new Point(70, 0), new Point(80, 15));
-            a.DrawLine(blackPen, new Point(70, 15), new Point(80, 0));
-            a.DrawLine(blackPen, new Point(80, 0), new Point(240, 0));
-            a.DrawLine(blackPen, new Point(80, 15), new Point(240, 15));
-            a.DrawLine(blackPen, new Point(240, 0), new Point(250, 15));
-            a.DrawLine(blackPen, new Point(240, 15), new Point(250, 0));
-            a.DrawLine(blackPen, new Point(250, 0), new Point(260, 0));
-            a.DrawLine(blackPen, new Point(250, 15), new Point(260, 15));
+            g.DrawLine(blackPen, new Point(60, 0), new Point(70, 0));
+            g.DrawLine(blackPen, new Point(60, 15), new Point(70, 15));
+            g.DrawLine(blackPen, new Point(70, 0), new Point(80, 15));
+            g.DrawLine(blackPen, new Point(70, 15), new Point(80, 0));
+            g.DrawLine(blackPen, new Point(80, 0), new Point(240, 0));
+            g.DrawLine(blackPen, new Point(80, 15), new Point(240, 15));
+            g.DrawLine(blackPen, new Point(240, 0), new Point(250, 15));
+            g.DrawLine(blackPen, new Point(240, 15), new Point(250, 0));
+            g.DrawLine(blackPen, new Point(250, 0), new Point(260, 0));
+            g.DrawLine(blackPen, new Point(250, 15), new Point(260, 15));
 
-            a.DrawLine(blackPen, new Point(60, 20), new Point(70, 20));
-            a.DrawLine(blackPen, new Point(60, 35), new Point(70, 35));
-            a.DrawLine(blackPen, new Point(70, 20), new Point(80, 35));
-            a.DrawLine(blackPen, new Point(70, 35), new Point(80, 20));
-            a.DrawLine(blackPen, new Point(80, 20), new Point(240, 20));
-            a.DrawLine(blackPen, new Point(80, 35), new Point(240, 35));
-            a.DrawLine(blackPen, new Point(240, 20), new Point(250, 35));
-            a.DrawLine(blackPen, new Point(240, 35), new Point(250, 20));
-            a.DrawLine(blackPen, new Point(250, 20), new Point(260, 20));
-            a.DrawLine(blackPen, new Point(250, 35), new Point(260, 35));
+            g.DrawLine(blackPen, new Point(60, 20), new Point(70, 20));
+            g.DrawLine(blackPen, new Point(60, 35), new Point(70, 35));
+            g.DrawLine(blackPen, new Point(70, 20), new Point(80, 35));
+            g.DrawLine(blackPen, new Point(70, 35), new Point(80, 20));
+            g.DrawLine(blackPen, new Point(80, 20), new Point(240, 20));
+            g.DrawLine(blackPen, new Point(80, 35), new Point(240, 35));
+            g.DrawLine(blackPen, new Point(240, 20), new Point(250, 35));
+            g.DrawLine(blackPen, new Point(240, 35), new Point(250, 20));
+            g.DrawLine(blackPen, new Point(250, 20), new Point(260, 20));
+            g.DrawLine(blackPen, new Point(250, 35), new Point(260, 35));
             // Drawing clock stuff
             double freq = clockRate/clocksPerSample;
             // Scale: 170 pixels span one sample period, so clockCycle is seconds per pixel.
@@ -447,20 +447,20 @@ namespace Agilent.BasebandStudio.N5102
                         // A half cycle straddling x 60 draws only from 60 onward, then its edge.
                         if(i < initialPoint && i + halfCyclePixels >= initialPoint)
                         {
-                            a.DrawLine(blackPen, new Point(initialPoint, 40), new Point(i+halfCyclePixels, 40));
-                            a.DrawLine(blackPen, new Point(i + halfCyclePixels, 40), new Point(i+halfCyclePixels, 55));
+                            g.DrawLine(blackPen, new Point(initialPoint, 40), new Point(i+halfCyclePixels, 40));
+                            g.DrawLine(blackPen, new Point(i + halfCyclePixels, 40), new Point(i+halfCyclePixels, 55));
                         }
                         else
                         {
                             // The last, partial half cycle is cut at 260 and gets no closing edge.
                             if(i <= endingPoint && i + halfCyclePixels > endingPoint)
                             {
-                                a.DrawLine(blackPen, new Point(i, 40), new Point(endingPoint, 40));
+                                g.DrawLine(blackPen, new Point(i, 40), new Point(endingPoint, 40));
                             }
                             else
                             {
-                                a.DrawLine(blackPen, new Point(i, 40), new Point(i+halfCyclePixels, 40));
-                                a.DrawLine(blackPen, new Point(i + halfCyclePixels, 40), new Point(i+halfCyclePixels, 55));
+                                g.DrawLine(blackPen, new Point(i, 40), new Point(i+halfCyclePixels, 40));
+                                g.DrawLine(blackPen, new Point(i + halfCyclePixels, 40), new Point(i+halfCyclePixels, 55));
                             }
                         }
                     }
@@ -468,19 +468,19 @@ namespace Agilent.BasebandStudio.N5102
                     {
                         if(i < initialPoint && i + halfCyclePixels > initialPoint)
                         {
-                            a.DrawLine(blackPen, new Point(initialPoint, 55), new Point(i+halfCyclePixels, 55));
-                            a.DrawLine(blackPen, new Point(i + halfCyclePixels, 40), new Point(i+halfCyclePixels, 55));
+                            g.DrawLine(blackPen, new Point(initialPoint, 55), new Point(i+halfCyclePixels, 55));
+                            g.DrawLine(blackPen, new Point(i + halfCyclePixels, 40), new Point(i+halfCyclePixels, 55));
                         }
                         else
                         {
                             if(i < endingPoint && i + halfCyclePixels > endingPoint)
                             {
-                                a.DrawLine(blackPen, new Point(i, 55), new Point(endingPoint, 55));
+                                g.DrawLine(blackPen, new Point(i, 55), new Point(endingPoint, 55));
                             }
                             else
                             {
-                                a.DrawLine(blackPen, new Point(i, 55), new Point(i+halfCyclePixels, 55));
-                                a.DrawLine(blackPen, new Point(i + halfCyclePixels, 40), new Point(i+halfCyclePixels, 55));
+                                g.DrawLine(blackPen, new Point(i, 55), new Point(i+halfCyclePixels, 55));
+                                g.DrawLine(blackPen, new Point(i + halfCyclePixels, 40), new Point(i+halfCyclePixels, 55));
                             }
                         }
                     }
@@ -502,7 +502,7 @@ namespace Agilent.BasebandStudio.N5102
                         // A half cycle straddling 260 draws only its visible level and no edge.
                         if(i > endingPoint && i - halfCyclePixels <= endingPoint)
                         {
-                            a.DrawLine(blackPen, new Point(endingPoint, 55), new Point(i-halfCyclePixels, 55));
+                            g.DrawLine(blackPen, new Point(endingPoint, 55), new Point(i-halfCyclePixels, 55));
                         }
                         else
                         {
@@ -510,13 +510,13 @@ namespace Agilent.BasebandStudio.N5102
                             // at 60.
                             if(i >= initialPoint && i - halfCyclePixels < initialPoint)
                             {
-                                a.DrawLine(blackPen, new Point(i, 40), new Point(i, 55));
-                                a.DrawLine(blackPen, new Point(i, 55), new Point(initialPoint, 55));
+                                g.DrawLine(blackPen, new Point(i, 40), new Point(i, 55));
+                                g.DrawLine(blackPen, new Point(i, 55), new Point(initialPoint, 55));
                             }
                             else
                             {
-                                a.DrawLine(blackPen, new Point(i, 40), new Point(i, 55));
-                                a.DrawLine(blackPen, new Point(i, 55), new Point(i-halfCyclePixels, 55));
+                                g.DrawLine(blackPen, new Point(i, 40), new Point(i, 55));
+                                g.DrawLine(blackPen, new Point(i, 55), new Point(i-halfCyclePixels, 55));
                             }
                         }
                     }
@@ -524,19 +524,19 @@ namespace Agilent.BasebandStudio.N5102
                     {
                         if(i > endingPoint && i - halfCyclePixels <= endingPoint)
                         {
-                            a.DrawLine(blackPen, new Point(endingPoint, 40), new Point(i-halfCyclePixels, 40));
+                            g.DrawLine(blackPen, new Point(endingPoint, 40), new Point(i-halfCyclePixels, 40));
                         }
                         else
                         {
                             if(i >= initialPoint && i - halfCyclePixels < initialPoint)
                             {
-                                a.DrawLine(blackPen, new Point(i, 40), new Point(i, 55));
-                                a.DrawLine(blackPen, new Point(i, 40), new Point(initialPoint, 40));
+                                g.DrawLine(blackPen, new Point(i, 40), new Point(i, 55));
+                                g.DrawLine(blackPen, new Point(i, 40), new Point(initialPoint, 40));
                             }
                             else
                             {
-                                a.DrawLine(blackPen, new Point(i, 40), new Point(i, 55));
-                                a.DrawLine(blackPen, new Point(i, 40), new Point(i-halfCyclePixels, 40));
+                                g.DrawLine(blackPen, new Point(i, 40), new Point(i, 55));
+                                g.DrawLine(blackPen, new Point(i, 40), new Point(i-halfCyclePixels, 40));
                             }
                         }
                     }

@@ -54,33 +54,33 @@ namespace Agilent.BasebandStudio.N5102
 
 		private void ClockDrawer_Paint(object sender, System.Windows.Forms.PaintEventArgs e)
 		{
-			Graphics a = e.Graphics;
-			a.DrawString("I Data", new Font("Arial", 10), Brushes.Black, new Point(0, 0));
-			a.DrawString("Q Data", new Font("Arial", 10), Brushes.Black, new Point(0, 25));
+			Graphics g = e.Graphics;
+			g.DrawString("I Data", new Font("Arial", 10), Brushes.Black, new Point(0, 0));
+			g.DrawString("Q Data", new Font("Arial", 10), Brushes.Black, new Point(0, 25));
 			Pen blackPen = new Pen(Color.Black, 1);
 			// Each crossing here is 20 pixels wide, twice the 10-pixel crossings that ClockDisplay
 			// draws on its data rails.
-			a.DrawLine(blackPen, new Point(60, 0), new Point(80, 0));
-			a.DrawLine(blackPen, new Point(60, 15), new Point(80, 15));
-			a.DrawLine(blackPen, new Point(80, 0), new Point(100, 15));
-			a.DrawLine(blackPen, new Point(80, 15), new Point(100, 0));
-			a.DrawLine(blackPen, new Point(100, 0), new Point(180, 0));
-			a.DrawLine(blackPen, new Point(100, 15), new Point(180, 15));
-			a.DrawLine(blackPen, new Point(180, 0), new Point(200, 15));
-			a.DrawLine(blackPen, new Point(180, 15), new Point(200, 0));
-			a.DrawLine(blackPen, new Point(200, 0), new Point(260, 0));
-			a.DrawLine(blackPen, new Point(200, 15), new Point(260, 15));
+			g.DrawLine(blackPen, new Point(60, 0), new Point(80, 0));
+			g.DrawLine(blackPen, new Point(60, 15), new Point(80, 15));
+			g.DrawLine(blackPen, new Point(80, 0), new Point(100, 15));
+			g.DrawLine(blackPen, new Point(80, 15), new Point(100, 0));
+			g.DrawLine(blackPen, new Point(100, 0), new Point(180, 0));
+			g.DrawLine(blackPen, new Point(100, 15), new Point(180, 15));
+			g.DrawLine(blackPen, new Point(180, 0), new Point(200, 15));
+			g.DrawLine(blackPen, new Point(180, 15), new Point(200, 0));
+			g.DrawLine(blackPen, new Point(200, 0), new Point(260, 0));
+			g.DrawLine(blackPen, new Point(200, 15), new Point(260, 15));
 
-			a.DrawLine(blackPen, new Point(60, 25), new Point(80, 25));
-			a.DrawLine(blackPen, new Point(60, 40), new Point(80, 40));
-			a.DrawLine(blackPen, new Point(80, 25), new Point(100, 40));
-			a.DrawLine(blackPen, new Point(80, 40), new Point(100, 25));
-			a.DrawLine(blackPen, new Point(100, 25), new Point(180, 25));
-			a.DrawLine(blackPen, new Point(100, 40), new Point(180, 40));
-			a.DrawLine(blackPen, new Point(180, 25), new Point(200, 40));
-			a.DrawLine(blackPen, new Point(180, 40), new Point(200, 25));
-			a.DrawLine(blackPen, new Point(200, 25), new Point(260, 25));
-			a.DrawLine(blackPen, new Point(200, 40), new Point(260, 40));
+			g.DrawLine(blackPen, new Point(60, 25), new Point(80, 25));
+			g.DrawLine(blackPen, new Point(60, 40), new Point(80, 40));
+			g.DrawLine(blackPen, new Point(80, 25), new Point(100, 40));
+			g.DrawLine(blackPen, new Point(80, 40), new Point(100, 25));
+			g.DrawLine(blackPen, new Point(100, 25), new Point(180, 25));
+			g.DrawLine(blackPen, new Point(100, 40), new Point(180, 40));
+			g.DrawLine(blackPen, new Point(180, 25), new Point(200, 40));
+			g.DrawLine(blackPen, new Point(180, 40), new Point(200, 25));
+			g.DrawLine(blackPen, new Point(200, 25), new Point(260, 25));
+			g.DrawLine(blackPen, new Point(200, 40), new Point(260, 40));
 		}
 
 	}

@@ -818,10 +818,10 @@ namespace Agilent.BasebandStudio.N5102
         {
             if(N5102PortConfiguration.PARALLEL == HgPortConfiguration)
             {
-                bool bTrue = true;
+                bool enabled = true;
                 if (HgParallelSignalMapping == N5102ParallelSignalMapping.COMPLEXIF)
                 {
-                    bTrue = false;
+                    enabled = false;
                     clockDataDisplay1.setSignalMappingIQTOCOMPLEXIF();
                 }
                 else if (HgParallelSignalMapping == N5102ParallelSignalMapping.INTERLEAVEDIQ)
@@ -832,12 +832,12 @@ namespace Agilent.BasebandStudio.N5102
                     clockDataDisplay1.setSignalMappingIQTOIQ();
                 else
                 {
-                    bTrue = false;
+                    enabled = false;
                     clockDataDisplay1.setSignalMappingREALIFTOREALIF();
                 }
                 // Clocks per Sample is editable for IQ and interleaved mappings and greyed for
                 // complex IF and real IF. The serial branch below leaves it alone.
-                EnableBagProperty(mPropertyBag.Properties.IndexOf("Clocks per Sample"), bTrue);
+                EnableBagProperty(mPropertyBag.Properties.IndexOf("Clocks per Sample"), enabled);
             }
             else
             {
@@ -957,14 +957,14 @@ namespace Agilent.BasebandStudio.N5102
         /// </summary>
         private void setWordAlignmentStatus()
         {
-            bool bTrue = true;
+            bool enabled = true;
             // Example in parallel mode: a word size of 12 leaves alignment editable, while 16
             // greys it.
             if (N5102PortConfiguration.SERIAL == HgPortConfiguration)
-                bTrue = false; // Serial doesn't have a positional option; 16-bit has no upper or lower in parallel.
+                enabled = false; // Serial doesn't have a positional option; 16-bit has no upper or lower in parallel.
             else if (HgDataSize == 16)
-                bTrue = false; //can't set word alignment on a 16-bit word; nothing to shift it to.
-            EnableBagProperty(mPropertyBag.Properties.IndexOf("Word Alignment"), bTrue);
+                enabled = false; //can't set word alignment on a 16-bit word; nothing to shift it to.
+            EnableBagProperty(mPropertyBag.Properties.IndexOf("Word Alignment"), enabled);
         }
 
         private void setClockSkewStatus()
@@ -974,25 +974,25 @@ namespace Agilent.BasebandStudio.N5102
             EnableBagProperty(mPropertyBag.Properties.IndexOf("Clock Skew"), (HgClockRate > 2.5e7));
         }
 
-        private void EnableBagProperty(int _i, bool _b)
+        private void EnableBagProperty(int index, bool enabled)
         {
             // A negative index means the row is not in the bag. This happens for Output Sample
             // Rate in input mode, or after RemoveGridItem, and such calls do nothing.
-            if (_i < 0) return;
+            if (index < 0) return;
             // The whole Attributes array is replaced, so any other attribute set on the spec is
             // dropped. The change shows only after the grid next refreshes.
-            if (_b)
-                mPropertyBag.Properties[_i].Attributes = new Attribute[] {ReadOnlyAttribute.No};
+            if (enabled)
+                mPropertyBag.Properties[index].Attributes = new Attribute[] {ReadOnlyAttribute.No};
             else
-                mPropertyBag.Properties[_i].Attributes = new Attribute[] {ReadOnlyAttribute.Yes};
+                mPropertyBag.Properties[index].Attributes = new Attribute[] {ReadOnlyAttribute.Yes};
         }
         /// <summary>
         /// Editable state of the six resampler-dependent rows follows the flag passed in.
         /// </summary>
-        private void EnableResamplerGrids(bool _b)
+        private void EnableResamplerGrids(bool enabled)
         {
             // User is turning the resampler OFF, reset gain/rotate/etc so that user doesn't have confusing values after leaving the app and returning
-            if (!_b)
+            if (!enabled)
             {
                 // it is conceivable that updates may be attempted while this user interface is still active
                 // and the instrument is disconnected, in which case they will fail silently 
@@ -1011,12 +1011,12 @@ namespace Agilent.BasebandStudio.N5102
                 }
             }
 
-            EnableBagProperty(mPropertyBag.Properties.IndexOf("I Gain"), _b);
-            EnableBagProperty(mPropertyBag.Properties.IndexOf("Q Gain"), _b);
-            EnableBagProperty(mPropertyBag.Properties.IndexOf("I Offset"), _b);
-            EnableBagProperty(mPropertyBag.Properties.IndexOf("Q Offset"), _b);
-            EnableBagProperty(mPropertyBag.Properties.IndexOf("Scaling"), _b);
-            EnableBagProperty(mPropertyBag.Properties.IndexOf("Rotation"), _b);
+            EnableBagProperty(mPropertyBag.Properties.IndexOf("I Gain"), enabled);
+            EnableBagProperty(mPropertyBag.Properties.IndexOf("Q Gain"), enabled);
+            EnableBagProperty(mPropertyBag.Properties.IndexOf("I Offset"), enabled);
+            EnableBagProperty(mPropertyBag.Properties.IndexOf("Q Offset"), enabled);
+            EnableBagProperty(mPropertyBag.Properties.IndexOf("Scaling"), enabled);
+            EnableBagProperty(mPropertyBag.Properties.IndexOf("Rotation"), enabled);
         }
         #endregion Property Bag Management
 
