@@ -1002,12 +1002,12 @@ namespace Agilent.BasebandStudio.N5102
                 {
                     // Defaults are unity gain and scale, and zero offset and rotation, so turning
                     // the resampler off leaves no stale correction.
-                    HgIGain = 1.0;
-                    HgQGain = 1.0;
-                    HgIOffset = 0.0;
-                    HgQOffset = 0.0;
-                    HgRotation = 0.0;
-                    HgScale = 1.0;
+                    HgIGain = N5102Control.DEFAULT_GAIN;
+                    HgQGain = N5102Control.DEFAULT_GAIN;
+                    HgIOffset = N5102Control.DEFAULT_OFFSET;
+                    HgQOffset = N5102Control.DEFAULT_OFFSET;
+                    HgRotation = N5102Control.DEFAULT_ROTATION;
+                    HgScale = N5102Control.DEFAULT_SCALE;
                 }
             }
 
