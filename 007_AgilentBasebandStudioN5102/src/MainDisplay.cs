@@ -173,8 +173,8 @@ namespace Agilent.BasebandStudio.N5102
 			// Every coordinate is a multiple of this grid, 52 columns by 25 rows, so the diagram
 			// scales with the control. At the default 880 x 288 size, pitchX is about 16.92 and
 			// pitchY is 11.52.
-			float pitchX= ((float)w)/52f;
-			float pitchY= ((float)h)/25f;
+			float pitchX= w/52f;
+			float pitchY= h/25f;
 			
 			Font regularLabel=new Font("Arial", 8);
 			Font largeLabel=new Font("Arial", 10);
