@@ -720,9 +720,7 @@ namespace Agilent.BasebandStudio.N5102
                             {
                                 // Example: "12" becomes 12u, which is then drawn as word size 12.
                                 HgDataSize = Convert.ToUInt32(e.Value);
-                                uint temp = HgDataSize;
-                                int i = (int)temp;
-                                clockDataDisplay1.setWordSize(i);
+                                clockDataDisplay1.setWordSize((int)HgDataSize);
                                 setWordAlignmentStatus();
                             }
                             catch 
@@ -1085,8 +1083,7 @@ namespace Agilent.BasebandStudio.N5102
         /// </summary>
         public void RemoveGridItem(N5102Properties _p)
         {
-            N5102Properties p = _p;
-            switch (p)
+            switch (_p)
             {
                 case N5102Properties.BitOrder:
                     mPropertyBag.Properties.RemoveAt(mPropertyBag.Properties.IndexOf("Bit Order"));
