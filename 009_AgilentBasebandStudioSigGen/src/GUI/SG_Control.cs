@@ -207,7 +207,7 @@ namespace Agilent.BasebandStudio.SigGen.GUI
 		/// </summary>
 		protected void sPropertyBag_GetValue(object sender, PropertySpecEventArgs e)
 		{
-			switch((string)e.Property.Name)
+			switch(e.Property.Name)
 			{
 				case "RF" :
 					e.Value = this.sgRFState; break;
@@ -216,22 +216,22 @@ namespace Agilent.BasebandStudio.SigGen.GUI
 				case "Frequency" :
 					// The value is cast through double to decimal. A NaN or infinite value, or one
 					// too large for decimal, throws here during painting.
-					this.m_SgConverter.Value = (System.Decimal)(double)this.sgSignalFrequency;
+					this.m_SgConverter.Value = (System.Decimal)this.sgSignalFrequency;
 					e.Value = this.m_SgConverter.Text;  break;
 				case "Frequency Offset" :
-					this.m_rFreqConverter.Value = (System.Decimal)(double)this.sgSignalFrequencyOffset;
+					this.m_rFreqConverter.Value = (System.Decimal)this.sgSignalFrequencyOffset;
 					e.Value = this.m_rFreqConverter.Text;  break;
 				case "Amplitude" :   
-					this.m_dBmConverter.Value = (System.Decimal)(double) this.sgSignalAmplitude;
+					this.m_dBmConverter.Value = (System.Decimal)this.sgSignalAmplitude;
 					e.Value = this.m_dBmConverter.Text;  break;
 				case "Amplitude Offset" :
-					this.m_dbConverter.Value = (System.Decimal)(double) this.sgSignalAmplitudeOffset;
+					this.m_dbConverter.Value = (System.Decimal)this.sgSignalAmplitudeOffset;
 					e.Value = this.m_dbConverter.Text;  break;
 				case "Sample Clock" :   
-					this.m_mspsConverter.Value = (System.Decimal)(double) this.sgSampleClock;
+					this.m_mspsConverter.Value = (System.Decimal)this.sgSampleClock;
 					e.Value = this.m_mspsConverter.Text;  break;
 				case "I/Q Scaling" :   
-					this.m_PercentConverter.Value = (System.Decimal)(double) this.sgIQScaling;
+					this.m_PercentConverter.Value = (System.Decimal)this.sgIQScaling;
 					e.Value = this.m_PercentConverter.Text;  break;
                 case "I/Q":
 					e.Value = this.sgIQState; break;
@@ -242,18 +242,18 @@ namespace Agilent.BasebandStudio.SigGen.GUI
                 case "Modulation Attenuation Auto":
 					e.Value = this.sgModAttenAuto;  break;
 				case "Modulation Attenuation":
-					this.m_dbConverter.Value = (System.Decimal)(double) this.sgModulationAttenuation;
+					this.m_dbConverter.Value = (System.Decimal)this.sgModulationAttenuation;
 					e.Value = this.m_dbConverter.Text;  break;
 				case "I/Q Adjustments" :
 					e.Value = this.sgIQAdjustmentsState;  break;
 				case "I Offset" :
-					this.m_IQOffsetPercentConverter.Value = (System.Decimal)(double) this.sgIOffset;
+					this.m_IQOffsetPercentConverter.Value = (System.Decimal)this.sgIOffset;
 					e.Value = this.m_IQOffsetPercentConverter.Text;  break;
 				case "Q Offset" :
-					this.m_IQOffsetPercentConverter.Value = (System.Decimal)(double) this.sgQOffset;
+					this.m_IQOffsetPercentConverter.Value = (System.Decimal)this.sgQOffset;
 					e.Value = this.m_IQOffsetPercentConverter.Text;  break;
 				case "Quadrature Skew" :
-					this.m_DegreeConverter.Value = (System.Decimal)(double) this.sgQuadratureSkew;
+					this.m_DegreeConverter.Value = (System.Decimal)this.sgQuadratureSkew;
 					e.Value = this.m_DegreeConverter.Text;  break;
 				case "ALC" :
 					e.Value = this.sgALCState;  break;
@@ -266,7 +266,7 @@ namespace Agilent.BasebandStudio.SigGen.GUI
 				case "Attenuator Setting" :   
 					if(this.sgAttenuatorHoldState == true)
 					{
-						this.m_dbConverter.Value = (System.Decimal)(double)this.sgAttenuatorSetting;
+						this.m_dbConverter.Value = (System.Decimal)this.sgAttenuatorSetting;
 						e.Value = this.m_dbConverter.Text;
 					}
 					else
@@ -277,7 +277,7 @@ namespace Agilent.BasebandStudio.SigGen.GUI
 					// read-only rule in m_Coupling_AttenHold.
 					if(this.sgAttenuatorHoldState == true)
 					{
-						this.m_dBmConverter.Value =  (System.Decimal)(double)this.sgALCLevel;
+						this.m_dBmConverter.Value =  (System.Decimal)this.sgALCLevel;
 						e.Value = this.m_dBmConverter.Text;
 					}
 					else
@@ -311,7 +311,7 @@ namespace Agilent.BasebandStudio.SigGen.GUI
 			try
 			{
 				string tString;
-				switch((string)e.Property.Name)
+				switch(e.Property.Name)
 				{
 					case "RF" :
 						this.sgRFState = (bool)e.Value;  break;

@@ -324,7 +324,7 @@ namespace Agilent.BasebandStudio.SigGen.API.Param
             get {return m_param.m_RFIsOn;}
             set 
             {
-                bool rfIsOn = (bool)value;
+                bool rfIsOn = value;
                 if(m_param.m_RFIsOn != rfIsOn || m_ForceSet)
                 {
                     m_param.m_RFIsOn = rfIsOn;
@@ -346,7 +346,7 @@ namespace Agilent.BasebandStudio.SigGen.API.Param
             get {return m_param.m_ModulationState;}
             set 
             {
-                bool modState = (bool)value;
+                bool modState = value;
                 if(modState != m_param.m_ModulationState || m_ForceSet)
                 {
                     m_param.m_ModulationState = modState;
@@ -659,7 +659,7 @@ namespace Agilent.BasebandStudio.SigGen.API.Param
             get {return m_param.m_IQState;}
             set 
             {
-                bool val = (bool)value;
+                bool val = value;
                 if(m_param.m_IQState != val || m_ForceSet)
                 {
                     m_param.m_IQState = val;
@@ -680,7 +680,7 @@ namespace Agilent.BasebandStudio.SigGen.API.Param
             get {return m_param.m_IQInputType;}
             set 
             {
-                SigGen_IqInputType val = (SigGen_IqInputType) value;
+                SigGen_IqInputType val = value;
                 if(m_param.m_IQInputType != val || m_ForceSet)
                 {
                     m_param.m_IQInputType = val;
@@ -702,7 +702,7 @@ namespace Agilent.BasebandStudio.SigGen.API.Param
             get {return m_param.m_IQModulationFilterType;}
             set 
             {
-                SigGen_ModulationFilterType val = (SigGen_ModulationFilterType)value;
+                SigGen_ModulationFilterType val = value;
                 if(m_param.m_IQModulationFilterType != val || m_ForceSet)
                 {
                     m_param.m_IQModulationFilterType = val;
@@ -816,7 +816,7 @@ namespace Agilent.BasebandStudio.SigGen.API.Param
             get {return m_param.m_ModAttenAuto;}
             set
             {
-                bool val = (bool)value;
+                bool val = value;
                 if(m_param.m_ModAttenAuto != val || m_ForceSet)
                 {
                     m_param.m_ModAttenAuto = val;
@@ -895,7 +895,7 @@ namespace Agilent.BasebandStudio.SigGen.API.Param
             get {return m_param.m_IQAdjustmentsState;}
             set 
             {
-                bool val = (bool)value;
+                bool val = value;
                 if(m_param.m_IQAdjustmentsState != val || m_ForceSet)
                 {
                     m_param.m_IQAdjustmentsState = val;
@@ -1034,7 +1034,7 @@ namespace Agilent.BasebandStudio.SigGen.API.Param
             get { return m_param.m_ALCState; }
             set
             {
-                bool val = (bool)value;
+                bool val = value;
                 if (m_param.m_ALCState != val || m_ForceSet)
                 {
                     m_param.m_ALCState = val;
@@ -1115,7 +1115,7 @@ namespace Agilent.BasebandStudio.SigGen.API.Param
             get {return m_param.m_AttenuatorHoldState;}
             set 
             {
-                bool val = (bool)value;
+                bool val = value;
                 // Turning hold on from off first splits the current amplitude, without offset,
                 // into attenuation and ALC level, so the held values match the present output.
                 if(!m_param.m_AttenuatorHoldState)
@@ -1268,7 +1268,7 @@ namespace Agilent.BasebandStudio.SigGen.API.Param
             get {return m_PowerSearchState;}
             set 
             {
-                bool val = (bool)value;
+                bool val = value;
                 // Only true triggers work; the state always drops back to false, so this acts as a
                 // one-shot action rather than a stored setting.
                 if(val || m_ForceSet)
