@@ -1361,8 +1361,8 @@ namespace Agilent.BasebandStudio.SigGen.API.Param
 
                     if(ImmediateMode || InternalControl)
                     {
-                        bool normal = (m_param.m_ALCRFDuringPowerSearchType == SigGen_RFDuringPowerSearchType.Minimum);
-                        string[] cmds = {":SOURce:POWer:PROT " + (normal?"ON":"OFF")};
+                        bool minimum = (m_param.m_ALCRFDuringPowerSearchType == SigGen_RFDuringPowerSearchType.Minimum);
+                        string[] cmds = {":SOURce:POWer:PROT " + (minimum?"ON":"OFF")};
                         m_SendCmdsToESG(cmds);
                     }
 
@@ -1947,23 +1947,23 @@ namespace Agilent.BasebandStudio.SigGen.API.Param
 			// MXG has resolution of .005%, ESG has resolution of 0.1% but 
 			// values set here will be truncated.  Therefore round up by 0.002%
 			// to be sure that we get the proper value in ESG
-			bool m_neg = false;
+			bool negative = false;
 			if(val < 0)
 			{
-				m_neg = true;
+				negative = true;
 				val = -val;
 			}
 			// Works on the magnitude in thousandths; the cast truncates toward zero, which is why
 			// the sign is removed first.
-			int val_040 = (int)(val*1000);
+			int thousandths = (int)(val*1000);
 
-			val_040 += 2; // Round up once to avoid rounding problems
+			thousandths += 2; // Round up once to avoid rounding problems
 			// Truncates down to a multiple of 5 thousandths after the +2 nudge. Example: 1.2346
 			// becomes 1234, then 1236, then 1235, giving 1.235.
-			val_040 = (val_040 / 5)*5; // Round to the nearest 0.005
-			val = val_040 / 1000.0;
+			thousandths = (thousandths / 5)*5; // Round to the nearest 0.005
+			val = thousandths / 1000.0;
 
-			if(m_neg)
+			if(negative)
 				val = -val;
 
 			return isClipped;
@@ -1978,7 +1978,7 @@ namespace Agilent.BasebandStudio.SigGen.API.Param
         /// </summary>
         public void Copy(SigGenConfig body)
         {
-            bool temp = m_OnLine;
+            bool wasOnLine = m_OnLine;
             m_OnLine = false;
             ALCBandwidth = body.ALCBandwidth;
 
@@ -2028,7 +2028,7 @@ namespace Agilent.BasebandStudio.SigGen.API.Param
             Event3_Source = body.Event3_Source;
             Event4_Source = body.Event4_Source;
             
-            m_OnLine = temp;
+            m_OnLine = wasOnLine;
             // Once online again, one full send applies the copied state in the dependency order.
             if( m_OnLine)
             {
