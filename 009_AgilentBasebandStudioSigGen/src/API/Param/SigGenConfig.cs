@@ -1155,9 +1155,9 @@ namespace Agilent.BasebandStudio.SigGen.API.Param
             {                
                 bool clip = false;
                 double val = value;
-                if(val < 0)
+                if(val < ATTENMIN)
                 {
-                    val = 0;
+                    val = ATTENMIN;
                     clip = true;
                 }
                 else if(val > _ATTENMAX)
@@ -2124,8 +2124,8 @@ namespace Agilent.BasebandStudio.SigGen.API.Param
 
             if (attenuation > _ATTENMAX)
                 attenuation = _ATTENMAX;
-            if (attenuation < 0.0)
-                attenuation = 0.0;
+            if (attenuation < ATTENMIN)
+                attenuation = ATTENMIN;
 
             // Recomputed after clamping so that attenuation plus ALC level still equals the
             // amplitude, even when the clamp moved the attenuation off the 5 dB grid choice.
