@@ -318,7 +318,6 @@ namespace Agilent.SignalStudio.DynamicProxy
 				}
 				catch(MissingMethodException)
 				{
-					proxyList = null;
 				}
 				if(proxyList == null)
 				{

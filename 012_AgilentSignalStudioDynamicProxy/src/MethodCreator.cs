@@ -52,8 +52,7 @@ namespace Agilent.SignalStudio.DynamicProxy
 				throw new ArgumentNullException( "interceptors" );
 			}
 			foreach( MethodInfo interceptor in interceptors ) {
-				IEmitter match = null;
-				match = GetEmitterPre( target, interceptor, table );
+				IEmitter match = GetEmitterPre( target, interceptor, table );
 
 				if( null != match ) {
 					return( match );
