@@ -307,7 +307,7 @@ namespace Agilent.BasebandStudio.Visa
                 // *OPC? blocks until the instrument has finished the command. The reply itself is
                 // discarded.
                 m_io.WriteLine("*OPC?");
-                string ssds = m_io.ReadLine();
+                m_io.ReadLine();
             }
             catch
             {
@@ -396,7 +396,7 @@ namespace Agilent.BasebandStudio.Visa
                     m_io.WriteLine(cmd);
                 }
                 m_io.WriteLine("*OPC?");
-                string ssds = m_io.ReadLine();
+                m_io.ReadLine();
             }
             catch
             {
@@ -440,7 +440,7 @@ namespace Agilent.BasebandStudio.Visa
                     m_io.WriteLine(cmd);
                 }
                 m_io.WriteLine("*OPC?");
-                string ssds = m_io.ReadLine();
+                m_io.ReadLine();
             }
             catch
             {
@@ -484,7 +484,7 @@ namespace Agilent.BasebandStudio.Visa
                 m_io.TimeoutInMs = 60000;   // in ms
                 m_io.WriteBlock(cmd, data);
                 m_io.WriteLine("*OPC?");
-                string ssds = m_io.ReadLine();
+                m_io.ReadLine();
             }
             catch
             {
