@@ -1856,7 +1856,7 @@ namespace Agilent.SignalStudio
             {
                 return 1;
             }
-            return (double)(Math.Sin(Math.PI * x) / (Math.PI * x));
+            return Math.Sin(Math.PI * x) / (Math.PI * x);
         }
 
         public static Complex SincInterpolate(Complex[] input, int index, int length, double offset)
@@ -3798,7 +3798,7 @@ namespace Agilent.SignalStudio
                 // the cast to byte*. dstOffset is counted in bytes. No bounds are checked, so both
                 // ranges must lie inside their arrays.
                 byte* pSrc = (byte*)(pSrcFixed + srcOffset);
-                byte* pDst = (byte*)(pDstFixed + dstOffset);
+                byte* pDst = pDstFixed + dstOffset;
                 InternalMemCopy(pSrc, pDst, countByte);
             }
         }
@@ -3817,7 +3817,7 @@ namespace Agilent.SignalStudio
             fixed (Complex* pDstFixed = dst)
             {
                 // Here srcOffset is counted in bytes and dstOffset in Complex elements.
-                byte* pSrc = (byte*)(pSrcFixed + srcOffset);
+                byte* pSrc = pSrcFixed + srcOffset;
                 byte* pDst = (byte*)(pDstFixed + dstOffset);
                 InternalMemCopy(pSrc, pDst, countByte);
             }

@@ -221,7 +221,7 @@ namespace Agilent.SignalStudio.DynamicProxy
 		private void MakeMethods( TypeBuilder myTypeBuilder, FieldBuilder targetField, FieldBuilder interceptorField)
 		{
 			// Don't create proxy for following methods, since they are used to generate proxy.
-			MethodExcludeAttribute[] excludeAttrs = ((Type)interceptorField.FieldType).GetCustomAttributes( typeof( MethodExcludeAttribute ), true ) as MethodExcludeAttribute[];
+			MethodExcludeAttribute[] excludeAttrs = interceptorField.FieldType.GetCustomAttributes( typeof( MethodExcludeAttribute ), true ) as MethodExcludeAttribute[];
 			// check attribute that specifies exclude methods
 			ArrayList excludeMethodNames = new ArrayList();
 			foreach( MethodExcludeAttribute excludeAttr in excludeAttrs )
@@ -249,7 +249,7 @@ namespace Agilent.SignalStudio.DynamicProxy
 			ArrayList methods = new ArrayList();
 			{
 				// First, adds public methods of target object.
-				MethodInfo[] methodInfoList = ((Type)targetField.FieldType).GetMethods( BindingFlags.Instance | BindingFlags.Public );
+				MethodInfo[] methodInfoList = targetField.FieldType.GetMethods( BindingFlags.Instance | BindingFlags.Public );
 
 				foreach( MethodInfo methodInfo in methodInfoList )
 				{
@@ -297,7 +297,7 @@ namespace Agilent.SignalStudio.DynamicProxy
 
 			// Interfaces of the target class are added here.
 
-			Type[] tagetInterfaces = ((Type)targetField.FieldType).GetInterfaces();
+			Type[] tagetInterfaces = targetField.FieldType.GetInterfaces();
 			// Interface methods are added only when not already in the list; the provider
 			// interfaces are skipped because the proxy implements them itself below.
 			foreach( Type type in tagetInterfaces )
