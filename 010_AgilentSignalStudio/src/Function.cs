@@ -890,8 +890,7 @@ namespace Agilent.SignalStudio
                     }
                 }
             }
-            double[] dArray = l.ToArray(typeof(double)) as double[];
-            return dArray;
+            return l.ToArray(typeof(double)) as double[];
         }
 
         public static string DoubleArrayToString(double[] array, int precision)
@@ -2820,20 +2819,17 @@ namespace Agilent.SignalStudio
                 }
             }
 
-            double m2 = tem2;
-            double m1 = tem1;
-
             double stretch;
             // stretch is the larger of the maximum and the negated minimum, which is the peak
             // magnitude. output changes only when this is at least its current value, so repeated
             // calls keep a running peak.
-            if (m1 >= -m2)
+            if (tem1 >= -tem2)
             {
-                stretch = m1;
+                stretch = tem1;
             }
             else
             {
-                stretch = -m2;
+                stretch = -tem2;
             }
 
             if (stretch >= output)
@@ -2881,17 +2877,14 @@ namespace Agilent.SignalStudio
                 }
             }
 
-            double m2 = tem2;
-            double m1 = tem1;
-
             double stretch;
-            if (m1 >= -m2)
+            if (tem1 >= -tem2)
             {
-                stretch = m1;
+                stretch = tem1;
             }
             else
             {
-                stretch = -m2;
+                stretch = -tem2;
             }
 
             if (stretch >= output)

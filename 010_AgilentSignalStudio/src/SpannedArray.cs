@@ -500,9 +500,7 @@ namespace Agilent.SignalStudio
         /// </summary>
         int IList<T>.IndexOf(T item)
         {
-            int index = -1;
-
-            return index;
+            return -1;
         }
 
         void IList<T>.Insert(int index, T item)
@@ -561,9 +559,7 @@ namespace Agilent.SignalStudio
         /// <returns> true if value is found in the spanned array; otherwise, false. </returns>
         public bool Contains(T item)
         {
-            bool found = false;
-
-            return found;
+            return false;
         }
 
         #endregion - Functions -

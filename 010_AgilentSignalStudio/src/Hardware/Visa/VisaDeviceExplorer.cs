@@ -17,8 +17,7 @@ namespace Agilent.BasebandStudio.Visa
         private static string BufferToString(byte[] buffer)
         {
             int endOfStrIdx = Array.IndexOf(buffer, (byte)0);
-            string sResult = System.Text.Encoding.ASCII.GetString(buffer, 0, endOfStrIdx);
-            return sResult;
+            return System.Text.Encoding.ASCII.GetString(buffer, 0, endOfStrIdx);
         }   
 
         /// <summary>

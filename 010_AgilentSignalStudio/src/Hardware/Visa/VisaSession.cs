@@ -157,9 +157,7 @@ namespace Agilent.BasebandStudio.Visa
 			}
 			while (status == 1073676294); // VI_SUCCESS_MAX_CNT
 			// -1 because there is a /n at the end which must not be in the result
-			string returnString = Encoding.ASCII.GetString(responseBuffer.GetBuffer(), 0, (int)responseBuffer.Length - 1);
-
-            return returnString;
+			return Encoding.ASCII.GetString(responseBuffer.GetBuffer(), 0, (int)responseBuffer.Length - 1);
 		}
 
 		// reads an IEEE block with the given header, returns the payload
@@ -282,11 +280,9 @@ namespace Agilent.BasebandStudio.Visa
 
 		public void WriteManyBlocksEnd()
 		{
-			byte[] data;
 			// A single zero byte is sent with END asserted to terminate the message.
 			byte[] fake = new byte[1];
-            data = fake;
-			WriteBinary(data, 102400, true);
+			WriteBinary(fake, 102400, true);
 		}
 
 		private void WriteBinary(byte[] data, int nSegmentLength, bool end)
