@@ -184,14 +184,14 @@ namespace Agilent.SignalStudio.DynamicProxy
 
             // Properties are keyed by name, so overloaded indexers with one name collapse into a
             // single entry.
-            Hashtable properites = new Hashtable();
+            Hashtable getters = new Hashtable();
             Hashtable setters = new Hashtable();
             PropertyInfo[] pi = targetType.GetProperties(BindingFlags.Public | BindingFlags.Instance);
             foreach (PropertyInfo p in pi)
             {
                 if (p.CanRead && p.GetGetMethod() != null && p.GetGetMethod().IsVirtual)
                 {
-                    properites[p.Name] = p;
+                    getters[p.Name] = p;
                 }
                 if (p.CanWrite && p.GetSetMethod() != null && p.GetSetMethod().IsVirtual)
                 {
@@ -219,7 +219,7 @@ namespace Agilent.SignalStudio.DynamicProxy
 
                         if (propertyBuilder == null)
                         {
-                            PropertyInfo pri = properites[propName] as PropertyInfo;
+                            PropertyInfo pri = getters[propName] as PropertyInfo;
                             if (pri != null)
                             {
                                 ParameterInfo[] parameters = pri.GetIndexParameters();

@@ -51,7 +51,7 @@ namespace Agilent.SignalStudio.DynamicProxy
 				}
 				#region check parameters
 				else if( targetParameters.Length == parameters.Length ) {
-					bool flag = true;
+					bool typesMatch = true;
 					bool isReference = false;
 					// Parameters must match position by position. Value types must match exactly,
 					// while reference types may widen.
@@ -67,11 +67,11 @@ namespace Agilent.SignalStudio.DynamicProxy
 								isReference = true;
 							}
 							else {
-								flag = false;
+								typesMatch = false;
 							}
 						}
 					}
-					if( flag ) {
+					if( typesMatch ) {
 						if( isReference ) {
 							emitter = new DerivedInterceptorWithRef( table, interceptor, interceptorField );
 						}
@@ -81,12 +81,12 @@ namespace Agilent.SignalStudio.DynamicProxy
 					}
 				}
 				else if( ( targetParameters.Length + 1 ) == parameters.Length ) {
-					bool flag = true;
+					bool typesMatch = true;
 					bool isReferece = false;
 					// With one extra leading parameter, that parameter receives the target
 					// instance and must accept the declaring type.
 					if( !parameters[0].ParameterType.IsAssignableFrom( target.DeclaringType ) ) {
-						flag = false;
+						typesMatch = false;
 					}
 					for( int i = 0; i < targetParameters.Length; i++ ) {
 						Type interceptorParameter = parameters[i + 1].ParameterType;
@@ -98,11 +98,11 @@ namespace Agilent.SignalStudio.DynamicProxy
 								isReferece = true;
 							}
 							else {
-								flag = false;
+								typesMatch = false;
 							}
 						}
 					}
-					if( flag ) {
+					if( typesMatch ) {
 						if( isReferece ) {
 							emitter = new DerivedInterceptorWithRefWithTarget( table, interceptor, interceptorField );
 						}

@@ -353,13 +353,13 @@ namespace Agilent.SignalStudio.DynamicProxy
 			myTypeBuilder.AddInterfaceImplementation( typeof( IProxyTargetProvider ) );
 			{
 				// ------ implement GetProxyTarget Method -------
-				MethodBuilder getInterceptorBuilder = myTypeBuilder.DefineMethod(
+				MethodBuilder getProxyTargetBuilder = myTypeBuilder.DefineMethod(
 					"GetProxyTarget",
 					MethodAttributes.Virtual | methodFlags,
 					typeof(object),
 					new Type[0] );
 
-				ILGenerator il = getInterceptorBuilder.GetILGenerator();
+				ILGenerator il = getProxyTargetBuilder.GetILGenerator();
 
 				il.Emit(OpCodes.Ldarg_0);
 				il.Emit(OpCodes.Ldfld, targetField);

@@ -84,7 +84,7 @@ namespace Agilent.SignalStudio.DynamicProxy
 				//     int SomeLongMethod( int i1, int i2, int i3, int i4, int i5, int i6 );
 				//     into
 				//     int SomeLongMethod( byte i1, int i2, int i3, int i4, int i5, int i6 );
-				bool bInvalidType = true;
+				bool typesMatch = true;
 				bool hasRef = false;
 				for( int i=0; i<targetParams.Length; ++i)
 				{
@@ -92,8 +92,7 @@ namespace Agilent.SignalStudio.DynamicProxy
 					Type targetType = targetParams[i].ParameterType;
 					// A value type must match exactly, while a reference type may be any base
 					// type. "T&" matching T counts as a by-ref match, e.g. interceptor int& for
-					// target int. Despite its name, bInvalidType stays true only when every
-					// parameter matches.
+					// target int. typesMatch stays true only when every parameter matches.
 					if( ( targetType.IsValueType && interType != targetType ) || !interType.IsAssignableFrom( targetType ) )
 					{
 						// if Reference
@@ -104,10 +103,10 @@ namespace Agilent.SignalStudio.DynamicProxy
 							hasRef = true;
 						}
 						else
-							bInvalidType = false;
+							typesMatch = false;
 					}
 				}
-				if( bInvalidType )
+				if( typesMatch )
 				{
 					if( hasRef )
 						emitter = new ProxyInterceptorWithRef(table, interceptor, interceptorField);
@@ -118,14 +117,14 @@ namespace Agilent.SignalStudio.DynamicProxy
 			else if( targetParams.Length + 1 == interParams.Length )
 			{
 				// InstanceMethod
-				bool bInvalidType = true;
+				bool typesMatch = true;
 				bool hasRef = false;
 
 				// Here the extra first parameter receives the target, so it must accept the target
 				// method's declaring type.
 				if( !interParams[0].ParameterType.IsAssignableFrom( target.DeclaringType ) )
 				{
-					bInvalidType = false;
+					typesMatch = false;
 				}
 
 				for( int i=0; i<targetParams.Length; ++i )
@@ -142,10 +141,10 @@ namespace Agilent.SignalStudio.DynamicProxy
 							hasRef = true;
 						}
 						else
-							bInvalidType = false;
+							typesMatch = false;
 					}
 				}
-				if( bInvalidType )
+				if( typesMatch )
 				{
 					if( hasRef )
 						emitter = new ProxyInterceptorWithRef(table, interceptor,interceptorField, targetField);

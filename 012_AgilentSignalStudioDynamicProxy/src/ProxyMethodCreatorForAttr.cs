@@ -47,9 +47,9 @@ namespace Agilent.SignalStudio.DynamicProxy
 			// Emitters are collected first and emitted afterwards so the IL always runs all Pre
 			// code, then one call, then all Post code, whatever order the interceptor methods are
 			// listed in.
-			ArrayList preCallAttrs = new ArrayList();
-			ArrayList repCallAttr = new ArrayList(1);
-			ArrayList postCallAttrs = new ArrayList();
+			ArrayList preEmitters = new ArrayList();
+			ArrayList replaceEmitters = new ArrayList(1);
+			ArrayList postEmitters = new ArrayList();
 
 
 			AttributeCollection attrCol;
@@ -92,19 +92,19 @@ namespace Agilent.SignalStudio.DynamicProxy
 					emitter = this.GetEmitterPre(item, mi, table);
 					if(emitter != null)
 					{
-						preCallAttrs.Add(emitter);
+						preEmitters.Add(emitter);
 					}
 				}
 				else if(attr.Mode == EntryMode.Replace)
 				{
 					// Only the first matching Replace interceptor is kept; later ones are skipped
 					// so the body holds a single call in place of the target.
-					if(repCallAttr.Count == 0)
+					if(replaceEmitters.Count == 0)
 					{
 						emitter = this.GetEmitterReplace(item, mi, table);
 						if(emitter != null)
 						{
-							repCallAttr.Add(emitter);
+							replaceEmitters.Add(emitter);
 						}
 					}
 				}
@@ -113,7 +113,7 @@ namespace Agilent.SignalStudio.DynamicProxy
 					emitter = this.GetEmitterPost(item, mi, table);
 					if(emitter != null)
 					{
-						postCallAttrs.Add(emitter);
+						postEmitters.Add(emitter);
 					}
 				}
 				
@@ -121,7 +121,7 @@ namespace Agilent.SignalStudio.DynamicProxy
 
 
 			table.Entry = EntryMode.Pre;
-			foreach(IEmitter emitter in preCallAttrs)
+			foreach(IEmitter emitter in preEmitters)
 			{
 				emitter.Emit();
 			}
@@ -129,9 +129,9 @@ namespace Agilent.SignalStudio.DynamicProxy
 
 			// Middle
 			table.Entry = EntryMode.Replace;
-			if(repCallAttr.Count != 0)
+			if(replaceEmitters.Count != 0)
 			{
-				foreach(IEmitter emitter in repCallAttr)
+				foreach(IEmitter emitter in replaceEmitters)
 				{
 					emitter.Emit();
 				}
@@ -144,7 +144,7 @@ namespace Agilent.SignalStudio.DynamicProxy
 			
 			// Finish
 			table.Entry = EntryMode.Post;
-			foreach(IEmitter emitter in postCallAttrs)
+			foreach(IEmitter emitter in postEmitters)
 			{
 				emitter.Emit();
 			}

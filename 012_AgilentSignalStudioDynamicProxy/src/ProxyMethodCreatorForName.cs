@@ -40,9 +40,9 @@ namespace Agilent.SignalStudio.DynamicProxy
 			DataTable table = new DataTable(typeBuilder, item);
 			MethodBuilder mb = table.TargetMethodBuilder;
 
-			ArrayList preCallAttrs = new ArrayList();
-			ArrayList repCallAttr = new ArrayList(1);
-			ArrayList postCallAttrs = new ArrayList();
+			ArrayList preEmitters = new ArrayList();
+			ArrayList replaceEmitters = new ArrayList(1);
+			ArrayList postEmitters = new ArrayList();
 
 
 			AttributeCollection attrCol;
@@ -74,19 +74,19 @@ namespace Agilent.SignalStudio.DynamicProxy
 					emitter = this.GetEmitterPre(item, mi, table);
 					if(emitter != null)
 					{
-						preCallAttrs.Add(emitter);
+						preEmitters.Add(emitter);
 					}
 				}
 				else if(attr.Mode == EntryMode.Replace)
 				{
 					// Only the first matching Replace interceptor is kept, so the body holds
 					// exactly one call in place of the target.
-					if(repCallAttr.Count == 0)
+					if(replaceEmitters.Count == 0)
 					{
 						emitter = this.GetEmitterReplace(item, mi, table);
 						if(emitter != null)
 						{
-							repCallAttr.Add(emitter);
+							replaceEmitters.Add(emitter);
 						}
 					}
 				}
@@ -95,7 +95,7 @@ namespace Agilent.SignalStudio.DynamicProxy
 					emitter = this.GetEmitterPost(item, mi, table);
 					if(emitter != null)
 					{
-						postCallAttrs.Add(emitter);
+						postEmitters.Add(emitter);
 					}
 				}
 
@@ -104,7 +104,7 @@ namespace Agilent.SignalStudio.DynamicProxy
 			
 			// Begin
 			table.Entry = EntryMode.Pre;
-			foreach(IEmitter emitter in preCallAttrs)
+			foreach(IEmitter emitter in preEmitters)
 			{
 				emitter.Emit();
 			}
@@ -112,9 +112,9 @@ namespace Agilent.SignalStudio.DynamicProxy
 			
 			// Middle
 			table.Entry = EntryMode.Replace;
-			if(repCallAttr.Count != 0)
+			if(replaceEmitters.Count != 0)
 			{
-				foreach(IEmitter emitter in repCallAttr)
+				foreach(IEmitter emitter in replaceEmitters)
 				{
 					emitter.Emit();
 				}
@@ -128,7 +128,7 @@ namespace Agilent.SignalStudio.DynamicProxy
 			
 			// Finish
 			table.Entry = EntryMode.Post;
-			foreach(IEmitter emitter in postCallAttrs)
+			foreach(IEmitter emitter in postEmitters)
 			{
 				emitter.Emit();
 			}
