@@ -82,7 +82,7 @@ namespace Agilent.SignalStudio.DynamicProxy
 				}
 				else if( ( targetParameters.Length + 1 ) == parameters.Length ) {
 					bool typesMatch = true;
-					bool isReferece = false;
+					bool isReference = false;
 					// With one extra leading parameter, that parameter receives the target
 					// instance and must accept the declaring type.
 					if( !parameters[0].ParameterType.IsAssignableFrom( target.DeclaringType ) ) {
@@ -95,7 +95,7 @@ namespace Agilent.SignalStudio.DynamicProxy
 							|| !interceptorParameter.IsAssignableFrom( targetParameter ) ) {
 							string name = interceptorParameter.ToString();
 							if( name.EndsWith( "&" ) && ( interceptorParameter.GetElementType() == targetParameter ) ) {
-								isReferece = true;
+								isReference = true;
 							}
 							else {
 								typesMatch = false;
@@ -103,7 +103,7 @@ namespace Agilent.SignalStudio.DynamicProxy
 						}
 					}
 					if( typesMatch ) {
-						if( isReferece ) {
+						if( isReference ) {
 							emitter = new DerivedInterceptorWithRefWithTarget( table, interceptor, interceptorField );
 						}
 						else {

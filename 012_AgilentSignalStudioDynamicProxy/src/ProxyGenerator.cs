@@ -297,10 +297,10 @@ namespace Agilent.SignalStudio.DynamicProxy
 
 			// Interfaces of the target class are added here.
 
-			Type[] tagetInterfaces = targetField.FieldType.GetInterfaces();
+			Type[] targetInterfaces = targetField.FieldType.GetInterfaces();
 			// Interface methods are added only when not already in the list; the provider
 			// interfaces are skipped because the proxy implements them itself below.
-			foreach( Type type in tagetInterfaces )
+			foreach( Type type in targetInterfaces )
 			{
 				if( type != typeof(IInterceptorProvider) && type != typeof( IProxyTargetProvider ) )
 				{
