@@ -543,14 +543,14 @@ namespace Agilent.SignalStudio
 
             // The group separator, not the decimal one, is taken as the split between real and
             // imaginary parts; with a comma separator "1,2i" splits there.
-            char decimalSeparator = numFormat.NumberGroupSeparator[0];
-            int decimalSeparatorIndex = IndexOf(cs, decimalSeparator);
+            char groupSeparator = numFormat.NumberGroupSeparator[0];
+            int separatorIndex = IndexOf(cs, groupSeparator);
 
             if (index >= 0)
             {
-                if (decimalSeparatorIndex >= 1 && decimalSeparatorIndex < index)
+                if (separatorIndex >= 1 && separatorIndex < index)
                 {
-                    return MakeComplexF(cs, decimalSeparatorIndex, numFormat, true);
+                    return MakeComplexF(cs, separatorIndex, numFormat, true);
                 }
                 else
                 {
@@ -574,7 +574,7 @@ namespace Agilent.SignalStudio
                             return MakeComplexF(cs, i2, numFormat, true);
                     }
 
-                    Replace(cs, new char[] { 'i', 'j', decimalSeparator }, ' ');
+                    Replace(cs, new char[] { 'i', 'j', groupSeparator }, ' ');
 
                     string ss = new string(cs).Trim();
                     // A bare "i" means 1i and a lone sign means plus or minus 1i.
@@ -595,10 +595,10 @@ namespace Agilent.SignalStudio
             else
             {
                 // Without 'i', a space between two numbers splits them, so "3 4" gives 3+4i.
-                if (decimalSeparatorIndex < 0)
-                    decimalSeparatorIndex = IndexOf(cs, ' ');
+                if (separatorIndex < 0)
+                    separatorIndex = IndexOf(cs, ' ');
 
-                if (decimalSeparatorIndex < 0)
+                if (separatorIndex < 0)
                 {
                     string ss = new string(cs);
                     return new ComplexF(float.Parse(ss, numFormat), 0);
@@ -606,7 +606,7 @@ namespace Agilent.SignalStudio
                 }
                 else
                 {
-                    return MakeComplexF(cs, decimalSeparatorIndex, numFormat, false);
+                    return MakeComplexF(cs, separatorIndex, numFormat, false);
                 }
             }
         }

@@ -2799,23 +2799,23 @@ namespace Agilent.SignalStudio
                 throw new System.ArgumentNullException("waveform");
             }
 
-            double temStr = output;
+            double previousOutput = output;
             int length = waveform.GetLength(0);
             int i;
 
-            double tem1 = waveform[0];
-            double tem2 = waveform[0];
+            double max = waveform[0];
+            double min = waveform[0];
 
             // Starting from element 0, the loop tracks the largest and smallest values.
             for (i = 0; i < length - 1; i++)
             {
-                if (tem1 < waveform[i + 1])
+                if (max < waveform[i + 1])
                 {
-                    tem1 = waveform[i + 1];
+                    max = waveform[i + 1];
                 }
-                if (tem2 > waveform[i + 1])
+                if (min > waveform[i + 1])
                 {
-                    tem2 = waveform[i + 1];
+                    min = waveform[i + 1];
                 }
             }
 
@@ -2823,13 +2823,13 @@ namespace Agilent.SignalStudio
             // stretch is the larger of the maximum and the negated minimum, which is the peak
             // magnitude. output changes only when this is at least its current value, so repeated
             // calls keep a running peak.
-            if (tem1 >= -tem2)
+            if (max >= -min)
             {
-                stretch = tem1;
+                stretch = max;
             }
             else
             {
-                stretch = -tem2;
+                stretch = -min;
             }
 
             if (stretch >= output)
@@ -2838,53 +2838,53 @@ namespace Agilent.SignalStudio
             }
             else
             {
-                output = temStr;
+                output = previousOutput;
             }
 
         }
 
         public static void FindStretchFactor(Complex[] waveform, ref double output)
         {
-            double temStr = output;
+            double previousOutput = output;
             int length = waveform.Length;
             int i;
 
             // Starting at 0, the peak measure is never negative, even when every component is
             // positive.
-            double tem1 = 0.0;
-            double tem2 = 0.0;
+            double max = 0.0;
+            double min = 0.0;
 
             for (i = 0; i < length; i++)
             {
-                if (tem1 < waveform[i].Real)
+                if (max < waveform[i].Real)
                 {
-                    tem1 = waveform[i].Real;
+                    max = waveform[i].Real;
                 }
 
-                if (tem1 < waveform[i].Imag)
+                if (max < waveform[i].Imag)
                 {
-                    tem1 = waveform[i].Imag;
+                    max = waveform[i].Imag;
                 }
 
-                if (tem2 > waveform[i].Real)
+                if (min > waveform[i].Real)
                 {
-                    tem2 = waveform[i].Real;
+                    min = waveform[i].Real;
                 }
 
-                if (tem2 > waveform[i].Imag)
+                if (min > waveform[i].Imag)
                 {
-                    tem2 = waveform[i].Imag;
+                    min = waveform[i].Imag;
                 }
             }
 
             double stretch;
-            if (tem1 >= -tem2)
+            if (max >= -min)
             {
-                stretch = tem1;
+                stretch = max;
             }
             else
             {
-                stretch = -tem2;
+                stretch = -min;
             }
 
             if (stretch >= output)
@@ -2893,7 +2893,7 @@ namespace Agilent.SignalStudio
             }
             else
             {
-                output = temStr;
+                output = previousOutput;
             }
 
         }
@@ -3276,25 +3276,25 @@ namespace Agilent.SignalStudio
             Type destType = dest.GetType();
             // Only properties of the shared type are copied: whichever of src or dest is the base
             // type, or else their common direct base if that base is not object.
-            Type drivedType;
+            Type sharedType;
             if (srcType.IsAssignableFrom(destType))
             {
-                drivedType = srcType;
+                sharedType = srcType;
             }
             else if (destType.IsAssignableFrom(srcType))
             {
-                drivedType = destType;
+                sharedType = destType;
             }
             else if (srcType.BaseType.Equals(destType.BaseType) && srcType.BaseType.Equals(typeof(object)) == false)
             {
-                drivedType = srcType.BaseType;
+                sharedType = srcType.BaseType;
             }
             else
             {
                 throw new ArgumentOutOfRangeException("src", "Type doesn't match");
             }
 
-            PropertyInfo[] srcPIs = drivedType.GetProperties(BindingFlags.Public | BindingFlags.Instance);
+            PropertyInfo[] srcPIs = sharedType.GetProperties(BindingFlags.Public | BindingFlags.Instance);
             for (int i = 0; i < srcPIs.Length; i++)
             {
                 PropertyInfo pi = srcPIs[i];
