@@ -800,7 +800,7 @@ namespace Agilent.SignalStudio
             // skipped, and bufIndex counts only the bytes completed.
             byte[] buf = new byte[(hex.Length + 1) >> 1];  //might be one byte larger than necessary, but won't matter; will fix before exiting
             int bufIndex = 0;
-            bool hightNibble = true;
+            bool highNibble = true;
             int curByte = 0;
 
             for (int i = 0; i < hex.Length; i++)
@@ -808,7 +808,7 @@ namespace Agilent.SignalStudio
                 char digit = hex[i];
                 if ((digit >= '0') && (digit <= '9'))
                 {
-                    if (hightNibble)
+                    if (highNibble)
                     {
                         curByte = (digit - '0') << 4;
                     }
@@ -819,11 +819,11 @@ namespace Agilent.SignalStudio
                     }
                     // A byte is stored only once its low nibble arrives. A trailing lone nibble is
                     // dropped, so "ABC" gives just 0xAB.
-                    hightNibble = !hightNibble;
+                    highNibble = !highNibble;
                 }
                 else if ((digit >= 'A') && (digit <= 'F'))
                 {
-                    if (hightNibble)
+                    if (highNibble)
                     {
                         curByte = (digit - 'A' + 10) << 4;
                     }
@@ -832,11 +832,11 @@ namespace Agilent.SignalStudio
                         curByte |= (digit - 'A' + 10);
                         buf[bufIndex++] = (byte)curByte;
                     }
-                    hightNibble = !hightNibble;
+                    highNibble = !highNibble;
                 }
                 else if ((digit >= 'a') && (digit <= 'f'))
                 {
-                    if (hightNibble)
+                    if (highNibble)
                     {
                         curByte = (digit - 'a' + 10) << 4;
                     }
@@ -845,7 +845,7 @@ namespace Agilent.SignalStudio
                         curByte |= (digit - 'a' + 10);
                         buf[bufIndex++] = (byte)curByte;
                     }
-                    hightNibble = !hightNibble;
+                    highNibble = !highNibble;
                 }
             }
 
