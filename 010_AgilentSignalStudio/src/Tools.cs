@@ -780,7 +780,7 @@ namespace Agilent.SignalStudio
             {
                 throw new ArgumentNullException("path");
             }
-            float[] bytes = new float[0];
+            float[] values = new float[0];
 
             if (File.Exists(path))
             {
@@ -790,17 +790,17 @@ namespace Agilent.SignalStudio
                 int c = (int)fs.Length;
                 // Trailing bytes beyond a multiple of 4 are ignored. Floats are read
                 // little-endian.
-                bytes = new float[c/4];
+                values = new float[c/4];
                 using (br)
                 {
                     for (int i = 0; i < c / 4; i++)
                     {
-                        bytes[i] = br.ReadSingle();
+                        values[i] = br.ReadSingle();
                     }
                 }
             }
 
-            return bytes;
+            return values;
         }
 #endregion
 #region 文本文件操作
@@ -873,15 +873,15 @@ namespace Agilent.SignalStudio
             // The reader is not inside a using block, so an exception while reading leaves the
             // file open until finalization.
             StreamReader streamReader = new StreamReader(path);
-            System.Collections.Specialized.StringCollection tempScollection = new System.Collections.Specialized.StringCollection();
-            string tempString;
-            while ((tempString = streamReader.ReadLine()) != null)
+            System.Collections.Specialized.StringCollection lines = new System.Collections.Specialized.StringCollection();
+            string line;
+            while ((line = streamReader.ReadLine()) != null)
             {
-                tempScollection.Add(tempString);
+                lines.Add(line);
             }
             streamReader.Close();
-            string[] returnArray = new string[tempScollection.Count];
-            tempScollection.CopyTo(returnArray, 0);
+            string[] returnArray = new string[lines.Count];
+            lines.CopyTo(returnArray, 0);
 
             return returnArray;
         }
