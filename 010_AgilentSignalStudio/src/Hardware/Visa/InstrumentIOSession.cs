@@ -264,10 +264,10 @@ namespace Agilent.BasebandStudio.Visa
 
             long iq_len = data.Length;
 
-            string numberWithExponentCommaWith = command + "#" + ((int)(Math.Log10((double)iq_len) + 1)).ToString() + iq_len.ToString();
-            byte[] numberWithExponentCommaWithLen = System.Text.Encoding.ASCII.GetBytes(numberWithExponentCommaWith);
+            string strBlockDef = command + "#" + ((int)(Math.Log10((double)iq_len) + 1)).ToString() + iq_len.ToString();
+            byte[] baBlockHeader = System.Text.Encoding.ASCII.GetBytes(strBlockDef);
 
-            ostr.Write(numberWithExponentCommaWithLen, 0, numberWithExponentCommaWithLen.Length);
+            ostr.Write(baBlockHeader, 0, baBlockHeader.Length);
             ostr.Write(data, 0, data.Length);
             // A zero byte and a newline follow the block, as WriteManyBlocksEnd does.
             ostr.WriteByte((byte)0);                                    // write a zero-length termination character
@@ -287,10 +287,10 @@ namespace Agilent.BasebandStudio.Visa
 
             System.IO.Stream ostr = m_scpiOut.BaseStream;
 
-            string numberWithExponentCommaWith = command + "#" + ((int)(Math.Log10((double)totalBytes) + 1)).ToString() + totalBytes.ToString();
-            byte[] numberWithExponentCommaWithLen = System.Text.Encoding.ASCII.GetBytes(numberWithExponentCommaWith);
+            string strBlockDef = command + "#" + ((int)(Math.Log10((double)totalBytes) + 1)).ToString() + totalBytes.ToString();
+            byte[] baBlockHeader = System.Text.Encoding.ASCII.GetBytes(strBlockDef);
 
-            ostr.Write(numberWithExponentCommaWithLen, 0, numberWithExponentCommaWithLen.Length);
+            ostr.Write(baBlockHeader, 0, baBlockHeader.Length);
             ostr.Write(data, 0, data.Length);
 
             System.DateTime dtend_ = System.DateTime.Now;

@@ -50,13 +50,13 @@ namespace Agilent.BasebandStudio.Visa
 		{
 			// Holds the resources obtained so far. On the first failure each of them is released,
 			// so either all of the resources are held or none is.
-			ArrayList	acquireder = new ArrayList();
+			ArrayList	acquired = new ArrayList();
 			foreach (Resource r in resources) {
 				bool	wasItAcquired = r.Acquire(timeout);
 				if (wasItAcquired) {
-					acquireder.Add(r);
+					acquired.Add(r);
 				} else {
-					foreach (Resource seenAcquired in acquireder) {
+					foreach (Resource seenAcquired in acquired) {
 						seenAcquired.Release();
 					}
 					return false;

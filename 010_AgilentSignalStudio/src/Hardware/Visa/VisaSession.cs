@@ -302,24 +302,24 @@ namespace Agilent.BasebandStudio.Visa
 				int nMainPieces = (int)Math.Floor((double)nDataLength / nSegmentLength);
 				int nRest = nDataLength - nMainPieces * nSegmentLength;
 
-				byte[] ediSplitData = new byte[nSegmentLength];
-				int edoOffset = 0;
-				for (int edo = 0; edo < nMainPieces; edo++)
+				byte[] segment = new byte[nSegmentLength];
+				int offset = 0;
+				for (int piece = 0; piece < nMainPieces; piece++)
 				{
-					if (edo == nMainPieces-1 && nRest <= 0)
+					if (piece == nMainPieces-1 && nRest <= 0)
 						SendEndEnable = end;
-					Buffer.BlockCopy(data, edoOffset, ediSplitData, 0, nSegmentLength);
-					status = VisaInterop.Write(_Session, ediSplitData, (uint)(nSegmentLength), out returnCount);
+					Buffer.BlockCopy(data, offset, segment, 0, nSegmentLength);
+					status = VisaInterop.Write(_Session, segment, (uint)(nSegmentLength), out returnCount);
 					CheckStatus(status);
-					edoOffset += nSegmentLength;
+					offset += nSegmentLength;
 				}
 
 				SendEndEnable = end;
 				if (nRest > 0)
 				{
-                    byte[] ediSplitData2 = new byte[nSegmentLength];
-                    Buffer.BlockCopy(data, edoOffset, ediSplitData2, 0, nRest);
-					status = VisaInterop.Write(_Session, ediSplitData2, (uint)nRest, out returnCount);
+                    byte[] restSegment = new byte[nSegmentLength];
+                    Buffer.BlockCopy(data, offset, restSegment, 0, nRest);
+					status = VisaInterop.Write(_Session, restSegment, (uint)nRest, out returnCount);
 					CheckStatus(status);
 				}
 			}
