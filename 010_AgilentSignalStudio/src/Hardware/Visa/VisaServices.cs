@@ -86,8 +86,7 @@ namespace Agilent.BasebandStudio.Visa
 			hostnameOrIp = "";
 			port = -1;
 
-			string trimmedResourceName = visaResourceName;
-			string[] splitResourceName = trimmedResourceName.Split(':');
+			string[] splitResourceName = visaResourceName.Split(':');
 			// Splitting on single ':' turns "TCPIP0::h::5025::SOCKET" into TCPIP0, "", h, "",
 			// 5025, SOCKET. That is why the host is at index 2 and the port at index 4.
 			if ( splitResourceName.Length >= 5 )
