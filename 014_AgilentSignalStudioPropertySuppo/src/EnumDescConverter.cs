@@ -95,9 +95,9 @@ namespace Agilent.SignalStudio.PropertySupport
         /// For each field, its Description is checked before its name. When no field matches, the
         /// text itself is returned, so callers may get a string instead of an enum value.
         /// </summary>
-        public static object GetEnumValue(Type value, string description)
+        public static object GetEnumValue(Type type, string description)
         {
-            FieldInfo[] fieldInfoArray = value.GetFields();
+            FieldInfo[] fieldInfoArray = type.GetFields();
 
             foreach (FieldInfo fieldInfo in fieldInfoArray)
             {

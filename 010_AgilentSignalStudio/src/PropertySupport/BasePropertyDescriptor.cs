@@ -77,17 +77,17 @@ namespace Agilent.SignalStudio.PropertySupport
                  * if we have a converter, convert value to a string
                  * with invariant culture and compare.
                  */
-                bool sameAsDefault = !value.ToString().Equals(defaultStr.Value);
+                bool differsFromDefault = !value.ToString().Equals(defaultStr.Value);
                 if (Converter != null) {
                     try {
                         string converted = Converter.ConvertToInvariantString(value);
                         if (converted != null) {
-                            sameAsDefault = !converted.Equals(defaultStr.Value);
+                            differsFromDefault = !converted.Equals(defaultStr.Value);
                         }
                     } catch { }
                 }
 
-                return sameAsDefault;
+                return differsFromDefault;
             }
             return true;
         }

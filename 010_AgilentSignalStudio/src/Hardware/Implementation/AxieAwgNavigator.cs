@@ -68,18 +68,18 @@ namespace Agilent.SignalStudio.Hardware.Implementation
         AxieAwgDacFormat Dac1Format1 = AxieAwgDacFormat.NRZ;
         AxieAwgDacFormat Dac2Format2 = AxieAwgDacFormat.NRZ;
         double Dac1Voltage1 = 0.7;
-        double Dac1Voltage2 = 0.7;
+        double Dac2Voltage2 = 0.7;
         double Dac1VoltageOffset1 = 0.0;
-        double Dac1VoltageOffset2 = 0.0;
+        double Dac2VoltageOffset2 = 0.0;
         double Output1DiffOffset1 = 0;
-        double Output1DiffOffset2 = 0;
+        double Output2DiffOffset2 = 0;
         double FineDelay1 = 0.0;
         double FineDelay2 = 0.0;
         double CoarseDelay1 = 0.0;
         double CoarseDelay2 = 0.0;
         double chskew = 0.0;
         bool Arm1ReducedNoiseFloor1 = true;
-        bool Arm1ReducedNoiseFloor2 = true;
+        bool Arm2ReducedNoiseFloor2 = true;
         double carrier1Frequency = 1e9;
         double carrier2Frequency = 1e9;
         double m_carrier1Scale = 2.82;
@@ -545,11 +545,11 @@ namespace Agilent.SignalStudio.Hardware.Implementation
         {
             get
             {
-                return Dac1Voltage2;
+                return Dac2Voltage2;
             }
             set
             {
-                Dac1Voltage2 = value;
+                Dac2Voltage2 = value;
             }
         }
         [RtfDescription("AxieAwgOutputVoltageOffset")]
@@ -579,11 +579,11 @@ namespace Agilent.SignalStudio.Hardware.Implementation
         {
             get
             {
-                return Dac1VoltageOffset2;
+                return Dac2VoltageOffset2;
             }
             set
             {
-                Dac1VoltageOffset2 = value;
+                Dac2VoltageOffset2 = value;
             }
         }
         [RtfDescription("AxieAwgDifferentialOffset")]
@@ -611,11 +611,11 @@ namespace Agilent.SignalStudio.Hardware.Implementation
         {
             get
             {
-                return Output1DiffOffset2;
+                return Output2DiffOffset2;
             }
             set
             {
-                Output1DiffOffset2 = value;
+                Output2DiffOffset2 = value;
             }
         }
         [RtfDescription("AxieAwgFineDelay")]
@@ -713,11 +713,11 @@ namespace Agilent.SignalStudio.Hardware.Implementation
         {
             get
             {
-                return Arm1ReducedNoiseFloor2;
+                return Arm2ReducedNoiseFloor2;
             }
             set
             {
-                Arm1ReducedNoiseFloor2 = value;
+                Arm2ReducedNoiseFloor2 = value;
             }
         }
         [RtfDescription("AxieAwgCarrierFrequency")]

@@ -219,23 +219,21 @@ namespace Agilent.SignalStudio.Hardware.Implementation {
         private ArrayList FilterPropertyInfo (PropertyInfo[] propertyInfo)
         {
             ArrayList al = new ArrayList(propertyInfo.Length);
-            bool add;
+            bool excluded;
             int i;	
             foreach (PropertyInfo pi in propertyInfo)
             {
-                // Here "add" is true when the name is excluded, so only properties left false are
-                // kept.
-                add = false;
+                excluded = false;
                 // integrate all properties which are not filtered
                 for (i = 0; i < excludedProperty.Length; i++)
                 {
                     if (excludedProperty[i] == pi.Name)
                     {
-                        add = true;
+                        excluded = true;
                         break;
                     }
                 }
-                if (!add)
+                if (!excluded)
                 {
                     al.Add(pi);
                 }

@@ -345,13 +345,12 @@ namespace Agilent.SignalStudio.Hardware.Implementation
                 this.AxieAwgNavigator.ExternalFrequencyRaster = 7.2e9;
             }
 
-            double to;
-            double from; 
+            double lowerLimit;
+            double upperLimit; 
 
-            // from is the upper bound and to is the lower bound. 1.4 / 0.2 apply only if the route
-            // is none of the three listed.
-            from = 1.4;
-            to = 0.2;
+            // 1.4 / 0.2 apply only if the route is none of the three listed.
+            upperLimit = 1.4;
+            lowerLimit = 0.2;
 
             // Both channels' DAC voltages are clamped by the limits for Output1Route's route.
             AxieAwgOutputRoute route = this.AxieAwgNavigator.Output1Route;
@@ -359,54 +358,54 @@ namespace Agilent.SignalStudio.Hardware.Implementation
             switch (route)
             {
                 case AxieAwgOutputRoute.Direct:
-                    from = 0.7;
-                    to = 0.1;
+                    upperLimit = 0.7;
+                    lowerLimit = 0.1;
                     break;
                 case AxieAwgOutputRoute.DC:
-                    from = 1.0;
-                    to = 0.15;
+                    upperLimit = 1.0;
+                    lowerLimit = 0.15;
                     break;
                 case AxieAwgOutputRoute.AC:
-                    from = 2.0;
-                    to = 0.2;
+                    upperLimit = 2.0;
+                    lowerLimit = 0.2;
                     break;
             }
 
-            if (this.AxieAwgNavigator.Dac1Voltage < to)
+            if (this.AxieAwgNavigator.Dac1Voltage < lowerLimit)
             {
-                this.AxieAwgNavigator.Dac1Voltage = to;
+                this.AxieAwgNavigator.Dac1Voltage = lowerLimit;
             }
 
-            if (this.AxieAwgNavigator.Dac1Voltage > from)
+            if (this.AxieAwgNavigator.Dac1Voltage > upperLimit)
             {
-                this.AxieAwgNavigator.Dac1Voltage = from;
+                this.AxieAwgNavigator.Dac1Voltage = upperLimit;
             }
 
-            if (this.AxieAwgNavigator.Dac2Voltage < to)
+            if (this.AxieAwgNavigator.Dac2Voltage < lowerLimit)
             {
-                this.AxieAwgNavigator.Dac2Voltage = to;
+                this.AxieAwgNavigator.Dac2Voltage = lowerLimit;
             }
 
-            if (this.AxieAwgNavigator.Dac2Voltage > from)
+            if (this.AxieAwgNavigator.Dac2Voltage > upperLimit)
             {
-                this.AxieAwgNavigator.Dac2Voltage = from;
+                this.AxieAwgNavigator.Dac2Voltage = upperLimit;
             }
 
-            // The offset bounds reuse from and to; a route that is not listed keeps the voltage
-            // bounds set above.
+            // The offset bounds reuse upperLimit and lowerLimit; a route that is not listed keeps
+            // the voltage bounds set above.
             switch (this.AxieAwgNavigator.Output1Route)
             {
                 case AxieAwgOutputRoute.Direct:
-                    from = 0.02;
-                    to = -0.02;
+                    upperLimit = 0.02;
+                    lowerLimit = -0.02;
                     break;
                 case AxieAwgOutputRoute.DC:
-                    from = 1.0;
-                    to = -0.5;
+                    upperLimit = 1.0;
+                    lowerLimit = -0.5;
                     break;
                 case AxieAwgOutputRoute.AC:
-                    from = 2.0;
-                    to = 0.2;
+                    upperLimit = 2.0;
+                    lowerLimit = 0.2;
                     break;
             }
 
@@ -414,24 +413,24 @@ namespace Agilent.SignalStudio.Hardware.Implementation
             // used.
             if (this.AxieAwgNavigator.Output1Route != AxieAwgOutputRoute.AC)
             {
-                if (this.AxieAwgNavigator.Dac1VoltageOffset < to)
+                if (this.AxieAwgNavigator.Dac1VoltageOffset < lowerLimit)
                 {
-                    this.AxieAwgNavigator.Dac1VoltageOffset = to;
+                    this.AxieAwgNavigator.Dac1VoltageOffset = lowerLimit;
                 }
 
-                if (this.AxieAwgNavigator.Dac1VoltageOffset > from)
+                if (this.AxieAwgNavigator.Dac1VoltageOffset > upperLimit)
                 {
-                    this.AxieAwgNavigator.Dac1VoltageOffset = from;
+                    this.AxieAwgNavigator.Dac1VoltageOffset = upperLimit;
                 }
 
-                if (this.AxieAwgNavigator.Dac2VoltageOffset < to)
+                if (this.AxieAwgNavigator.Dac2VoltageOffset < lowerLimit)
                 {
-                    this.AxieAwgNavigator.Dac2VoltageOffset = to;
+                    this.AxieAwgNavigator.Dac2VoltageOffset = lowerLimit;
                 }
 
-                if (this.AxieAwgNavigator.Dac2VoltageOffset > from)
+                if (this.AxieAwgNavigator.Dac2VoltageOffset > upperLimit)
                 {
-                    this.AxieAwgNavigator.Dac2VoltageOffset = from;
+                    this.AxieAwgNavigator.Dac2VoltageOffset = upperLimit;
                 }
             }
 
