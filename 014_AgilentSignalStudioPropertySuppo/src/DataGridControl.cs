@@ -405,14 +405,14 @@ namespace Agilent.SignalStudio.PropertySupport
             // Assumes the grid has at least one table style with a column at the current index.
             DataGridColumnStyle style = dataGrid.TableStyles[0].GridColumnStyles[columnIndex];
             // Only list data sources are handled, and the first item's type stands for every row.
-            IList object1 = dataGrid.DataSource as IList;
-            if (object1 != null && object1.Count != 0)
+            IList dataSource = dataGrid.DataSource as IList;
+            if (dataSource != null && dataSource.Count != 0)
             {
-                Type type = object1[0].GetType();
+                Type type = dataSource[0].GetType();
                 // For items implementing IProxyTargetProvider, the property is looked up on the
                 // base type.
-                Type _type = type.GetInterface("IProxyTargetProvider");
-                if (_type != null)
+                Type proxyTargetInterface = type.GetInterface("IProxyTargetProvider");
+                if (proxyTargetInterface != null)
                 {
                     type = type.BaseType;
                 }

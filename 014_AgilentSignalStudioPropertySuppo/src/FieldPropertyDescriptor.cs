@@ -64,10 +64,10 @@ namespace Agilent.SignalStudio.PropertySupport
             {
                 ReadOnly = readOnlyAttribute.IsReadOnly;
             }
-            DefaultValueAttribute daValueAttribute = this.Attributes[typeof(DefaultValueAttribute)] as DefaultValueAttribute;
-            if (daValueAttribute != null)
+            DefaultValueAttribute defaultValueAttribute = this.Attributes[typeof(DefaultValueAttribute)] as DefaultValueAttribute;
+            if (defaultValueAttribute != null)
             {
-                DefaultValue = daValueAttribute.Value;
+                DefaultValue = defaultValueAttribute.Value;
             }
             else
             {

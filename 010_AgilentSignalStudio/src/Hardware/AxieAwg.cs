@@ -77,8 +77,8 @@ namespace Agilent.SignalStudio.Hardware
         /// <returns>instrument model name</returns>
         public virtual string GetModelInstrument()
         {
-            string temp = this.Query("*IDN?");
-            if (string.IsNullOrEmpty(temp))
+            string idn = this.Query("*IDN?");
+            if (string.IsNullOrEmpty(idn))
             {
                 return string.Empty;
             }
@@ -86,7 +86,7 @@ namespace Agilent.SignalStudio.Hardware
             // The model is taken from the second comma-separated field of the identification
             // reply. A reply with no comma throws IndexOutOfRangeException rather than returning
             // empty.
-            string temp2 = temp.Split(new char[] { ',' })[1].Trim();
+            string temp2 = idn.Split(new char[] { ',' })[1].Trim();
             return temp2; 
         }
 

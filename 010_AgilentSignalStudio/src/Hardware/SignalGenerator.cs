@@ -686,11 +686,11 @@ namespace Agilent.SignalStudio.Hardware
             // differences in the reply stop a match. Unmatched names stay false.
             string[] options = s.Split(',');
 
-            foreach (string i in options)
+            foreach (string installedOption in options)
             {
                 for (int j = 0; j < option.Length; j++)
                 {
-                    if (i == option[j])
+                    if (installedOption == option[j])
                     {
                         b[j] = true;
                     }

@@ -450,14 +450,14 @@ namespace Agilent.SignalStudio.Hardware.Implementation
 						ListViewItem item = new ListViewItem();
 						for(int i = 0; i < pdc.Count; i++)
 						{
-							object o1 = pdc[i].GetValue(o);
+							object propertyValue = pdc[i].GetValue(o);
 							// ToString runs before the converter check, so a property returning
 							// null throws here even if its converter could handle null.
-							string s = o1.ToString();
+							string s = propertyValue.ToString();
 							TypeConverter convert = pdc[i].Converter;
 							if(convert != null && convert.CanConvertTo(typeof(string)))
 							{
-								s = convert.ConvertToString(o1);
+								s = convert.ConvertToString(propertyValue);
 							}
 
 							// The first property becomes the item text and the rest become

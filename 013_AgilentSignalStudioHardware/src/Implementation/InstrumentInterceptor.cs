@@ -207,10 +207,10 @@ namespace Agilent.SignalStudio.Hardware.Implementation
 					NumValueAttribute attribute = this.hashNameNumValue[propertyName] as NumValueAttribute;
 					if(attribute == null)
 					{
-						NumValueAttribute[] attries = pi.GetCustomAttributes(typeof(NumValueAttribute), true) as NumValueAttribute[];
-						if(attries != null && attries.Length > 0)
+						NumValueAttribute[] numValues = pi.GetCustomAttributes(typeof(NumValueAttribute), true) as NumValueAttribute[];
+						if(numValues != null && numValues.Length > 0)
 						{
-							attribute = attries[0];
+							attribute = numValues[0];
 						}
 						else
 						{
@@ -263,15 +263,15 @@ namespace Agilent.SignalStudio.Hardware.Implementation
 			PropertyInfo pi = type.GetProperty(propertyName);
 			if(pi != null)
 			{
-				DefaultValueAttribute[] attries = pi.GetCustomAttributes(typeof(DefaultValueAttribute), true) as DefaultValueAttribute[];
-				if(attries != null && attries.Length > 0)
+				DefaultValueAttribute[] defaultValues = pi.GetCustomAttributes(typeof(DefaultValueAttribute), true) as DefaultValueAttribute[];
+				if(defaultValues != null && defaultValues.Length > 0)
 				{
-					return attries[0].Value;
+					return defaultValues[0].Value;
 				}
-				NumValueAttribute[] numValuies = pi.GetCustomAttributes(typeof(NumValueAttribute), true) as NumValueAttribute[];
-				if(numValuies != null && numValuies.Length > 0)
+				NumValueAttribute[] numValues = pi.GetCustomAttributes(typeof(NumValueAttribute), true) as NumValueAttribute[];
+				if(numValues != null && numValues.Length > 0)
 				{
-					return Convert.ChangeType(numValuies[0].Value, pi.PropertyType);
+					return Convert.ChangeType(numValues[0].Value, pi.PropertyType);
 				}
 
 				if(pi.PropertyType == typeof(string))

@@ -233,10 +233,10 @@ namespace Agilent.SignalStudio.Hardware.Implementation
 
 						// The clamped decimal is converted back to the parameter's own type so
 						// SetValue accepts it, for example 20.0M back to a double 20.0.
-						object ret = Convert.ChangeType(numValueFromTable.Value, parameter.GetType());
+						object clampedValue = Convert.ChangeType(numValueFromTable.Value, parameter.GetType());
 						// This goes through reflection on the target object, so it writes the
 						// limited value without passing through this set interceptor again.
-						memberProperty.SetValue(context.Target, ret, null);
+						memberProperty.SetValue(context.Target, clampedValue, null);
 						break;
 					default:
 						break;

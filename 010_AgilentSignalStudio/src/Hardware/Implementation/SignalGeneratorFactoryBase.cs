@@ -212,17 +212,17 @@ namespace Agilent.SignalStudio.Hardware.Implementation
                     PropertyInfo pInfo = type.GetProperty(name);
                     if (pInfo.CanRead && pInfo.CanWrite)
                     {
-                        object tempObj = pInfo.GetValue(proxy, null);
+                        object currentValue = pInfo.GetValue(proxy, null);
                         NumValueAttribute numValue = item.Value as NumValueAttribute;
                         // The conversion uses the invariant culture so that decimal separators do
                         // not depend on the user's locale.
-                        numValue.Value = (decimal)Convert.ChangeType(tempObj, typeof(decimal), CultureInfo.InvariantCulture);
+                        numValue.Value = (decimal)Convert.ChangeType(currentValue, typeof(decimal), CultureInfo.InvariantCulture);
                         //reassign to instrument property to meet range criteria
-                        if (!tempObj.Equals(Convert.ChangeType(numValue.Value, tempObj.GetType(), CultureInfo.InvariantCulture)))
+                        if (!currentValue.Equals(Convert.ChangeType(numValue.Value, currentValue.GetType(), CultureInfo.InvariantCulture)))
                         {
                             // The original value is written back through the proxy setter, so the
                             // interceptor applies its range check.
-                            pInfo.SetValue(proxy, tempObj, null);
+                            pInfo.SetValue(proxy, currentValue, null);
                         }
                     }
                 }

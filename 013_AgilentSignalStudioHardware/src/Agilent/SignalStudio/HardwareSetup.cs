@@ -351,8 +351,8 @@ namespace Agilent.SignalStudio.Hardware
             {
                 if (s_InternalSyncObject == null)
                 {
-                    object obj2 = new object();
-                    System.Threading.Interlocked.CompareExchange(ref s_InternalSyncObject, obj2, null);
+                    object obj = new object();
+                    System.Threading.Interlocked.CompareExchange(ref s_InternalSyncObject, obj, null);
                 }
                 return s_InternalSyncObject;
             }
