@@ -2064,7 +2064,7 @@ namespace Agilent.SignalStudio.Hardware
             // Scaling by 1/maxValue normalizes the data so the peak sample reaches full scale. An
             // all-zero waveform makes maxValue zero and the scale factor infinite.
             Function.ComplexToEsgWave(waveform, 0, waveBytes, 0,
-                waveform.Length, (double)1/(double)maxValue);
+                waveform.Length, 1/maxValue);
             
             Download(waveformName, waveBytes, select);
         }

@@ -143,13 +143,13 @@ namespace Agilent.SignalStudio.PropertySupport
                         short   val = (short)value;
                         // A short is sign-extended to int, but SetBitsFromInt32 masks the value
                         // down to count[i] bits, so the extra high bits never reach the buffer.
-                        SetBitsFromInt32(data, index, bitOffset, (short)val, count[i]);
+                        SetBitsFromInt32(data, index, bitOffset, val, count[i]);
                         bitOffset += count[i];
                     }
                     else if (value is ushort)
                     {
                         ushort  val = (ushort)value;
-                        SetBitsFromInt32(data, index, bitOffset, (ushort)val, count[i]);
+                        SetBitsFromInt32(data, index, bitOffset, val, count[i]);
                         bitOffset += count[i];
                     }
                     else if (value is long)
@@ -217,7 +217,7 @@ namespace Agilent.SignalStudio.PropertySupport
                     }
                     else if (type == typeof(int))
                     {
-                        int val = (int)value;
+                        int val = value;
                         DoSetValue(obj, i, val);
                         bitOffset += count[i];
                     }

@@ -132,7 +132,7 @@ namespace Agilent.SignalStudio.Hardware.Implementation
 		[System.Diagnostics.Conditional("DEBUG")]
 		public void PostSend (MethodContext context)
 		{
-			Console.WriteLine(((object[])context.Parameter)[0]);
+			Console.WriteLine(context.Parameter[0]);
 		}
 
 		///<summary>
@@ -142,7 +142,7 @@ namespace Agilent.SignalStudio.Hardware.Implementation
 		[NameFilter("Query$", EntryMode.Post)]
 		public void PostQuery (MethodContext context)
 		{
-			Console.WriteLine(((object[])context.Parameter)[0]);
+			Console.WriteLine(context.Parameter[0]);
 		}
 
 		#region Pre and Post Property Set
@@ -184,7 +184,7 @@ namespace Agilent.SignalStudio.Hardware.Implementation
 		public void PostSet (MethodContext context)
 		{
 			//verify the parameter is a numerical value, if so then trigger range verification by setting the value again.
-			object parameter = ((object[])context.Parameter)[0];
+			object parameter = context.Parameter[0];
 
 			// Enums are value types with an integral type code, so they are excluded here to keep
 			// them out of numeric limiting.
