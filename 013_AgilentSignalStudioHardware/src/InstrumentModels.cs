@@ -358,8 +358,7 @@ namespace Agilent.SignalStudio.Hardware
                     numeric.ValidateText();
                     // The parsed decimal from the numeric control is returned as a double because
                     // this type converter serves double properties.
-                    double v = (double)numeric.Value;
-                    return v;
+                    return (double)numeric.Value;
                 }
                 return base.ConvertFrom(context, culture, value);
             }

@@ -37,8 +37,7 @@ namespace Agilent.SignalStudio.PropertySupport
         /// </summary>
         public object Compute(string s)
         {
-            object o = dataTable.Compute(s, string.Empty);
-            return o;
+            return dataTable.Compute(s, string.Empty);
         }
     }
 }

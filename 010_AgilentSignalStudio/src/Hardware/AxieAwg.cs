@@ -86,8 +86,7 @@ namespace Agilent.SignalStudio.Hardware
             // The model is taken from the second comma-separated field of the identification
             // reply. A reply with no comma throws IndexOutOfRangeException rather than returning
             // empty.
-            string temp2 = idn.Split(new char[] { ',' })[1].Trim();
-            return temp2; 
+            return idn.Split(new char[] { ',' })[1].Trim();
         }
 
         /// <summary>
@@ -249,8 +248,7 @@ namespace Agilent.SignalStudio.Hardware
         {
             get
             {
-                double numberData = this.QueryNumber(":ROSC:FREQ?");
-                return numberData;
+                return this.QueryNumber(":ROSC:FREQ?");
             }
 
             set
@@ -268,8 +266,7 @@ namespace Agilent.SignalStudio.Hardware
         {
             get
             {
-                double numberData = this.QueryNumber("FREQuency:RASTer?");
-                return numberData;
+                return this.QueryNumber("FREQuency:RASTer?");
             }
 
             set
@@ -286,8 +283,7 @@ namespace Agilent.SignalStudio.Hardware
         {
             get
             {
-                double numberData = this.QueryNumber("FREQuency:RASTer:EXTernal?");
-                return numberData;
+                return this.QueryNumber("FREQuency:RASTer:EXTernal?");
             }
 
             set
@@ -706,8 +702,7 @@ namespace Agilent.SignalStudio.Hardware
         {
             get
             {
-                double numberData = this.QueryNumber(":DAC1:VOLTage:AMPLitude?");
-                return numberData;
+                return this.QueryNumber(":DAC1:VOLTage:AMPLitude?");
             }
 
             set
@@ -725,8 +720,7 @@ namespace Agilent.SignalStudio.Hardware
         {
             get
             {
-                double numberData = this.QueryNumber(":DAC2:VOLTage:AMPLitude?");
-                return numberData;
+                return this.QueryNumber(":DAC2:VOLTage:AMPLitude?");
             }
 
             set
@@ -744,8 +738,7 @@ namespace Agilent.SignalStudio.Hardware
         {
             get
             {
-                double numberData = this.QueryNumber(":DAC1:VOLT:OFFS?");
-                return numberData;
+                return this.QueryNumber(":DAC1:VOLT:OFFS?");
             }
 
             set
@@ -763,8 +756,7 @@ namespace Agilent.SignalStudio.Hardware
         {
             get
             {
-                double numberData = this.QueryNumber(":DAC2:VOLT:OFFS?");
-                return numberData;
+                return this.QueryNumber(":DAC2:VOLT:OFFS?");
             }
 
             set
@@ -782,8 +774,7 @@ namespace Agilent.SignalStudio.Hardware
         {
             get
             {
-                double numberData = this.QueryNumber(":OUTP1:DIOF?");
-                return numberData;
+                return this.QueryNumber(":OUTP1:DIOF?");
             }
 
             set
@@ -801,8 +792,7 @@ namespace Agilent.SignalStudio.Hardware
         {
             get
             {
-                double numberData = this.QueryNumber(":OUTP2:DIOF?");
-                return numberData;
+                return this.QueryNumber(":OUTP2:DIOF?");
             }
 
             set
@@ -820,8 +810,7 @@ namespace Agilent.SignalStudio.Hardware
         {
             get
             {
-                double numberData = this.QueryNumber(":ARM:DEL1?");
-                return numberData;
+                return this.QueryNumber(":ARM:DEL1?");
             }
 
             set
@@ -848,8 +837,7 @@ namespace Agilent.SignalStudio.Hardware
         {
             get
             {
-                double numberData = this.QueryNumber(":ARM:DEL2?");
-                return numberData;
+                return this.QueryNumber(":ARM:DEL2?");
             }
 
             set
@@ -874,8 +862,7 @@ namespace Agilent.SignalStudio.Hardware
         {
             get
             {
-                double numberData = this.QueryNumber(":ARM:CDEL1?");
-                return numberData;
+                return this.QueryNumber(":ARM:CDEL1?");
             }
 
             set
@@ -900,8 +887,7 @@ namespace Agilent.SignalStudio.Hardware
         {
             get
             {
-                double numberData = this.QueryNumber(":ARM:CDEL2?");
-                return numberData;
+                return this.QueryNumber(":ARM:CDEL2?");
             }
 
             set
@@ -1178,8 +1164,7 @@ namespace Agilent.SignalStudio.Hardware
         {
             get
             {
-                double numberData = this.QueryNumber(":CARR1:SCAL?");
-                return numberData;
+                return this.QueryNumber(":CARR1:SCAL?");
             }
 
             set
@@ -1197,8 +1182,7 @@ namespace Agilent.SignalStudio.Hardware
         {
             get
             {
-                double numberData = this.QueryNumber(":CARR2:SCAL?");
-                return numberData;
+                return this.QueryNumber(":CARR2:SCAL?");
             }
 
             set

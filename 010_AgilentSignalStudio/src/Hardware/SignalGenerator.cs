@@ -95,9 +95,7 @@ namespace Agilent.SignalStudio.Hardware
         {
             get
             {
-                double frequency = QueryNumber("Freq?");
-
-                return frequency;
+                return QueryNumber("Freq?");
             }
 
             set
@@ -116,9 +114,7 @@ namespace Agilent.SignalStudio.Hardware
         {
             get
             {
-                double amplitude = QueryNumber(":pow?");
-
-                return amplitude;
+                return QueryNumber(":pow?");
             }
 
             set
@@ -138,9 +134,7 @@ namespace Agilent.SignalStudio.Hardware
             get
             {
                 // This is fixed at 1 and is never sent to the instrument.
-                int numChannels = 1;
-
-                return numChannels;
+                return 1;
             }
             set
             {
@@ -157,9 +151,7 @@ namespace Agilent.SignalStudio.Hardware
         {
             get
             {
-                bool b = (QueryNumber(":OUTP?") == 1);
-
-                return b;
+                return QueryNumber(":OUTP?") == 1;
             }
 
             set
@@ -183,9 +175,7 @@ namespace Agilent.SignalStudio.Hardware
         {
             get
             {
-                bool b = (QueryNumber(":sour:dm:iqad:stat?") == 1);
-
-                return b;
+                return QueryNumber(":sour:dm:iqad:stat?") == 1;
             }
 
             set
@@ -609,9 +599,7 @@ namespace Agilent.SignalStudio.Hardware
         {
             get
             {
-                double d = QueryNumber(":radio:arb:clock:srate?");
-
-                return d;
+                return QueryNumber(":radio:arb:clock:srate?");
             }
             set
             {

@@ -15,8 +15,7 @@ namespace Agilent.SignalStudio.Hardware.Implementation
         /// </summary>
         public override string GetOptions()
         {
-            string optionStr = Query("*OPT?");
-            return optionStr;
+            return Query("*OPT?");
         }
 
         #region class constructor
@@ -1026,8 +1025,7 @@ namespace Agilent.SignalStudio.Hardware.Implementation
         protected InterpolatedMode GetInterpolatedOutputMode(int channel)
         {
             AxieAwgOutputDacWidth width = GetWaveformDacWidth(channel);
-            InterpolatedMode mode = ConvertToInterpolatedMode(width);
-            return mode;
+            return ConvertToInterpolatedMode(width);
         }
         /// <summary>
         /// Invalid channel numbers are ignored without error. Valid ones store the mode as a DAC
