@@ -420,10 +420,9 @@ namespace Agilent.SignalStudio.Hardware.Implementation
 				// The first element fixes both the column set and the row filter. Elements of any
 				// other runtime type, including subclasses, are skipped.
 				Type type = list[0].GetType();
-				Type checkType = type;
 				PropertyDescriptorCollection pdc;
 
-				pdc = TypeDescriptor.GetProperties(checkType ,new Attribute[]{BrowsableAttribute.Yes});
+				pdc = TypeDescriptor.GetProperties(type ,new Attribute[]{BrowsableAttribute.Yes});
 				ArrayList pdcList = new ArrayList(pdc);
 				// Columns follow DescriptorPositionComparer order rather than reflection order,
 				// which keeps the column layout stable.

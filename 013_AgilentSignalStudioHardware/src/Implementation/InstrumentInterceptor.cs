@@ -132,7 +132,6 @@ namespace Agilent.SignalStudio.Hardware.Implementation
 			//Immediacy get the value
 			if(ImmediacyGet == true)
 			{
-				object target = context.Target;
 				try
 				{
 					this.hashNameValue[propertyName] = context.Method.Invoke(context.Target, context.Parameter);

@@ -1058,7 +1058,6 @@ namespace Agilent.SignalStudio.Hardware.Implementation
             }
             if (IsValidChannel(channel))
             {
-                AxieAwgOutputDacWidth curWidth = GetWaveformDacWidth(channel);
                 if (channel == 1)
                 {
                     if (width != GetWaveformDacWidth(1))
