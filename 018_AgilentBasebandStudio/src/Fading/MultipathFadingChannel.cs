@@ -342,9 +342,9 @@ namespace Agilent.BasebandStudio.Fading
 			double signalPowerSum = 0;
 			double backoffToPowerSum = 0;
 
-			// Despite its name, this holds the dwell time of the previous row, and 0.01 is the
-			// value the first row gets when its own dwell time is NaN.
-			double crestFactor = 0.01;
+			// Holds the dwell time of the previous row, and 0.01 is the value the first row gets
+			// when its own dwell time is NaN.
+			double previousDwellTime = 0.01;
 
 			const double DbToAmplitude = 1.0 / 20.0;
 			int tableRowCount = dynamicFadingTable.RowCount;
@@ -358,13 +358,13 @@ namespace Agilent.BasebandStudio.Fading
 
 				double dwellTime = dwellTimes[ row ];
 				// A NaN dwell time inherits the previous row's value, which is carried in
-				// crestFactor. The first row then falls back to the 0.01 seed.
+				// previousDwellTime. The first row then falls back to the 0.01 seed.
 				if( double.IsNaN( dwellTime ) )
 				{
 					// use previous dwell time
-					dwellTime = crestFactor;
+					dwellTime = previousDwellTime;
 				}
-				crestFactor = dwellTime;
+				previousDwellTime = dwellTime;
 
 				for( int path = 0; path < pathCount; path++ )
 				{
@@ -415,7 +415,7 @@ namespace Agilent.BasebandStudio.Fading
 		{
 			// variables
 			double maxGainSum = 0, gainSum = 0;
-			double linearpathGain = 0;
+			double pathGain = 0;
 			int pathCount = pathCollection.Count;
 			double[] linearPathGain = new double[pathCount];
 			bool[] pathEnabled = new bool[pathCount];
@@ -428,9 +428,9 @@ namespace Agilent.BasebandStudio.Fading
 				if (path.Enabled)
 				{
 					pathEnabled[i] = true;
-					linearpathGain = Math.Pow(10, -path.Loss / 20);
-					linearPathGain[i] = linearpathGain;
-					gainSum += linearpathGain;
+					pathGain = Math.Pow(10, -path.Loss / 20);
+					linearPathGain[i] = pathGain;
+					gainSum += pathGain;
 				}
 			}
 			// In static fading regime, we calculate the maxgainsum here itself
@@ -448,18 +448,18 @@ namespace Agilent.BasebandStudio.Fading
 				gainSum = 0;
 				for (int path = 0; path < pathCount; path++)
 				{
-					linearpathGain = linearPathGain[path];
+					pathGain = linearPathGain[path];
 					if (pathEnabled[path] && (path < maxTablePaths))
 					{
 						double tableLoss = pathLosses[row, path];
 						if (!double.IsNaN(tableLoss))
 						{
-							linearpathGain = Math.Pow(10, -tableLoss * DbToAmplitude);
-							linearPathGain[path] = linearpathGain;
+							pathGain = Math.Pow(10, -tableLoss * DbToAmplitude);
+							linearPathGain[path] = pathGain;
 						}
 					}
 
-					gainSum += linearpathGain;
+					gainSum += pathGain;
 				}
 				maxGainSum = Math.Max(maxGainSum, gainSum);
 			}
@@ -522,15 +522,15 @@ namespace Agilent.BasebandStudio.Fading
                 throw new InvalidOperationException(MessageText);
 			}
 
-            double carrierFrequencyMhz = 0;
+            double maxDopplerFrequency = 0;
 			// The returned limit is chosen only by the data-rate threshold of 5E7, not by the
 			// carrier frequency.
 			if (DataRate < 5E7)
-                carrierFrequencyMhz = 1900;
+                maxDopplerFrequency = 1900;
 			else
-                carrierFrequencyMhz = 2400;
+                maxDopplerFrequency = 2400;
 
-            return carrierFrequencyMhz;
+            return maxDopplerFrequency;
         }
 
         /// <summary>
@@ -565,17 +565,17 @@ namespace Agilent.BasebandStudio.Fading
 				throw new InvalidOperationException(MessageText);
 			}
 
-            double carrierFrequencyMhz = 0;
+            double maxFrequencyShift = 0;
 			if (DataRate < 5E7)
-                carrierFrequencyMhz = 1900;
+                maxFrequencyShift = 1900;
 			else
-                carrierFrequencyMhz = 2400;
+                maxFrequencyShift = 2400;
             
 			// Only the Jakes method allows a nonzero Rayleigh shift range. Other methods get 0 as
 			// both limits.
 			if (FadingSimulation.Method == SimulationMethod.Jakes)
 			{
-                return (carrierFrequencyMhz);
+                return (maxFrequencyShift);
 			}
             else
             {
