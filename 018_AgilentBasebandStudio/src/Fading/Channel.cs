@@ -1753,9 +1753,9 @@ namespace Agilent.BasebandStudio.Fading
 				// This builds a snapshot from the channel's current settings, so the target is
 				// worked out without setting any channel property and without re-entering this
 				// method.
-				FaderBandwidthCalculation interopRandCalc = new FaderBandwidthCalculation(this);
-				interopRandCalc.SetFaderBandwidth(interopRandCalc.AutoFaderBandwidth);
-				int newRow = this.FaderBandwidthTable.FindRowForTargetFaderBandwidth(interopRandCalc.FaderBandwidth);
+				FaderBandwidthCalculation calculation = new FaderBandwidthCalculation(this);
+				calculation.SetFaderBandwidth(calculation.AutoFaderBandwidth);
+				int newRow = this.FaderBandwidthTable.FindRowForTargetFaderBandwidth(calculation.FaderBandwidth);
 				if (newRow != -1)
 				{
 					this.FaderBandwidthTable.CurrentRow = newRow;
@@ -1856,13 +1856,12 @@ namespace Agilent.BasebandStudio.Fading
 						{
 							n = Math.Max(MinNoisePower, n);
 							n = Math.Min(n, MaxNoisePower);
-							double suggestedC = carrierPower - n;
+							double suggestedRatio = carrierPower - n;
 							const string message = "The specified C/N ratio could " + 
 								"not be realized because it would cause N to be set out " +
 								"of range.";
-							// The suggestion passed here is C minus the clamped N, which is a C/N
-							// ratio even though the variable name says carrier.
-							throw new ParameterOutOfRangeException("value", suggestedC, value,
+							// The suggestion passed here is C minus the clamped N, a C/N ratio.
+							throw new ParameterOutOfRangeException("value", suggestedRatio, value,
 								message);
 						}
 
@@ -1880,13 +1879,12 @@ namespace Agilent.BasebandStudio.Fading
 						{
 							c = Math.Max(MinCarrierPower, c);
 							c = Math.Min(c, MaxCarrierPower);
-							double suggestedN = c - this.noisePower;
+							double suggestedRatio = c - this.noisePower;
 							const string message = "The specified C/N ratio could " + 
 								"not be realized because it would cause C to be set out " +
 								"of range.";
-							// The suggestion here is the clamped C minus N, which is also a C/N
-							// ratio even though the name says noise.
-							throw new ParameterOutOfRangeException("value", suggestedN, value,
+							// The suggestion here is the clamped C minus N, also a C/N ratio.
+							throw new ParameterOutOfRangeException("value", suggestedRatio, value,
 								message);
 						}
 
@@ -1946,11 +1944,11 @@ namespace Agilent.BasebandStudio.Fading
                                     // On failure, the reported suggestion is the last ratio that
                                     // was still inside range, which is i steps from the current
                                     // C/N.
-                                    double suggestedCpcn = cnDiff + startValue * i;
+                                    double suggestedRatio = cnDiff + startValue * i;
                                     const string message = "The specified C/N ratio could " +
                                         "not be realized because it would cause C or N to be set out " +
                                         "of range.";
-                                    throw new ParameterOutOfRangeException("value", suggestedCpcn, value,
+                                    throw new ParameterOutOfRangeException("value", suggestedRatio, value,
                                         message);
                                 }
 
@@ -2498,11 +2496,11 @@ namespace Agilent.BasebandStudio.Fading
 
 					// original C/N value
                     double s = Math.Pow(10.0, (this.carrierPower - this.noisePower) / 10.0);
-                    double desiredRatio = Math.Pow(10.0, value / 10.0);
-                    // s is the current C/N in linear terms, and desiredRatio is the target total
-                    // in linear terms. The total is split s:1 between C and N.
-                    c = 10.0 * Math.Log10(s * desiredRatio / (s + 1.0));
-                    n = 10.0 * Math.Log10(desiredRatio / (s + 1.0));
+                    double desiredTotalPower = Math.Pow(10.0, value / 10.0);
+                    // s is the current C/N in linear terms, and desiredTotalPower is the target
+                    // total in linear terms. The total is split s:1 between C and N.
+                    c = 10.0 * Math.Log10(s * desiredTotalPower / (s + 1.0));
+                    n = 10.0 * Math.Log10(desiredTotalPower / (s + 1.0));
 
                     // startValue is used as the refernece value for the search and is proportional
                     // to the difference betwen the values of the c and n.  
@@ -2881,13 +2879,13 @@ namespace Agilent.BasebandStudio.Fading
                     // Solution is adapted from C/N and C+N by using the ratio of the power
                     // sources to apply the C/N ratio.
                     double s = Math.Pow(10.0, (this.carrierPower - this.noisePower) / 10.0);
-					double desiredRatio = Math.Pow(10.0, value / 10.0);
+					double desiredTotalPower = Math.Pow(10.0, value / 10.0);
 
                     // This solves for C and N with C/N held at s, where noise counts
                     // bandwidth/SymbolRate times. Adding bandwidth/SymbolRate to s gives the share
                     // of the target total that goes to N.
-                    double carrier = 10.0 * Math.Log10(s * desiredRatio / (s + flatNoiseBandwidth / this.symbolRate));
-                    double noise = 10.0 * Math.Log10(desiredRatio / (s + flatNoiseBandwidth / this.symbolRate));
+                    double carrier = 10.0 * Math.Log10(s * desiredTotalPower / (s + flatNoiseBandwidth / this.symbolRate));
+                    double noise = 10.0 * Math.Log10(desiredTotalPower / (s + flatNoiseBandwidth / this.symbolRate));
 
                     // startValue is used as the refernece value for the search and is proportional
                     // to the difference betwen the values of the c and n.  
@@ -3075,10 +3073,10 @@ namespace Agilent.BasebandStudio.Fading
                 {
                     throw;
                 }
-                double suggestedC = (double)pore.SuggestedValue;
+                double suggestedRatio = (double)pore.SuggestedValue;
                 // A suggested C/N from SetCarrierToNoiseRatio is converted back to Eb/No so the
                 // caller gets a value in the units it asked for.
-                double suggestedValue = suggestedC + channel.RelativePower + 10.0 * Math.Log10(this.symbolRate / channel.BitRate);
+                double suggestedValue = suggestedRatio + channel.RelativePower + 10.0 * Math.Log10(this.symbolRate / channel.BitRate);
                 const string message = "The specified Eb/No value could not " +
                     "be realized because it would cause C or N to be set out " +
                     "of range.";
