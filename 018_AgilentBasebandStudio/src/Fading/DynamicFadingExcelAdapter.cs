@@ -1243,21 +1243,21 @@ namespace Agilent.BasebandStudio.Fading
 
 				progressListener.SetCurrent(i);
 				range = (Excel.Range) headerRow.Cells[2, i + firstBodyColumn];
-				string cellReference = ((Excel.Name) range.Name).Name;
+				string columnName = ((Excel.Name) range.Name).Name;
 
 				// The cell name is looked up first as a plain column name. When Excel returns it
 				// sheet-qualified, such as "'Channel 2'!Path1Delay", the text after the last "!"
 				// is used instead.
-				ColumnAdapter columnAdapter = (ColumnAdapter) namesToColumns[cellReference];
+				ColumnAdapter columnAdapter = (ColumnAdapter) namesToColumns[columnName];
 
 				if (columnAdapter == null)
 				{
-					int index = cellReference.LastIndexOf("!");
+					int index = columnName.LastIndexOf("!");
 
 					if (index != -1)
 					{
-						cellReference = cellReference.Substring(index + 1);
-						columnAdapter = (ColumnAdapter) namesToColumns[cellReference];
+						columnName = columnName.Substring(index + 1);
+						columnAdapter = (ColumnAdapter) namesToColumns[columnName];
 					}
 				}
 
