@@ -801,16 +801,16 @@ namespace Agilent.BasebandStudio.Fading {
             }
             // -1 means no path has ever had a speed set, so nothing is propagated.
             if (vehicleSpeed != -1) {
-                foreach (MultipathFadingPath info in paths) {
-                    if (vehicleSpeed != info.vehicleSpeed) {
+                foreach (MultipathFadingPath path in paths) {
+                    if (vehicleSpeed != path.vehicleSpeed) {
                         // The field is written directly, not through the setter. This skips
                         // validation, clipping and recursion back into this method, while still
                         // taking a fresh counter value and raising the events.
-                        info.vehicleSpeed = vehicleSpeed; 
+                        path.vehicleSpeed = vehicleSpeed; 
                         vehicleSpeedSetCounter++;
-                        info.vehicleSpeedSetCounterValue = vehicleSpeedSetCounter;
-                        info.vehicleSpeedSetClassInitTime = ClassInitTime;
-                        info.RaiseVehicleSpeedChanged();
+                        path.vehicleSpeedSetCounterValue = vehicleSpeedSetCounter;
+                        path.vehicleSpeedSetClassInitTime = ClassInitTime;
+                        path.RaiseVehicleSpeedChanged();
                     }
                 }
             }
