@@ -151,20 +151,20 @@ namespace Agilent.BasebandStudio.Forms
             // GHz"; values below 1000 get no prefix, e.g. "500 Hz".
             if (Math.Abs(this.Value) >= 1E9M)
             {
-                decimal csa = this.Value / 1.0E9M;
-                valueString = csa.ToString(formatString);
+                decimal scaledValue = this.Value / 1.0E9M;
+                valueString = scaledValue.ToString(formatString);
                 unitString = "G";
             }
             else if (Math.Abs(this.Value) >= 1E6M)
             {
-                decimal csa = this.Value / 1.0E6M;
-                valueString = csa.ToString(formatString);
+                decimal scaledValue = this.Value / 1.0E6M;
+                valueString = scaledValue.ToString(formatString);
                 unitString = "M";
             }
             else if (Math.Abs(this.Value) >= 1E3M)
             {
-                decimal csa = this.Value / 1.0E3M;
-                valueString = csa.ToString(formatString);
+                decimal scaledValue = this.Value / 1.0E3M;
+                valueString = scaledValue.ToString(formatString);
                 unitString = "k";
             }
             else
