@@ -240,7 +240,7 @@ namespace Agilent.BasebandStudio.Fading
 				if (value < 39E6 || value > 100E6 || Double.IsNaN(value))
 				{
 					const string message = "The data rate must be between 39 MHz and 100 MHz inclusive.";
-					throw new ArgumentOutOfRangeException("DataRate", (double) value,
+					throw new ArgumentOutOfRangeException("DataRate", value,
 						message);
 				}
 
@@ -2023,7 +2023,7 @@ namespace Agilent.BasebandStudio.Fading
 				throw new InvalidEnumArgumentException("constraint", (int) constraint,
 					typeof(AwgnConstraint));
 			}
-			if ((int) constraint == (int) AwgnConstraint.CarrierPower)
+			if (constraint == AwgnConstraint.CarrierPower)
 			{
 				const string message = "Cannot set carrier power when " +
 					"AwgnConstraint.CarrierPower is specified.";

@@ -230,7 +230,7 @@ namespace Agilent.BasebandStudio.Fading
 
 			// The N5102A sink is given the generator as its upstream instrument and has no
 			// downstream instrument.
-			this.sink = new Hardware.N5102A(this.secondN5101AResource, hwSystem.N5102Control, (Instrument)this.source, null);
+			this.sink = new Hardware.N5102A(this.secondN5101AResource, hwSystem.N5102Control, this.source, null);
 		}
 
 		#endregion // Life Cycle

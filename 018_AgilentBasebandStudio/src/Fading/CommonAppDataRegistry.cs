@@ -134,7 +134,7 @@ namespace Agilent.BasebandStudio.Fading
 		/// <returns>result</returns>
 		public static string GetString(string name)
 		{
-			return CommonAppDataRegistry.GetString(name, (string) null);
+			return CommonAppDataRegistry.GetString(name, null);
 		}
 
 		/// <summary>

@@ -109,7 +109,7 @@ namespace Agilent.BasebandStudio.Fading
         private static string CurrentHwSystemName
         {
             get { return UserAppDataRegistry.GetString("CurrentHwSystemName"); }
-            set { UserAppDataRegistry.SetValue("CurrentHwSystemName", (object)value); }
+            set { UserAppDataRegistry.SetValue("CurrentHwSystemName", value); }
         }
 
         private static bool CurrentHwSystemIsSimulated
