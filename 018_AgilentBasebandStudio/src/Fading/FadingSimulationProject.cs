@@ -200,8 +200,7 @@ namespace Agilent.BasebandStudio.Fading
 			{
 				using (FileStream fileStream = File.OpenRead(path))
 				{
-					object y = binaryFormatter.Deserialize(fileStream);
-					SetSimulation((FadingSimulation) y, path);
+					SetSimulation((FadingSimulation) binaryFormatter.Deserialize(fileStream), path);
 
 					RecentFiles.Insert(System.IO.Path.GetFullPath(path));
 				}

@@ -382,11 +382,10 @@ namespace Agilent.BasebandStudio.Fading {
                     MultipathFadingChannel mpfc = this.Channel as MultipathFadingChannel;
                     if (mpfc != null) {
                         FadingSimulation fSim = mpfc.FadingSimulation;
-                        SimulationMethod method = SimulationMethod.FilteredNoise;
                         // With no simulation, or the filtered-noise method, all paths in the
                         // channel share one speed. The speed just set is then copied to every
                         // other path.
-                        if (fSim == null || fSim.Method == method) {
+                        if (fSim == null || fSim.Method == SimulationMethod.FilteredNoise) {
 
                             //then set all paths Vspeed.
                             MultipathFadingPath.SetAllPathsToMostRecentlySetVehicleSpeed(mpfc.Paths);

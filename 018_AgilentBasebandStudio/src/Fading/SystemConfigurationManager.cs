@@ -198,10 +198,7 @@ namespace Agilent.BasebandStudio.Fading
             simulatedHwSystems = ArrayList.ReadOnly(simulatedHwSystems);
 
             // Initialize the simulated HwSystem framework
-            Type[] types2;
-            types2 = (Type[])systemTypes.ToArray(typeof(Type));
-
-            SimulatedHwSystemManager.Initialize(hardwareSystemDataFolder, types2);
+            SimulatedHwSystemManager.Initialize(hardwareSystemDataFolder, (Type[])systemTypes.ToArray(typeof(Type)));
         }
 
         private SystemConfigurationManager()
