@@ -1202,11 +1202,11 @@ namespace Agilent.BasebandStudio.Fading.Gui
 				this.standardConfigurationTextBox.Text = "User Defined ";
 				string formattedStandardPathConfig = "[" + this.StandardPathConfig + "]";
 
-				int h = this.standardConfigurationTextBox.TextLength;
-				int w = formattedStandardPathConfig.Length;
+				int selectionStart = this.standardConfigurationTextBox.TextLength;
+				int selectionLength = formattedStandardPathConfig.Length;
 
 				this.standardConfigurationTextBox.Text += formattedStandardPathConfig;
-				this.standardConfigurationTextBox.Select(h, w);
+				this.standardConfigurationTextBox.Select(selectionStart, selectionLength);
 				this.standardConfigurationTextBox.SelectionColor = SystemColors.GrayText;
 				this.standardConfigurationTextBox.Select(0, 0);
 			}
@@ -2816,14 +2816,14 @@ namespace Agilent.BasebandStudio.Fading.Gui
 						item.SimulationMethod.ToString(),
 						spectralShape);
 					
-					DialogResult dLogResult = MessageBox.Show(
+					DialogResult dialogResult = MessageBox.Show(
 						this,
 						message,
 						"Standard Path Config",
 						MessageBoxButtons.OKCancel,
 						MessageBoxIcon.Question);
 
-					if (dLogResult == DialogResult.Cancel)
+					if (dialogResult == DialogResult.Cancel)
 					{
 						return;
 					}
@@ -2880,14 +2880,14 @@ namespace Agilent.BasebandStudio.Fading.Gui
 
 					message += "does not support Dynamic Fading. All information in the Dynamic Fading Table will be lost.";
 
-					DialogResult dLogResult = MessageBox.Show(
+					DialogResult dialogResult = MessageBox.Show(
 						this,
 						message,
 						"Standard Path Config",
 						MessageBoxButtons.OKCancel,
 						MessageBoxIcon.Exclamation);
 
-					if (dLogResult == DialogResult.Cancel)
+					if (dialogResult == DialogResult.Cancel)
 					{
 						return;
 					}
@@ -2903,14 +2903,14 @@ namespace Agilent.BasebandStudio.Fading.Gui
 				// Append Paths
 				if (this.Channel.Paths.Count < standardChannel.Paths.Count)
 				{ // Warn the user that the required number of path is unavailable
-					DialogResult dLogResult = MessageBox.Show(
+					DialogResult dialogResult = MessageBox.Show(
 						this,
 						"The current channel does not have enough paths to set up the selected configuration.\r\n\r\nOK to increase the number of paths?",
 						"Standard Path Config",
 						MessageBoxButtons.OKCancel,
 						MessageBoxIcon.Question);
 
-					if (dLogResult == DialogResult.Cancel)
+					if (dialogResult == DialogResult.Cancel)
 					{
 						return;
 					}
@@ -2956,14 +2956,14 @@ namespace Agilent.BasebandStudio.Fading.Gui
 
 				if (this.Channel.FaderBandwidthTable.MaxPathsPerChannel < standardChannel.Paths.Count)
 				{ // Warn the user that the required number of path is unavailable
-					DialogResult dLogResult = MessageBox.Show(
+					DialogResult dialogResult = MessageBox.Show(
 						this,
 						"The current Paths-Bandwidth configuration does not have enough paths capacity to set up the selected configuration.\r\n\r\nOK to decrease the Max Fader Bandwidth and increase the number of paths?",
 						"Standard Path Config",
 						MessageBoxButtons.OKCancel,
 						MessageBoxIcon.Question);
 
-					if (dLogResult == DialogResult.Cancel)
+					if (dialogResult == DialogResult.Cancel)
 					{
 						return;
 					}

@@ -72,9 +72,9 @@ namespace Agilent.BasebandStudio.Fading.Gui
 				// number.
 				try
 				{
-					Speed tmp = new Speed(value);
-					tmp.Value = (double)TextBox.Tag;
-					TextBox.Text = tmp.ValueInUnits.ToString(Format);
+					Speed oldSpeed = new Speed(value);
+					oldSpeed.Value = (double)TextBox.Tag;
+					TextBox.Text = oldSpeed.ValueInUnits.ToString(Format);
 				}
 				catch (Exception)
 				{
@@ -159,10 +159,10 @@ namespace Agilent.BasebandStudio.Fading.Gui
 			object value = GetColumnValueAtRow(source, rowNum);
 			if (value != System.DBNull.Value)
 			{
-				Speed temp = new Speed(Unit);
-				temp.Value = (double) value;
-				TextBox.Tag = temp.Value;
-				TextBox.Text = temp.ValueInUnits.ToString(Format);
+				Speed speed = new Speed(Unit);
+				speed.Value = (double) value;
+				TextBox.Tag = speed.Value;
+				TextBox.Text = speed.ValueInUnits.ToString(Format);
 			}
 			else
 			{

@@ -33,27 +33,27 @@ namespace Agilent.BasebandStudio.Fading.Gui
 		{
 			get
 			{
-				double tmp = delayValue;
+				double valueInUnits = delayValue;
 				// The unit checks are independent ifs and not else-if, so Seconds, or any unit not
 				// listed, leaves the number unscaled.
 				if (unit == DelayUnit.Milliseconds)
-					tmp = tmp * 1e3;
+					valueInUnits = valueInUnits * 1e3;
 				if (unit == DelayUnit.Microseconds)
-					tmp = tmp * 1e6;
+					valueInUnits = valueInUnits * 1e6;
 				if (unit == DelayUnit.Nanoseconds)
-					tmp = tmp * 1e9;
-				return tmp;
+					valueInUnits = valueInUnits * 1e9;
+				return valueInUnits;
 			}
 			set
 			{
-				double tmp = value;
+				double newValue = value;
 				if (unit == DelayUnit.Milliseconds)
-					tmp = tmp / 1e3;
+					newValue = newValue / 1e3;
 				if (unit == DelayUnit.Microseconds)
-					tmp = tmp / 1e6;
+					newValue = newValue / 1e6;
 				if (unit == DelayUnit.Nanoseconds)
-					tmp = tmp / 1e9;
-				delayValue = tmp;
+					newValue = newValue / 1e9;
+				delayValue = newValue;
 			}
 		}
 

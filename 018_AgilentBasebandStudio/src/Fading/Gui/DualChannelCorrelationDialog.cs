@@ -373,11 +373,11 @@ namespace Agilent.BasebandStudio.Fading.Gui
 				if(_datasource.FadingSimulation.Channels[1].Paths.Count > _index)
 				{
 					this._hasPathInCh2 = true;
-					Path cp = _datasource.FadingSimulation.Channels[1].Paths[_index];
-					this._ch2PathOn = cp.Enabled;
+					Path path = _datasource.FadingSimulation.Channels[1].Paths[_index];
+					this._ch2PathOn = path.Enabled;
 					// Path type and fading type eligibility are both decided only by whether the
 					// path is a MultipathFadingPath, so the two flags always agree.
-					if((cp as MultipathFadingPath)!=null)
+					if((path as MultipathFadingPath)!=null)
 					{
 						this._validPathTypeCh2 =true;
 						this._validFadingtypeCh2 = true;
@@ -390,9 +390,9 @@ namespace Agilent.BasebandStudio.Fading.Gui
 				if(_datasource.FadingSimulation.Channels[0].Paths.Count > _index)
 				{
 					this._hasPathInCh1 = true;
-					Path cp = _datasource.FadingSimulation.Channels[0].Paths[_index];
-					this._ch1PathOn = cp.Enabled;
-					if((cp as MultipathFadingPath)!=null)
+					Path path = _datasource.FadingSimulation.Channels[0].Paths[_index];
+					this._ch1PathOn = path.Enabled;
+					if((path as MultipathFadingPath)!=null)
 					{
 						this._validPathTypeCh1 =true;
 						this._validFadingtypeCh1 = true;

@@ -193,14 +193,14 @@ namespace Agilent.BasebandStudio.Fading.Gui
 						Missing.Value
 					);
 				}
-				catch (Exception exException)
+				catch (Exception exception)
 				{
-					string sMessage = string.Format(
+					string message = string.Format(
 						"Error opening file '{0}'.\r\n\r\nAdditional information: {1}",
 						fileName,
-						exException.Message);
+						exception.Message);
 
-					MessageBox.Show(mainForm, sMessage, "Error",
+					MessageBox.Show(mainForm, message, "Error",
 						MessageBoxButtons.OK, MessageBoxIcon.Error);
 
 					return false;

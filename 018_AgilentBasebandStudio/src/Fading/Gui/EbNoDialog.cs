@@ -639,14 +639,14 @@ namespace Agilent.BasebandStudio.Fading.Gui
             this.Channel.ExtendedProperties[this.ReferenceChannelKey] = (int)this.ReferenceChannel.Identifier;
             this.Channel.ExtendedProperties[this.ConstraintKey] = (int)this.Constraint;
 
-            foreach (EbNoChannelInfo cinf in this.referenceChannelComboBox.Items)
+            foreach (EbNoChannelInfo channelInfo in this.referenceChannelComboBox.Items)
             {
-                if (cinf.Identifier == EbNoChannel.Custom)
+                if (channelInfo.Identifier == EbNoChannel.Custom)
                 {
                     // These are stored as double, which matches the "is double" checks used when
                     // restoring them.
-                    this.Channel.ExtendedProperties[this.CustomPowerKey] = cinf.RelativePower;
-                    this.Channel.ExtendedProperties[this.CustomBitRateKey] = cinf.BitRate;
+                    this.Channel.ExtendedProperties[this.CustomPowerKey] = channelInfo.RelativePower;
+                    this.Channel.ExtendedProperties[this.CustomBitRateKey] = channelInfo.BitRate;
                 }
             }
 

@@ -397,13 +397,13 @@ namespace Agilent.BasebandStudio.Fading.Gui
 			{
 				// The cast holds because Add is the only place this control puts items into the
 				// list, and it always adds FaderErrorListViewItem.
-				FaderErrorListViewItem l = 
+				FaderErrorListViewItem item = 
 					(FaderErrorListViewItem)this.listView.GetItemAt(e.X, e.Y);
-				if (l != null)
+				if (item != null)
 				{
 					// Selecting the item under the pointer makes sure Copy acts on the row that
 					// was right-clicked, along with any rows already selected.
-					l.Selected = true;
+					item.Selected = true;
 					// A new menu is built on each right-click, and its handler is attached to that
 					// menu only.
 					ContextMenu cm = new ContextMenu();

@@ -373,10 +373,10 @@ namespace Agilent.BasebandStudio.Fading.Gui
                     // present it picks fader3.fdr.
                     while (suggestedFilename == null)
                     {
-                        string temp = string.Format("fader{0}.{1}", fileIndex++, ext);
-                        if (baseNames.Contains(temp) == false)
+                        string candidateFilename = string.Format("fader{0}.{1}", fileIndex++, ext);
+                        if (baseNames.Contains(candidateFilename) == false)
                         {
-                            suggestedFilename = temp;
+                            suggestedFilename = candidateFilename;
                         }
                     }
                 }

@@ -118,21 +118,21 @@ namespace Agilent.BasebandStudio.Fading.Gui
 			get
 			{
 				// -1 means no button is checked, and Apply refuses to proceed with it.
-				AwgnConstraint c = (AwgnConstraint)(-1);
+				AwgnConstraint constraint = (AwgnConstraint)(-1);
 
 				foreach (Control control in awgnConstraintGroupBox.Controls)
 				{
 					if (control is RadioButton)
 					{
-						RadioButton rb = (RadioButton)control;
-						if (rb.Checked)
+						RadioButton radioButton = (RadioButton)control;
+						if (radioButton.Checked)
 						{
-							c = (AwgnConstraint)rb.Tag;
+							constraint = (AwgnConstraint)radioButton.Tag;
 						}
 					}
 				}
 
-				return c;
+				return constraint;
 			}
 			set
 			{
@@ -140,14 +140,14 @@ namespace Agilent.BasebandStudio.Fading.Gui
 				{
 					if (control is RadioButton)
 					{
-						RadioButton rb = (RadioButton)control;
+						RadioButton radioButton = (RadioButton)control;
 						// Every button is unchecked first. A value matching no Tag therefore
 						// leaves none checked.
-						rb.Checked = false;
+						radioButton.Checked = false;
 
-						if (value == (AwgnConstraint)rb.Tag)
+						if (value == (AwgnConstraint)radioButton.Tag)
 						{
-							rb.Checked = true;
+							radioButton.Checked = true;
 						}
 					}
 				}

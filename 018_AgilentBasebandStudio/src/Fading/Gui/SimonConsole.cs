@@ -263,10 +263,10 @@ namespace Agilent.BasebandStudio.Fading.Gui
                 if ((changeCount > 0) & (changeCountTimer == 0))
                 {
                     consoleDisplay.Lines = display;
-                    int cp = currentLine * 82 + currentCol;
-                    consoleDisplay.SelectionStart = cp;
+                    int caretPosition = currentLine * 82 + currentCol;
+                    consoleDisplay.SelectionStart = caretPosition;
                     consoleDisplay.ScrollToCaret();
-                    consoleDisplay.SelectionStart = cp;
+                    consoleDisplay.SelectionStart = caretPosition;
                     changeCount = 0;
                 }
             }
