@@ -624,9 +624,9 @@ namespace Agilent.BasebandStudio.Fading.Gui
 				double rmsPercent = rms / 327.68;	// full scale = 32768 units
 				// Ratio of full scale (Int16.MaxValue + 1 = 32768) to RMS, so a larger value means
 				// more headroom. Example: rms 8192 gives a ratio of 4.
-				double peakPercent = ((double)Int16.MaxValue + 1) / rms;
+				double fullScaleToRmsRatio = ((double)Int16.MaxValue + 1) / rms;
 				// Amplitude ratio to dB uses 20·log10, so a ratio of 4 gives about 12.04 dB.
-				double peakDecibels = 20 * Math.Log10(peakPercent);
+				double peakDecibels = 20 * Math.Log10(fullScaleToRmsRatio);
 				// The returned backoff is rounded to the same two decimals shown in the text box,
 				// so the caller gets exactly the displayed value.
 				this.mboDecibels = double.Parse(peakDecibels.ToString("F2"));

@@ -297,8 +297,8 @@ namespace Agilent.BasebandStudio.Fading.Gui
 				// The caption number is one-based: the first channel in the simulation's list
 				// shows "Ch 1"; a channel not found in the list gives IndexOf -1 and so shows "Ch
 				// 0".
-				int fadingSimulationID = this.Channel.FadingSimulation.Channels.IndexOf(this.Channel) + 1;
-				dataGrid.CaptionText = "Paths - Ch " + fadingSimulationID;
+				int channelNumber = this.Channel.FadingSimulation.Channels.IndexOf(this.Channel) + 1;
+				dataGrid.CaptionText = "Paths - Ch " + channelNumber;
 			}
 			else
 			{

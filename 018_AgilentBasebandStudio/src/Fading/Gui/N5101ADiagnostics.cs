@@ -336,14 +336,14 @@ namespace Agilent.BasebandStudio.Fading.Gui
 				return;
 			}
 
-			int statusWord, pingResult=0;
+			int statusWord, successStatus=0;
 			uint readValue;
 
 			readValue = etherCom.readWord(addr, out statusWord);
 			string doneStage = "**ERROR**";
 			// A status word of 0 means the read succeeded. Any other status shows the error marker
 			// instead of the value.
-			if(statusWord == pingResult)
+			if(statusWord == successStatus)
 				doneStage = String.Format("{0:x}", readValue);
 
 			readValueLabel.Text = doneStage;
