@@ -290,7 +290,7 @@ namespace Agilent.BasebandStudio.Fading.Gui
 
                 // Only a left click on a cell of the Enabled column flips the value, which is why
                 // that column is read-only.
-                if (colStyle == this.enabledColumn && (int)e.Button == (int)System.Windows.Forms.MouseButtons.Left)
+                if (colStyle == this.enabledColumn && e.Button == System.Windows.Forms.MouseButtons.Left)
                 {
                     // invert
                     bool oldValue = (bool)this.dataGrid[hitTestInfo.Row, hitTestInfo.Column];

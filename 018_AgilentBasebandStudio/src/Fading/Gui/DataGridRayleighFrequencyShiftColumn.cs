@@ -382,7 +382,7 @@ namespace Agilent.BasebandStudio.Fading.Gui
 				DataGrid.HitTestInfo info = this.dataGrid.HitTest(e.X, e.Y);
 
 				// A mouse press on this column's header opens the unit menu.
-				if ( info.Type == DataGrid.HitTestType.ColumnHeader && object.ReferenceEquals(this, (object)this.DataGridTableStyle.GridColumnStyles[info.Column])) 
+				if ( info.Type == DataGrid.HitTestType.ColumnHeader && object.ReferenceEquals(this, this.DataGridTableStyle.GridColumnStyles[info.Column])) 
 				{
 					this.frequencyUnitsContextMenu.Show(this.dataGrid, new System.Drawing.Point(e.X, e.Y));
 				}
@@ -395,7 +395,7 @@ namespace Agilent.BasebandStudio.Fading.Gui
 			{
 				DataGrid.HitTestInfo info = this.dataGrid.HitTest(e.X, e.Y);
 
-				if ( info.Type == DataGrid.HitTestType.ColumnHeader && object.ReferenceEquals(this, (object)this.DataGridTableStyle.GridColumnStyles[info.Column])) 
+				if ( info.Type == DataGrid.HitTestType.ColumnHeader && object.ReferenceEquals(this, this.DataGridTableStyle.GridColumnStyles[info.Column])) 
 				{
 					// The following is a hack to re-display the hand cursor
 					if ( this.dataGrid.Parent is MultipathFadingPathsDataGrid ) 
