@@ -261,7 +261,6 @@ namespace Agilent.BasebandStudio.Fading.Gui
 
         private void BirthDeathPathsDataGrid_Leave(object sender, System.EventArgs e)
         {
-            DataGridCell currentCell = this.dataGrid.CurrentCell;
             int rowNumber = this.dataGrid.CurrentCell.RowNumber;
             int columnNumber = this.dataGrid.CurrentCell.ColumnNumber;
             DataGridTableStyle tableStyle = this.dataGrid.TableStyles["BirthDeathPathCollection"];

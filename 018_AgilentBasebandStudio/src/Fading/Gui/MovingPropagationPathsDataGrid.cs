@@ -222,7 +222,6 @@ namespace Agilent.BasebandStudio.Fading.Gui
 		/// </summary>
 		private void MovingPropagationPathsDataGrid_Leave(object sender, System.EventArgs e)
 		{
-			System.Windows.Forms.DataGridCell currentCell = dataGrid.CurrentCell;
 			int row = dataGrid.CurrentCell.RowNumber;
 			int column = dataGrid.CurrentCell.ColumnNumber;
 			System.Windows.Forms.DataGridTableStyle tableStyle = dataGrid.TableStyles["MovingPropagationPathCollection"];

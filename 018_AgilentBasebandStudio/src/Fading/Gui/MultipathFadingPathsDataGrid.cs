@@ -986,7 +986,6 @@ namespace Agilent.BasebandStudio.Fading.Gui
 
 		private void MultipathFadingPathsDataGrid_Leave(object sender, System.EventArgs e)
 		{
-			DataGridCell cell = this.dataGrid.CurrentCell;
 			// Like EndAnyPendingEditProcedure, this assumes a current cell exists and that the
 			// style found by its mapping name is present in the grid.
 			int row = this.dataGrid.CurrentCell.RowNumber;

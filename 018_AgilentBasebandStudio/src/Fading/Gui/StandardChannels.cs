@@ -76,8 +76,7 @@ namespace Agilent.BasebandStudio.Fading.Gui
             // Exactly one attribute is required. None, or more than one, throws.
             if (attributes.Length == 1)
             {
-                StandardChannelAttribute standardChannelAttribute = (StandardChannelAttribute) attributes[0];
-                this.standardChannelAttribute = standardChannelAttribute;
+                this.standardChannelAttribute = (StandardChannelAttribute) attributes[0];
             }
             else throw new ArgumentException("Property does not have StandardChannelAttribute");
         }
