@@ -211,7 +211,7 @@ namespace Agilent.BasebandStudio.Fading.Gui
                     display[currentLine] = new String(t);
                     currentCol++;
                     if (currentCol > MAXCOLS)
-                        currentCol = 80 - 1;
+                        currentCol = MAXCOLS - 1;
                     break;
             }
             changeCount++;
