@@ -227,8 +227,9 @@ namespace Agilent.BasebandStudio.N5101A.ManufacturingTest
 		}
 
 		/// <summary>
-		/// Checks the low numOfBitsToCheck bits, where a set bit means that pin passed. Example:
-		/// statusBits 0xB with 4 bits passes pins 0, 1 and 3, fails pin 2, and returns false.
+		/// Records one entry for each of the low numOfBitsToCheck bits, where a set bit means that
+		/// pin had an error. Example: statusBits 0xB with 4 bits fails pins 0, 1 and 3, passes pin
+		/// 2, and returns false. The return value is true only when every checked bit is set.
 		/// </summary>
 		protected bool FindErrPins(ulong statusBits, int numOfBitsToCheck, TestResults testResults, string bitName)
 		{
@@ -238,10 +239,10 @@ namespace Agilent.BasebandStudio.N5101A.ManufacturingTest
 			for(int i = 0; i < numOfBitsToCheck; ++i)
 			{
 				// Keep an aggregate bool result. If the first execution of an if statement (evaluation of a bit) is false
-				// then no subsequent evaluation will change the state to "true" even if passed.
-				bool pass = (( (statusBits & bitMask) == 0) ? false : true);
-				aggregateTestResult = (aggregateTestResult == false) ? false : pass;
-				testResults.AddAsDataLimits(this.CurrentSubTestName + ", " + bitName + " " + i, !pass, (pass) ? 1 : 0, "P/F", 0, 0);
+				// then no subsequent evaluation will change the state to "true" even if set.
+				bool errorOccurred = (( (statusBits & bitMask) == 0) ? false : true);
+				aggregateTestResult = (aggregateTestResult == false) ? false : errorOccurred;
+				testResults.AddAsDataLimits(this.CurrentSubTestName + ", " + bitName + " " + i, !errorOccurred, (errorOccurred) ? 1 : 0, "P/F", 0, 0);
 				bitMask <<= 1;
 			}
 
