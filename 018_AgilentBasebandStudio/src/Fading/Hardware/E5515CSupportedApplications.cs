@@ -343,15 +343,14 @@ namespace Agilent.BasebandStudio.Fading.Hardware
 
 		/// <summary>
 		/// Queries the test set and returns true if some entry covers its model and revision and
-		/// lists the current format. Otherwise errorMessage receives text meant for the user. The
-		/// query result stored in `revision` is the application name.
+		/// lists the current format. Otherwise errorMessage receives text meant for the user.
 		/// </summary>
 		internal static bool EnsureSupportsFader(E5515C e5515C, ref string errorMessage)
 		{
 			errorMessage = null;
 
 			// Quotes are removed because the instrument returns its strings wrapped in them.
-			string revision = e5515C.Query("SYSTem:APPLication:CURRent:NAME?").Replace("\"", "");
+			string applicationName = e5515C.Query("SYSTem:APPLication:CURRent:NAME?").Replace("\"", "");
 
 			string model = e5515C.Query("SYSTem:CURRent:TA:MODel?").Replace("\"", "");
 			string version = e5515C.Query("SYSTem:APPLication:CURRent:REVision?").Replace("\"", "");
@@ -386,7 +385,7 @@ namespace Agilent.BasebandStudio.Fading.Hardware
 			if (supportedApplication == null)
 			{
 				// Lists every table entry as "name, revision (or later)".
-				errorMessage = String.Format("The current application \"{0}, {1}\" is not supported for fading.\r\nPlease switch to one of the following applications:", revision, version);
+				errorMessage = String.Format("The current application \"{0}, {1}\" is not supported for fading.\r\nPlease switch to one of the following applications:", applicationName, version);
 
 				foreach (Application app in supportedApplications)
 					errorMessage += String.Format("\r\n    {0}, {1} (or later)", app.name, app.revision);
