@@ -135,7 +135,7 @@ namespace Agilent.BasebandStudio.Fading.Hardware {
 			Project.SystemConfiguration.ReinitializeHardware = false;
 		}
 		void EnsureValidConfigurationToEnableFader() {
-			string m;
+			string message;
 	
 			// Each slot records only presence, so the sum counts distinct hardware kinds, not
 			// resources.
@@ -157,11 +157,11 @@ namespace Agilent.BasebandStudio.Fading.Hardware {
 			// More than one kind of hardware across all resources is rejected, even on resources
 			// whose channels are disabled.
 			if(sum > 1) {
-				m = "Mixed hardware systems not supported:\r\n";
+				message = "Mixed hardware systems not supported:\r\n";
 				foreach(ChannelResource resource in Project.Resources) {
-					m += "\r\n" + resource.HwSystem.SystemDescription;
+					message += "\r\n" + resource.HwSystem.SystemDescription;
 				}
-				ThrowNewFaderException(m, null);
+				ThrowNewFaderException(message, null);
 			}
 	
 			foreach(ChannelOrchestrator ch in channelOrchestrators) {
@@ -203,18 +203,18 @@ namespace Agilent.BasebandStudio.Fading.Hardware {
 					CorrelationInfo firstcInfo = (CorrelationInfo) correlationInfos[0];
 					Type firstType = firstcInfo.SourceType;
 					string firstFormat = firstcInfo.BasebandFormat;
-					foreach(CorrelationInfo ch in correlationInfos) {
-						if(firstType != ch.SourceType) {
-							m = "Multichannel correlation does not work with different source types.";
-							ThrowNewFaderException(m, null);
+					foreach(CorrelationInfo cInfo in correlationInfos) {
+						if(firstType != cInfo.SourceType) {
+							message = "Multichannel correlation does not work with different source types.";
+							ThrowNewFaderException(message, null);
 						}
-						if(firstFormat != ch.BasebandFormat) {
-							m = "Multichannel correlation does not work with different source baseband formats.";
-							ThrowNewFaderException(m, null);
+						if(firstFormat != cInfo.BasebandFormat) {
+							message = "Multichannel correlation does not work with different source baseband formats.";
+							ThrowNewFaderException(message, null);
 						}
-						if(ch.Supported == false) {
-							m = "Multichannel correlation not supported with the \"" + ch.BasebandFormat + "\" baseband format.";
-							ThrowNewFaderException(m, ch.Channel);
+						if(cInfo.Supported == false) {
+							message = "Multichannel correlation not supported with the \"" + cInfo.BasebandFormat + "\" baseband format.";
+							ThrowNewFaderException(message, cInfo.Channel);
 						}
 					}
 				}

@@ -309,13 +309,13 @@ namespace Agilent.BasebandStudio.Fading.Hardware
         {
             // A valid length word has the one's complement of its low 16 bits in its high 16 bits.
             // A length above MAXMESSAGELEN is also rejected.
-            int tookitinthebutt = val & 0xffff;
+            int length = val & 0xffff;
             int negpart = ~val >> 16;
             negpart = negpart & 0xffff;
-            if (tookitinthebutt != negpart || tookitinthebutt > MAXMESSAGELEN)
+            if (length != negpart || length > MAXMESSAGELEN)
                 return (-1);
             else
-                return tookitinthebutt;
+                return length;
         }
 
 
@@ -537,8 +537,8 @@ namespace Agilent.BasebandStudio.Fading.Hardware
             while (timeout-- > 0)
             {
                 int h1;
-                UInt64 tmp = 0;
-                bool ret = mercurySession.ReadU2Register((UInt16)myAddr, out tmp, driverTimeout);
+                UInt64 lengthWord = 0;
+                bool ret = mercurySession.ReadU2Register((UInt16)myAddr, out lengthWord, driverTimeout);
                 if (!ret) 
                 {
                     // A failed register read is reported as a timeout.
@@ -546,7 +546,7 @@ namespace Agilent.BasebandStudio.Fading.Hardware
                     break;
                 }
 
-                h1 = (int)tmp;
+                h1 = (int)lengthWord;
                 rspLen = comServerMsgLength(h1);
                 if (rspLen >= 0)
                     break;
@@ -743,12 +743,12 @@ namespace Agilent.BasebandStudio.Fading.Hardware
                 myPayloadLength = 1;  // force legal value
                 rsp[2] = 0;
             }
-            UInt32[] ret3 = new UInt32[myPayloadLength];
+            UInt32[] rspPayload = new UInt32[myPayloadLength];
             for (int i = 0; i < myPayloadLength; i++)
             {
-                ret3[i] = rsp[i+2];
+                rspPayload[i] = rsp[i+2];
             }
-            return ret3;
+            return rspPayload;
         }
 
         internal int writeWord(UInt32 addr, UInt32 word)

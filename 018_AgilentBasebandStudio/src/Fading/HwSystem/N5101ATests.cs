@@ -69,11 +69,11 @@ namespace Agilent.BasebandStudio.Fading.HwSystem
 
         static internal void LoadU2ImageForReset(N5101ASession session)
         {
-            Stream rstt = null;
+            Stream resetImageStream = null;
             try
             {
-                rstt = new MemoryStream(U2ImageForResetBytes);
-                session.ConfigureU2(rstt, (int)rstt.Length);
+                resetImageStream = new MemoryStream(U2ImageForResetBytes);
+                session.ConfigureU2(resetImageStream, (int)resetImageStream.Length);
             }
             // The last call, session.ConfigureU2 is going to 
             // throw an exception because there isn't atually
@@ -91,10 +91,10 @@ namespace Agilent.BasebandStudio.Fading.HwSystem
             }
             finally
             {
-                if (rstt != null)
+                if (resetImageStream != null)
                 {
-                    rstt.Close();
-                    rstt = null;
+                    resetImageStream.Close();
+                    resetImageStream = null;
                 }
             }
         }
