@@ -1602,7 +1602,7 @@ namespace Agilent.BasebandStudio.Fading.Hardware
 				}
 				else
 				{
-					// SSH00007295 - ESG "E8267B" is being resold under a new model name "E8267C"
+					// ESG "E8267B" is being resold under a new model name "E8267C"
 					if (firmwareVersion < new Version(3, 78))
 					{
 						ThrowNewFaderException("Firmware revision C.03.78 or later is required.");
