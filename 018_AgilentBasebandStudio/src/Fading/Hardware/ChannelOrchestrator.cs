@@ -166,9 +166,9 @@ namespace Agilent.BasebandStudio.Fading.Hardware {
 
             // Resource may be null.
             if (this.resource != null) {
-                // Casting through object lets the Instrument be cast to the interface; it throws
-                // InvalidCastException if the source does not implement ISourceOrchestrator.
-                this.source  = (ISourceOrchestrator) (object) resource.Source;
+                // The cast throws InvalidCastException if the source does not implement
+                // ISourceOrchestrator.
+                this.source  = (ISourceOrchestrator) resource.Source;
                 // The source and sink keep a back reference, so one resource should belong to only
                 // one orchestrator at a time.
                 this.source.ChannelOrchestrator = this;

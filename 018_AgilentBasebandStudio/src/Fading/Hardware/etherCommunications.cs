@@ -264,7 +264,7 @@ namespace Agilent.BasebandStudio.Fading.Hardware
                 }
                 // The stream is written starting at the address held in START_ADR, so that address
                 // must be set first.
-                bool tret = mercurySession.WriteU2Register((UInt16)START_ADR, req_region_addr, driverTimeout);
+                bool tret = mercurySession.WriteU2Register(START_ADR, req_region_addr, driverTimeout);
                 if (!tret)
                 {
                     return (prompt);
@@ -344,7 +344,7 @@ namespace Agilent.BasebandStudio.Fading.Hardware
             }
             else
             {
-                bool ret = mercurySession.WriteU2Register((UInt16)START_ADR, myAddr, driverTimeout);
+                bool ret = mercurySession.WriteU2Register(START_ADR, myAddr, driverTimeout);
                 
                 if (!ret)
                     return "Device timeout";
@@ -424,7 +424,7 @@ namespace Agilent.BasebandStudio.Fading.Hardware
             {
                 // In streaming mode, the start address is set and then the packet is streamed from
                 // REQ_ADDR.
-                bool ret = mercurySession.WriteU2Register((UInt16)START_ADR, REQ_ADDR, driverTimeout);
+                bool ret = mercurySession.WriteU2Register(START_ADR, REQ_ADDR, driverTimeout);
                 if (!ret)
                 {
                     return ("Device timeout");
@@ -612,7 +612,7 @@ namespace Agilent.BasebandStudio.Fading.Hardware
                 payload[i] = (UInt32)(testWord + i);
             }
             UInt32[] rsp = new UInt32[4];
-            int reqLen = (int)wordCount;
+            int reqLen = wordCount;
             int rspLengthWords = 0;
             // The ping reply is read at index 4, which is payload word 2.
             int rspPayloadIndex = 4;
@@ -807,15 +807,15 @@ namespace Agilent.BasebandStudio.Fading.Hardware
         internal Int32 resetMicroBlaze()
         {
 			// set bit 0 of the control register
-            mercurySession.WriteU2Register((UInt16)CTRL_REG, 1);
+            mercurySession.WriteU2Register(CTRL_REG, 1);
 			// clear the bit
-            mercurySession.WriteU2Register((UInt16)CTRL_REG, 0);
+            mercurySession.WriteU2Register(CTRL_REG, 0);
             return 0;
         }
 
         internal int getUBStatus()
         {
-            return (int)mercurySession.ReadU2Register((UInt16)UB_STATUS);            
+            return (int)mercurySession.ReadU2Register(UB_STATUS);            
         }
 
         internal int downloadFile(string fName, UInt32 startAddr)
@@ -857,7 +857,7 @@ namespace Agilent.BasebandStudio.Fading.Hardware
                 int readCount = 0;
                 try
                 {
-                    readCount = inp.Read(buffer, 0, (int)maxbytes);
+                    readCount = inp.Read(buffer, 0, maxbytes);
                 } 
                 catch
                 {
@@ -878,7 +878,7 @@ namespace Agilent.BasebandStudio.Fading.Hardware
                     UInt32 t3 = buffer[ele + 2];
                     UInt32 t4 = buffer[ele + 3];
                     // Bytes are packed most significant first: 12 34 56 78 gives 0x12345678.
-                    fbuffer[maxWord] = (UInt32)((t1 << 24) | (t2 << 16) |( t3 << 8) | t4);
+                    fbuffer[maxWord] = ((t1 << 24) | (t2 << 16) |( t3 << 8) | t4);
                     maxWord++;
                     ele += 4;
                 }

@@ -48,7 +48,7 @@ namespace Agilent.BasebandStudio.Fading.HwSystem {
 					this.selfTestsEngine = 
 						this.hwSystem.GetSelfTestsEngine() as N5101A_HwSystem_SelfTestsEngine;
 
-					this.testIOConnections.HwSystem = value as DualN5101A_HwSystem;
+					this.testIOConnections.HwSystem = value;
 				}
 				else
 				{
