@@ -85,12 +85,10 @@ namespace Agilent.BasebandStudio.Fading.Hardware {
             //check environment variable here
             if (faderU2Config == (N5101AFaderU2Config)(-1)) {
                 // Check environment variable
-                object obj = null;
                 try {
                     // Parsing ignores case, and Enum.Parse also accepts a numeric string, so any
                     // integer gets through even if it names no member.
-                    obj = Enum.Parse(typeof(N5101AFaderU2Config), n5101AConfig, true);
-                    faderU2Config = (N5101AFaderU2Config) obj;
+                    faderU2Config = (N5101AFaderU2Config) Enum.Parse(typeof(N5101AFaderU2Config), n5101AConfig, true);
                 } catch {
                     // Any parse failure, including a null or empty variable, ends up here; the
                     // message lists every valid name separated by commas.

@@ -539,8 +539,8 @@ namespace Agilent.BasebandStudio.Fading.Hardware
 			// checked.
 			if (gtlSessionIsOpen)
 			{
-				int viStatus = VisaInterop.Close(this.gtlSession);
-				viStatus = VisaInterop.Close(this.gtlDefaultRM);
+				VisaInterop.Close(this.gtlSession);
+				VisaInterop.Close(this.gtlDefaultRM);
 				gtlSessionIsOpen = false;
 			}
 		}

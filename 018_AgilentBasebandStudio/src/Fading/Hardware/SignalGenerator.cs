@@ -1565,7 +1565,6 @@ namespace Agilent.BasebandStudio.Fading.Hardware
 			// Fields are comma-separated: manufacturer, model, serial, firmware, and at least four
 			// are expected.
 			string modelNumber = response[1].Trim();
-			string serialNumber = response[2].Trim();
 			string firmwareRevision = response[3].Trim();
 
 			// validate ESG model

@@ -536,7 +536,6 @@ namespace Agilent.BasebandStudio.Fading.Hardware
             UInt32 myAddr = RSP_ADDR;
             while (timeout-- > 0)
             {
-                int h1;
                 UInt64 lengthWord = 0;
                 bool ret = mercurySession.ReadU2Register((UInt16)myAddr, out lengthWord, driverTimeout);
                 if (!ret) 
@@ -546,8 +545,7 @@ namespace Agilent.BasebandStudio.Fading.Hardware
                     break;
                 }
 
-                h1 = (int)lengthWord;
-                rspLen = comServerMsgLength(h1);
+                rspLen = comServerMsgLength((int)lengthWord);
                 if (rspLen >= 0)
                     break;
             }

@@ -52,8 +52,7 @@ namespace Agilent.BasebandStudio.Fading.HwSystem
 					stream = File.OpenRead(defaultsFileName);
 					// Deserializing sets the public fields directly and is not range-checked. A
 					// value from the file outside the Min/Max limits still becomes the default.
-					object obj = blackBoxDefaultReader.Deserialize(stream);
-					blackBoxDefaults = (BlackBoxDefaults) obj;
+					blackBoxDefaults = (BlackBoxDefaults) blackBoxDefaultReader.Deserialize(stream);
 				}
 			}
 			catch{}

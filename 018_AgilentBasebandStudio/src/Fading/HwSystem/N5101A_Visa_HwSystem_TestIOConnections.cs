@@ -105,7 +105,7 @@ namespace Agilent.BasebandStudio.Fading.HwSystem
             // is.
             if (!skipDramVerification)
             {
-                Int32 dramSize = (int)m_hwSystem.TestForDram();
+                m_hwSystem.TestForDram();
             }
             this.testN5101AForDramLabel.Text += " " + N5101A_HwSystem.ConvertDramSizeToString(m_hwSystem.DRAM) + " detected.";
 			System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.Default;
