@@ -122,7 +122,7 @@ namespace Agilent.BasebandStudio.Fading.Hardware
 		{
 			uint regVal;
 			int temp;
-			regVal = _io.readWord(0xFFF154F8, out temp);
+			regVal = _io.readWord(OUTFILT_BYPASS, out temp);
 
 			if(ShouldPassCIC)
 			{
