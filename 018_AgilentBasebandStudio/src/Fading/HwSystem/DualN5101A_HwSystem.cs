@@ -126,12 +126,12 @@ namespace Agilent.BasebandStudio.Fading.HwSystem
 
 		public override Base_AddWizard AddWizard
 		{
-			get { return new DualN5101A_HwSystem_AddWizard(this, true); } 
+			get { return new DualN5101A_HwSystem_AddWizard(this, SkipDramTests); } 
 		}
 
 		public override Base_Wizard VerifyWizard
 		{
-			get { return new DualN5101A_HwSystem_VerifyWizard(this, true); } 
+			get { return new DualN5101A_HwSystem_VerifyWizard(this, SkipDramTests); } 
 		}
 
 		/// <summary>

@@ -65,7 +65,7 @@ namespace Agilent.BasebandStudio.Fading.HwSystem
 		{
 			get
 			{
-				return new N5101A_Visa_HwSystem_AddWizard( this, true );
+				return new N5101A_Visa_HwSystem_AddWizard( this, SkipDramTests );
 			}
 		}
 
@@ -74,7 +74,7 @@ namespace Agilent.BasebandStudio.Fading.HwSystem
 		{
 			get
 			{
-				return new N5101A_Visa_HwSystem_VerifyWizard( this, true );
+				return new N5101A_Visa_HwSystem_VerifyWizard( this, SkipDramTests );
 			}
 		}
 
