@@ -1,5 +1,5 @@
-// The framework's quick-setup pane and hardware pane (002) on a minimal FrameworkModel with one
-// component and a simulated N5101A + signal generator system (003). Build and run from the repository root:
+// The framework's quick-setup pane and hardware pane (Agilent.BasebandStudio.Framework) on a minimal FrameworkModel with one
+// component and a simulated N5101A + signal generator system (Agilent.BasebandStudio.HwSystem). Build and run from the repository root:
 //   mcs examples/FrameworkPanes.cs -r:bin/Agilent.BasebandStudio.Framework.dll -r:bin/Agilent.BasebandStudio.HwSystem.dll -r:System.Windows.Forms -r:System.Drawing -out:bin/FrameworkPanes.exe && cd bin && xvfb-run -a mono FrameworkPanes.exe
 using System;
 using System.IO;

@@ -10,8 +10,8 @@ using Agilent.BasebandStudio.Visa;
 using Xunit;
 
 /// <summary>
-/// The N5101A card stack as 003 and 018 join it: N5101AExplorer (004) over the plug-in loader
-/// (016) and the Pci plug-in (005), on the card stand-in (stubs/n5101a) with a fresh flash folder.
+/// The N5101A card stack as HwSystem and the fading program join it: N5101AExplorer over the plug-in loader
+/// (N5101A.Runtime) and the Pci plug-in, on the card stand-in (stubs/n5101a) with a fresh flash folder.
 /// </summary>
 public class CardTests
 {

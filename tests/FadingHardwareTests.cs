@@ -11,7 +11,7 @@ using Agilent.BasebandStudio.N5102;
 using Xunit;
 
 /// <summary>
-/// The fading program's hardware jobs (018 Fading/Hardware) on a stand-in N5101A card and a stand-in
+/// The fading program's hardware jobs (Fading/Hardware) on a stand-in N5101A card and a stand-in
 /// ESG: the licence check refuses Fader On; the orchestration steps behind it (as SetupHardware runs
 /// them after the check) drive N5101AFadingSimulationTranslator through etherCommunications to the
 /// card, the signal generator through SCPI and, on a digital system, the N5102A behind the second card.

@@ -40,7 +40,7 @@ public sealed class MainWindow : IDisposable
 	}
 }
 
-// The fading program (018 + 017) run as MainForm and its dialogs join it, on simulated hardware.
+// The fading program (Fading and Fading.Gui) run as MainForm and its dialogs join it, on simulated hardware.
 // Private fields of the program are reached by reflection.
 [Collection("Fading program")]
 public class FadingProgramTests : IClassFixture<MainWindow>

@@ -6,7 +6,7 @@ using Agilent.BasebandStudio.HwSystem;
 using Xunit;
 
 /// <summary>
-/// 002's quick setups as an application's model joins them: a model with one component and a
+/// The framework's quick setups as an application's model joins them: a model with one component and a
 /// simulated signal generator system, its files in a fresh folder.
 /// </summary>
 [Collection("Fading program")]

@@ -8,7 +8,7 @@ using Agilent.BasebandStudio.N5101A;
 using Xunit;
 
 /// <summary>
-/// 003's hardware systems as 018 and 002 join them: the catalog of HwSystemManager, and the
+/// HwSystem's hardware systems as the fading program and the framework join them: the catalog of HwSystemManager, and the
 /// details grid of an N5101A + signal generator system on the card and instrument stand-ins.
 /// HwSystemManager is static and the fading program uses it too, hence the shared collection and
 /// the restore of its state.

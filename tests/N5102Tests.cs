@@ -8,8 +8,8 @@ using Agilent.BasebandStudio.N5102;
 using Xunit;
 
 /// <summary>
-/// The N5102A module control (006/007) as 003 and 018 join it: N5102Control at the card's SSIO base
-/// (0x2C for 018, 101 for 003), through N5102_Orch and the driver layer to the module behind the
+/// The N5102A module control as HwSystem and the fading program join it: N5102Control at the card's SSIO base
+/// (0x2C for the fading program, 101 for HwSystem), through N5102_Orch and the driver layer to the module behind the
 /// stand-in card's serial link. Cards of its own: the eighth, which has the module, and the seventh,
 /// which has none.
 /// </summary>
@@ -24,7 +24,7 @@ public class N5102Tests
 	}
 
 	/// <summary>
-	/// Like 018's N5102AControl: a control at the module's base address that reaches its orchestrator.
+	/// Like the fading program's N5102AControl: a control at the module's base address that reaches its orchestrator.
 	/// </summary>
 	private class ModuleControl : N5102Control
 	{

@@ -7,7 +7,7 @@ using Agilent.BasebandStudio.SigGen.GUI;
 using Xunit;
 
 /// <summary>
-/// The ESG/PSG settings of 009: SigGenConfig and its SG_Control panel against the SCPI instrument
+/// The ESG/PSG settings of SigGen: SigGenConfig and its SG_Control panel against the SCPI instrument
 /// stand-in over LAN.
 /// </summary>
 public class SigGenTests

@@ -8,7 +8,7 @@ using Xunit;
 /// <summary>
 /// The hardware-system wizards' card jobs on stand-in cards of their own (the fifth and the sixth,
 /// which the AuxIO cable joins): the flash update that the N5101A add wizards offer with the update
-/// file embedded in 003, and the AuxIO cable test of the dual-card verify wizard.
+/// file embedded in HwSystem, and the AuxIO cable test of the dual-card verify wizard.
 /// </summary>
 [Collection("Fading program")]
 public class StandInDataTests

@@ -1,4 +1,4 @@
-/* Stand-in for the advapi32 calls of AdvApi32Interop (003): the shutdown privilege and a system shutdown
+/* Stand-in for the advapi32 calls of AdvApi32Interop (Agilent.BasebandStudio.HwSystem): the shutdown privilege and a system shutdown
  * are not available here, so every call fails with ERROR_PRIVILEGE_NOT_HELD as the last error. */
 #include <errno.h>
 

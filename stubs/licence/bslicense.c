@@ -1,11 +1,11 @@
 /*
- * Stand-in for the native licence library behind 019's Module (Agilent.BasebandStudio.IOConfig.Runtime:
+ * Stand-in for the native licence library behind Module (Agilent.BasebandStudio.IOConfig.Runtime:
  * new, delete, d, e, g). Built with gcc into bin/libbslicense.so and mapped by a Mono dllmap.
  * It refuses every licence check: it knows no licence, reads no licence file and makes no key.
  */
 #include <stdlib.h>
 
-/* lm_status codes (019 lm_status.cs) */
+/* lm_status codes (lm_status.cs of Agilent.BasebandStudio.IOConfig.Runtime) */
 #define LICENSE_VALID_FOR_USE 0
 #define LICENSE_NOT_FOUND 1
 

@@ -1,4 +1,4 @@
-// Stand-in for the instrument licensing library Licensing2 (LicenseProvider2, ILicenseProvider2) that 002 and 003
+// Stand-in for the instrument licensing library Licensing2 (LicenseProvider2, ILicenseProvider2) that the framework and HwSystem
 // call. It lists an instrument's options by asking the instrument itself through VISA: the options the
 // instrument reports for its model (VisaDeviceResource.OptionsList) and the licences of SYST:LIC:EXT:LIST?.
 using System.Collections;

@@ -1,6 +1,6 @@
 /*
  * Stand-in for the comServer that runs on the MicroBlaze inside the card's U2 image, answering
- * the packets of 018's etherCommunications: the request is written at REQ_ADDR (register by
+ * the packets of the fading program's etherCommunications: the request is written at REQ_ADDR (register by
  * register, or streamed after START_ADR), writing 2 then 0 to CTRL_REG processes it, and the
  * reply goes to RSP_ADDR. A packet is {length word (high half = one's complement of the low
  * half), type, payload, XOR checksum (the XOR of the whole packet is 0), sequence number}; the
@@ -12,7 +12,7 @@
  * 0xFFF1xxxx, DPRAM 0xFFF14000-0xFFF17FFF), user_request (REQ_USER + n), comserver_u2_write/
  * comserver_u2_read (every U2 register access outside the SSIO link).
  *
- * What the fader application on the MicroBlaze does besides (018 N5101AFadingSimulationTranslator,
+ * What the fader application on the MicroBlaze does besides (the fading program's N5101AFadingSimulationTranslator,
  * DynamicFadingController, SimonConsole): in real-time mode 4 it plays the dynamic fading queue
  * (QUE_STATUS 0x6100 underflow flag, QUE_MAX_SIZE 0x6104, write index 0x6108, read index 0x610C,
  * rows from QUE_DATA 0x6110); a row is as many words as memory word 0xFFF15000 says, and lasts the

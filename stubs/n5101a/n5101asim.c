@@ -1,6 +1,6 @@
 /*
  * Stand-in for the N5101A PCI card and its Windows driver (kernel32, setupapi and the C runtime
- * calls of 005's Module), mapped only for Agilent.BasebandStudio.N5101A.Pci by its .dll.config.
+ * calls of the Pci plug-in's Module), mapped only for Agilent.BasebandStudio.N5101A.Pci by its .dll.config.
  *
  * N5101A_SIM_CARDS cards (default 1) are found by SetupDi as \\.\N5101A-SIM<n>. Each card has
  * U1 registers, a U2 register RAM (16-bit address, 48-bit value) that streams land in at the
@@ -31,7 +31,7 @@ typedef struct { uint32_t cbSize; GUID ClassGuid; uint32_t DevInst; uintptr_t Re
 typedef struct { uint32_t cbSize; GUID InterfaceClassGuid; uint32_t Flags; uintptr_t Reserved; } SP_DEVICE_INTERFACE_DATA;
 typedef struct { uint32_t cbSize; char DevicePath[1]; } SP_DEVICE_INTERFACE_DETAIL_DATA_A;
 
-/* {6C3E2A50-8B1D-4F27-9E0A-5101A0000001}, the interface class of 005's Mercury.Interface.Guid */
+/* {6C3E2A50-8B1D-4F27-9E0A-5101A0000001}, the interface class of the Pci plug-in's Mercury.Interface.Guid */
 static const GUID card_guid = { 0x6C3E2A50, 0x8B1D, 0x4F27, { 0x9E, 0x0A, 0x51, 0x01, 0xA0, 0x00, 0x00, 0x01 } };
 
 #define MAX_CARDS 16

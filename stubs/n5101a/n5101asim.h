@@ -19,8 +19,8 @@ void comserver_u2_write(int card, unsigned addr, unsigned long long value);
 unsigned long long comserver_u2_read(int card, unsigned addr, unsigned long long stored);
 void comserver_reset(int card);
 
-/* ssio.c: the link's registers base+0..7 and streams to U2. 006's SSIO_HwDriver reaches them at
- * the base its caller gives: 0x2C (018's N5102A) or 101 (003's N5101A_N5102A_HwSystem self-tests
+/* ssio.c: the link's registers base+0..7 and streams to U2. N5102's SSIO_HwDriver reaches them at
+ * the base its caller gives: 0x2C (the fading program's N5102A) or 101 (HwSystem's N5101A_N5102A_HwSystem self-tests
  * engine); both bases reach the same link. ssio_u2_stream returns 1 when the link takes the stream
  * (program/stream mode). ssio_digbus_loopback is what the module sends back on the digital bus. */
 void ssio_u2_write(int card, unsigned offset, unsigned long long value);

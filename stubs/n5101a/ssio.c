@@ -1,6 +1,6 @@
 /*
  * Stand-in for the N5102 digital bus module at the far end of the card's serial link (SSIO), as
- * 006's SSIO_HwDriver drives it through U2 registers base+0..6 (base 0x2C or 101): TX_DATA, CTRL
+ * N5102's SSIO_HwDriver drives it through U2 registers base+0..6 (base 0x2C or 101): TX_DATA, CTRL
  * (RESET_L 0x01, TX_SEND 0x02, RX_NEXT 0x04), STATUS (TX_COMPLETE 0x01, RX_DATA_READY 0x02),
  * RX_DATA, -, PROG_STAT, FIFO_STATUS.
  *

@@ -1,10 +1,10 @@
 /*
  * Stand-in for the Windows window manager library user32.dll, which Mono does not have.
- * It holds only the entry points that the fading program (018 Gui/Win32.cs) calls at run time,
+ * It holds only the entry points that the fading program (Gui/Win32.cs) calls at run time,
  * from DynamicFadingExcelManager: there are no Windows windows here, so FindWindow finds none and
  * the window calls on such a handle do nothing and report failure / "not minimized".
  * Mapped by a dllmap line in Agilent.BasebandStudio.Fading.dll.config; built into bin/ by the
- * 018 project (gcc).
+ * Fading project (gcc).
  */
 #include <stddef.h>
 
