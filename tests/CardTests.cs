@@ -107,11 +107,9 @@ public class CardTests
 		WithCard(session => Assert.Equal("", session.Flash.UtilityArea.BarCode));
 	}
 
-	[Fact]
-	public void FlashUpdateWritesEachImageIntoItsSlot()
+	/// <summary>A flash update file holding the one image.</summary>
+	static MemoryStream UpdateFileOf(N5101AU1Image image)
 	{
-		DateTime created = new DateTime(2003, 9, 10, 12, 30, 0);
-		N5101AU1Image image = new N5101AU1Image(created, N5101AU1ImageVoltage._1_2V, N5101AU1ImageMode.ElectronicTestCard, new byte[] { 1, 2, 3, 4, 5 });
 		MemoryStream update = new MemoryStream();
 		XmlTextWriter writer = new XmlTextWriter(update, Encoding.UTF8);
 		writer.WriteStartElement("U1Images");
@@ -119,6 +117,15 @@ public class CardTests
 		writer.WriteEndElement();
 		writer.Flush();
 		update.Position = 0;
+		return update;
+	}
+
+	[Fact]
+	public void FlashUpdateWritesEachImageIntoItsSlot()
+	{
+		DateTime created = new DateTime(2003, 9, 10, 12, 30, 0);
+		N5101AU1Image image = new N5101AU1Image(created, N5101AU1ImageVoltage._1_2V, N5101AU1ImageMode.ElectronicTestCard, new byte[] { 1, 2, 3, 4, 5 });
+		MemoryStream update = UpdateFileOf(image);
 
 		WithCard(session =>
 		{
@@ -162,13 +169,7 @@ public class CardTests
 	public void FlashUpdateWithAnImageForNoSlotFailsAtEnd()
 	{
 		N5101AU1Image image = new N5101AU1Image(DateTime.Now, (N5101AU1ImageVoltage)7, N5101AU1ImageMode.Production, new byte[] { 1 });
-		MemoryStream update = new MemoryStream();
-		XmlTextWriter writer = new XmlTextWriter(update, Encoding.UTF8);
-		writer.WriteStartElement("U1Images");
-		image.ToXml(writer);
-		writer.WriteEndElement();
-		writer.Flush();
-		update.Position = 0;
+		MemoryStream update = UpdateFileOf(image);
 
 		WithCard(session =>
 		{
