@@ -164,7 +164,6 @@ namespace Agilent.BasebandStudio.Fading.Gui {
 				}
 			}
 			
-			string fileLine = null;
 			double value = 0;
 			int y = 0;
 			
@@ -183,11 +182,7 @@ namespace Agilent.BasebandStudio.Fading.Gui {
 						using( StreamReader waveformStream = new StreamReader(waveformFileName) ) {
 							// Each file starts with a header that ends at a line reading exactly
 							// "eoh". Only the lines after that marker are read as numbers.
-							do {
-								fileLine = miscStream.ReadLine();
-								if (fileLine == null) throw new EndOfStreamException("\"eoh\" not found, \"" + miscFileName + "\".");
-							}
-							while( fileLine != "eoh" );
+							SkipHeader(miscStream, miscFileName);
 		
 							// Populate "arb_misc_cal" array
 							for (y=0; y<=5; y++) {
@@ -195,17 +190,9 @@ namespace Agilent.BasebandStudio.Fading.Gui {
 								E5515C.Send("PL13:CAL:DATA 'arb_misc_cal',0," + y + "," + value);
 							}
 
-							do {
-								fileLine = filter1Stream.ReadLine();
-								if (fileLine == null) throw new EndOfStreamException("\"eoh\" not found, \"" + filter1FileName + "\".");
-							}
-							while( fileLine != "eoh" );
+							SkipHeader(filter1Stream, filter1FileName);
 		
-							do {
-								fileLine = filter2Stream.ReadLine();
-								if (fileLine == null) throw new EndOfStreamException("\"eoh\" not found, \"" + filter2FileName + "\".");
-							}
-							while( fileLine != "eoh" );
+							SkipHeader(filter2Stream, filter2FileName);
 		
 							// Populate "arb_filter1_cal" and "arb_filter2_cal" arrays
 							for (y=0; y<=69; y++) {
@@ -215,11 +202,7 @@ namespace Agilent.BasebandStudio.Fading.Gui {
 								E5515C.Send("PL13:CAL:DATA 'arb_filter2_cal',0," + y + "," + value);
 							}
 
-							do {
-								fileLine = waveformStream.ReadLine();
-								if (fileLine == null) throw new EndOfStreamException("\"eoh\" not found, \"" + waveformFileName + "\".");
-							}
-							while( fileLine != "eoh" );
+							SkipHeader(waveformStream, waveformFileName);
 		
 							for (int x=0; x<=2047; x++) {
 								for (int i=0; i<=1; i++) {
@@ -235,6 +218,18 @@ namespace Agilent.BasebandStudio.Fading.Gui {
 					}
 				}
 			}
+		}
+
+		/// <summary>
+		/// Reads past a calibration file's header, up to its line reading exactly "eoh".
+		/// </summary>
+		private static void SkipHeader(StreamReader stream, string fileName) {
+			string fileLine;
+			do {
+				fileLine = stream.ReadLine();
+				if (fileLine == null) throw new EndOfStreamException("\"eoh\" not found, \"" + fileName + "\".");
+			}
+			while( fileLine != "eoh" );
 		}
 		
 		/// <summary>
