@@ -316,10 +316,7 @@ namespace Agilent.BasebandStudio.Fading.Gui
 			// The address is parsed as hex before the connection check, so malformed text is
 			// reported here even when not connected.
 			uint addr;
-			try{
-				addr = uint.Parse(addrText, System.Globalization.NumberStyles.HexNumber);
-			}
-			catch(FormatException){
+			if(!ParseHex(addrText, out addr)){
 				readValueLabel.Text = "Invalid address";
 				return;
 			}
@@ -353,10 +350,7 @@ namespace Agilent.BasebandStudio.Fading.Gui
 		{
 			String addrText = textBoxWriteAddr.Text;
 			uint addr;
-			try{
-				addr = uint.Parse(addrText, System.Globalization.NumberStyles.HexNumber);
-			}
-			catch(FormatException){
+			if(!ParseHex(addrText, out addr)){
 				textBoxWriteValue.Text = "Invalid address";
 				return;
 			}
@@ -374,10 +368,7 @@ namespace Agilent.BasebandStudio.Fading.Gui
 
 			String valText = textBoxWriteValue.Text;
 			uint writeVal;
-			try{
-				writeVal = uint.Parse(valText, System.Globalization.NumberStyles.HexNumber);
-			}
-			catch(FormatException){
+			if(!ParseHex(valText, out writeVal)){
 				textBoxWriteValue.Text = "Invalid value";
 				return;
 			}
@@ -388,6 +379,21 @@ namespace Agilent.BasebandStudio.Fading.Gui
 			if(statusWord != 0)
 				textBoxWriteValue.Text = "Error writing value";
 
+		}
+
+		/// <summary>
+		/// Parses hex text as the address and value boxes take it; false on malformed text.
+		/// </summary>
+		private static bool ParseHex(string text, out uint value)
+		{
+			try{
+				value = uint.Parse(text, System.Globalization.NumberStyles.HexNumber);
+				return true;
+			}
+			catch(FormatException){
+				value = 0;
+				return false;
+			}
 		}
 
 		private void simonConsoleButton_Click(object sender, System.EventArgs e)
