@@ -138,10 +138,7 @@ namespace Agilent.BasebandStudio.Fading.Gui
 				this.InitializeFadingTypeSelections ();
 				int row = this.editRow;
 				this.editRow = -1;
-				this.comboBox.DataSource = null;
-				this.comboBox.DataSource = this.comboBoxDataSource;
-				this.comboBox.DisplayMember = "DisplayName";
-				this.comboBox.ValueMember = "FadingType";
+				this.BindChoices();
 				this.editRow = row;
 			}
 			
@@ -422,6 +419,18 @@ namespace Agilent.BasebandStudio.Fading.Gui
 			g.DrawString(text, this.font, foreBrush, bounds, stringFormat);			
 		}
 
+		/// <summary>
+		/// Binds the combo box to the shared list anew, so that it shows the current choices (they
+		/// change with the simulation method).
+		/// </summary>
+		private void BindChoices()
+		{
+			this.comboBox.DataSource = null;
+			this.comboBox.DataSource = this.comboBoxDataSource;
+			this.comboBox.DisplayMember = "DisplayName";
+			this.comboBox.ValueMember = "FadingType";
+		}
+
 		protected override void SetDataGridInColumn(DataGrid dataGrid) 
 		{
 			// Mono hands the column a null grid while its table style is on no grid yet, and the grid
@@ -429,12 +438,8 @@ namespace Agilent.BasebandStudio.Fading.Gui
 			if (dataGrid == null) return;
 			this.dataGrid = dataGrid;
 			this.comboBox.SetDataGrid(dataGrid);
-			// The list is bound once the combo box is on the grid (Mono fills no list bound before),
-			// and bound anew, as the choices change with the simulation method.
-			this.comboBox.DataSource = null;
-			this.comboBox.DataSource = this.comboBoxDataSource;
-			this.comboBox.DisplayMember = "DisplayName";
-			this.comboBox.ValueMember = "FadingType";
+			// The list is bound once the combo box is on the grid (Mono fills no list bound before).
+			this.BindChoices();
 			this.font = dataGrid.Font;
 			this.backColor = dataGrid.BackColor;
 			this.foreColor = dataGrid.ForeColor;
