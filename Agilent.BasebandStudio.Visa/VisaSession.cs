@@ -228,8 +228,13 @@ namespace Agilent.BasebandStudio.Visa
 			while (dataLength > 0)
 			{
 				uint returnCount;
-				byte[] remaining = new byte[dataLength];
-				Buffer.BlockCopy(data, offset, remaining, 0, dataLength);
+				// Only after a short write is the unsent tail copied to a buffer of its own.
+				byte[] remaining = data;
+				if (offset != 0)
+				{
+					remaining = new byte[dataLength];
+					Buffer.BlockCopy(data, offset, remaining, 0, dataLength);
+				}
 				int status = VisaInterop.Write(_Session, remaining, (uint)dataLength, out returnCount);
 				CheckStatus(status);
 				offset += (int)returnCount;
