@@ -933,55 +933,62 @@ namespace Agilent.BasebandStudio.Fading.Gui
 			}
 		}
 
+		/// <summary>
+		/// The unit is written to the channel's extended properties so it is kept with that channel
+		/// and restored when the channel is shown again; with no channel it is only applied to the
+		/// column.
+		/// </summary>
+		private void StoreUnit(string key, object unit)
+		{
+			if (this.Channel != null) this.Channel.ExtendedProperties[key] = unit;
+		}
+
 		private void metersPerSecondMenuItem_Click(object sender, System.EventArgs e)
 		{
 			this.vehicleSpeedColumn.Unit = SpeedUnit.MetersPerSecond;
-			// The unit is written to the channel's extended properties so it is kept with that
-			// channel and restored when the channel is shown again; with no channel it is only
-			// applied to the column.
-			if (this.Channel != null) this.Channel.ExtendedProperties[VehicleSpeedUnitKey] = this.vehicleSpeedColumn.Unit;
+			this.StoreUnit(VehicleSpeedUnitKey, this.vehicleSpeedColumn.Unit);
 		}
 
 		private void kilometersPerHourMenuItem_Click(object sender, System.EventArgs e)
 		{
 			this.vehicleSpeedColumn.Unit = SpeedUnit.KilometersPerHour;
-			if (this.Channel != null) this.Channel.ExtendedProperties[VehicleSpeedUnitKey] = this.vehicleSpeedColumn.Unit;
+			this.StoreUnit(VehicleSpeedUnitKey, this.vehicleSpeedColumn.Unit);
 		}
 
 		private void milesPerHourMenuItem_Click(object sender, System.EventArgs e)
 		{
 			this.vehicleSpeedColumn.Unit = SpeedUnit.MilesPerHour;
-			if (this.Channel != null) this.Channel.ExtendedProperties[VehicleSpeedUnitKey] = this.vehicleSpeedColumn.Unit;
+			this.StoreUnit(VehicleSpeedUnitKey, this.vehicleSpeedColumn.Unit);
 		}
 
 		private void angleOfArrivalDegreesMenuItem_Click(object sender, System.EventArgs e)
 		{
 			this.angleOfArrivalColumn.Unit = AngleUnit.Degree;
-			if (this.Channel != null) this.Channel.ExtendedProperties[AngleOfArrivalUnitKey] = this.angleOfArrivalColumn.Unit;
+			this.StoreUnit(AngleOfArrivalUnitKey, this.angleOfArrivalColumn.Unit);
 		}
 
 		private void angleOfArrivalRadiansMenuItem_Click(object sender, System.EventArgs e)
 		{
 			this.angleOfArrivalColumn.Unit = AngleUnit.Radian;
-			if (this.Channel != null) this.Channel.ExtendedProperties[AngleOfArrivalUnitKey] = this.angleOfArrivalColumn.Unit;
+			this.StoreUnit(AngleOfArrivalUnitKey, this.angleOfArrivalColumn.Unit);
 		}
 
 		private void angleOfArrivalFrequencyRatioMenuItem_Click(object sender, System.EventArgs e)
 		{
 			this.angleOfArrivalColumn.Unit = AngleUnit.Cosine;
-			if (this.Channel != null) this.Channel.ExtendedProperties[AngleOfArrivalUnitKey] = this.angleOfArrivalColumn.Unit;
+			this.StoreUnit(AngleOfArrivalUnitKey, this.angleOfArrivalColumn.Unit);
 		}
 
 		private void phaseShiftDegreesMenuItem_Click(object sender, System.EventArgs e)
 		{
 			this.phaseShiftColumn.Unit = AngleUnit.Degree;
-			if (this.Channel != null) this.Channel.ExtendedProperties[PhaseShiftUnitKey] = this.phaseShiftColumn.Unit;
+			this.StoreUnit(PhaseShiftUnitKey, this.phaseShiftColumn.Unit);
 		}
 
 		private void phaseShiftRadiansMenuItem_Click(object sender, System.EventArgs e)
 		{
 			this.phaseShiftColumn.Unit = AngleUnit.Radian;
-			if (this.Channel != null) this.Channel.ExtendedProperties[PhaseShiftUnitKey] = this.phaseShiftColumn.Unit;
+			this.StoreUnit(PhaseShiftUnitKey, this.phaseShiftColumn.Unit);
 		}
 
 		private void MultipathFadingPathsDataGrid_Leave(object sender, System.EventArgs e)
@@ -1030,19 +1037,19 @@ namespace Agilent.BasebandStudio.Fading.Gui
 		private void millisecondsMenuItem_Click(object sender, System.EventArgs e)
 		{
 			this.delayColumn.Unit = DelayUnit.Milliseconds;
-			if (this.Channel != null) this.Channel.ExtendedProperties[DelayUnitKey] = this.delayColumn.Unit;
+			this.StoreUnit(DelayUnitKey, this.delayColumn.Unit);
 		}
 
 		private void microsecondsMenuItem_Click(object sender, System.EventArgs e)
 		{
 			this.delayColumn.Unit = DelayUnit.Microseconds;
-			if (this.Channel != null) this.Channel.ExtendedProperties[DelayUnitKey] = this.delayColumn.Unit;
+			this.StoreUnit(DelayUnitKey, this.delayColumn.Unit);
 		}
 
 		private void nanosecondsMenuItem_Click(object sender, System.EventArgs e)
 		{
 			this.delayColumn.Unit = DelayUnit.Nanoseconds;
-			if (this.Channel != null) this.Channel.ExtendedProperties[DelayUnitKey] = this.delayColumn.Unit;
+			this.StoreUnit(DelayUnitKey, this.delayColumn.Unit);
 		}
 
 		private void dopplerColumnHeaderContextMenu_Popup(object sender, System.EventArgs e)
@@ -1052,13 +1059,13 @@ namespace Agilent.BasebandStudio.Fading.Gui
 		private void menuItemHertz_Click(object sender, System.EventArgs e)
 		{
 			this.maxDopplerColumn.Unit = FrequencyUnit.Hertz;
-			if (this.Channel != null) this.Channel.ExtendedProperties[FrequencyUnitKey] = this.maxDopplerColumn.Unit;
+			this.StoreUnit(FrequencyUnitKey, this.maxDopplerColumn.Unit);
 		}
 
 		private void menuItemKiloHertz_Click(object sender, System.EventArgs e)
 		{
 			this.maxDopplerColumn.Unit = FrequencyUnit.KiloHertz;
-			if (this.Channel != null) this.Channel.ExtendedProperties[FrequencyUnitKey] = this.maxDopplerColumn.Unit;
+			this.StoreUnit(FrequencyUnitKey, this.maxDopplerColumn.Unit);
 		}
 
 		private void dataGrid_Click(object sender, System.EventArgs e)
