@@ -49,7 +49,30 @@ namespace Agilent.BasebandStudio.Fading
         {
 			binaryFormatter                 = new BinaryFormatter();
 			binaryFormatter.AssemblyFormat  = System.Runtime.Serialization.Formatters.FormatterAssemblyStyle.Simple;
+			binaryFormatter.Binder          = new SimulationBinder();
         }
+
+
+		/// <summary>
+		/// Binds only the types a saved simulation holds, this assembly's own and the ArrayList of
+		/// its collections, so that a project file cannot create an object of any other type.
+		/// </summary>
+		private sealed class SimulationBinder : System.Runtime.Serialization.SerializationBinder
+		{
+			public override Type BindToType(string assemblyName, string typeName)
+			{
+				System.Reflection.Assembly assembly = typeof(FadingSimulation).Assembly;
+				Type type = null;
+				if (new System.Reflection.AssemblyName(assemblyName).Name == assembly.GetName().Name)
+					type = assembly.GetType(typeName);
+				else if (typeName == typeof(ArrayList).FullName)
+					type = typeof(ArrayList);
+
+				if (type == null)
+					throw new System.Runtime.Serialization.SerializationException("A fading simulation file holds no type " + typeName + ".");
+				return type;
+			}
+		}
 
         public FadingSimulationProject()
 		{

@@ -142,6 +142,11 @@ public class FadingProgramTests : IClassFixture<MainWindow>
 			MultipathFadingChannel b = (MultipathFadingChannel)opened.Simulation.Channels[1];
 			Assert.False(b.Enabled);
 			Assert.Equal(second.Paths.Count, b.Paths.Count);
+
+			// A file can create no object of a type that a simulation does not hold.
+			first.ExtendedProperties["Foreign"] = new Version(1, 0);
+			project.SaveAs(file);
+			Assert.Throws<System.Runtime.Serialization.SerializationException>(() => opened.Open(file));
 		}
 		finally
 		{
