@@ -97,10 +97,8 @@ namespace Agilent.BasebandStudio.Visa
             // the block size.
             DateTime dtstart = DateTime.Now;
 
-            WriteLine(query);
             byte[] data = null;
-            // The query is written here and written again inside ReadIEEEBlock on the LAN session,
-            // so the instrument receives it twice.
+            // ReadIEEEBlock writes the query itself before it reads the block.
             ReadIEEEBlock(query, out data);
             string s = "";
             foreach (byte b in data)

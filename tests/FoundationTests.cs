@@ -24,6 +24,11 @@ public class FoundationTests : IDisposable
 		Assert.True(session.Connect());
 		session.WriteLine(":FREQuency 1.5 GHz");
 		Assert.Equal("1500000000", session.Query(":FREQ?"));
+
+		// A block query is sent once: the next reply is the next query's.
+		session.WriteBlock(":MEM:DATA \"WFM1:lan\",", new byte[] { 1, 2, 200 });
+		Assert.Equal("\u0001\u0002\u00c8", session.QueryArray(":MEM:DATA? \"WFM1:lan\""));
+		Assert.Equal("1500000000", session.Query(":FREQ?"));
 		session.Close();
 	}
 
